@@ -1,0 +1,114 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Assets.Characters.Player;
+
+public static class BinarySerializer
+{
+    const string endPath = ".dll2";
+
+    public static void Serialize(GameData data)
+    {
+        using (var stream = new FileStream(Application.dataPath + "/09B475A0D26C4516F41904BC66BC9EC9" + endPath, FileMode.Create))
+        {
+            var formatter = new BinaryFormatter();
+            formatter.Serialize(stream, data);
+        }
+    }
+
+    public static GameData Deserialize()
+    {
+        string filePath = Application.dataPath + "/09B475A0D26C4516F41904BC66BC9EC9" + endPath;
+
+        if (File.Exists(filePath))
+        {
+            using (var stream = new FileStream(filePath, FileMode.Open))
+            {
+                var formatter = new BinaryFormatter();
+                var gameData = (GameData)formatter.Deserialize(stream);
+                return gameData;
+            }
+        }
+        else
+        {
+            GameData data = new GameData();
+            Debug.Log("Нет файла DeserializeSettings");
+            return data;
+        }
+    }
+
+    public static GameData Restore()
+    {
+        using (var stream = new FileStream(Application.dataPath + "/09B475A0D26C4516F41904BC66BC9EC9" + endPath, FileMode.Create))
+        {
+            var formatter = new BinaryFormatter();
+            GameData newData = new GameData();
+            newData.MusicVolume = 0.15f;
+            newData.MusicPitch = 1;
+            newData.MusicStereo = 0f;
+            newData.MusicBlend = 0f;
+            formatter.Serialize(stream, newData);
+            return newData;
+        }
+    }
+
+    public static void SerializePlayer(DataPlayerSerializer data)
+    {
+        using (var stream = new FileStream(Application.dataPath + "/C199DEFEE8944EA88CFA66F876D5C7CF" + endPath, FileMode.Create))
+        {
+            var formatter = new BinaryFormatter();
+            formatter.Serialize(stream, data);
+        }
+    }
+
+    public static DataPlayerSerializer DeserializePlayer()
+    {
+        string filePath = Application.dataPath + "/C199DEFEE8944EA88CFA66F876D5C7CF" + endPath;
+
+        if (File.Exists(filePath))
+        {
+            using (var stream = new FileStream(filePath, FileMode.Open))
+            {
+                var formatter = new BinaryFormatter();
+                var gameData = (DataPlayerSerializer)formatter.Deserialize(stream);
+                return gameData;
+            }
+        }
+        else
+        {
+            DataPlayerSerializer data = new DataPlayerSerializer();
+            Debug.Log("Нет файла DeserializePlayer");
+            return data;
+        }
+    }
+
+    public static void SerializeEnemy(DataEnemySerializer data)
+    {
+        using (var stream = new FileStream(Application.dataPath + "/9fb32941ee9242cd8f8b0637184263fa" + endPath, FileMode.Create))
+        {
+            var formatter = new BinaryFormatter();
+            formatter.Serialize(stream, data);
+        }
+    }
+
+    public static DataEnemySerializer DeserializeEnemy()
+    {
+        string filePath = Application.dataPath + "/9fb32941ee9242cd8f8b0637184263fa" + endPath;
+
+        if (File.Exists(filePath))
+        {
+            using (var stream = new FileStream(filePath, FileMode.Open))
+            {
+                var formatter = new BinaryFormatter();
+                var gameData = (DataEnemySerializer)formatter.Deserialize(stream);
+                return gameData;
+            }
+        }
+        else
+        {
+            DataEnemySerializer data = new DataEnemySerializer();
+            Debug.Log("Нет файла DeserializeEnemy");
+            return data;
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class IntChest : MonoBehaviour
+{
+    private Animator animator;
+    private string tag;
+    /// <summary>
+    /// Lets the opening animation (state 1) play once; later presses use state 3 until
+    /// CloseChestInventory resets it.
+    /// </summary>
+    private bool one = true;
+    [Header("Объект: Инвентарь ")] public GameObject Inventory;
+    [Header("Скрипт: Инвентарь игрока")] public InventoryPlayer inv;
+
+    void Start()
+    {
+        animator = this.gameObject.GetComponent<Animator>();
+    }
+
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        tag = col.tag;
+    }
+
+    private void OnTriggerExit2D(Collider2D col)
+    {
+        tag = null;
+    }
+
+    void Update()
+    {
+        // The last collider to enter sets tag, and any exit clears it.
+        if (tag != "Player" || !Input.GetKeyDown(KeyCode.E)) return;
+
+        TabsSkills.isActivateCanvas = -1;
+        if (inv.InterfaceIconE.activeSelf && one)
+        {
+            animator.SetInteger("Chest", 1);
+            one = false;
+        }
+        else if (inv.InterfaceIconE.activeSelf)
+        {
+            animator.SetInteger("Chest", 3);
+        }
+
+        // Time is stopped here, so the Animator has to run on unscaled time or the chest would
+        // never open.
+        animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+        Time.timeScale = 0;
+    }
+
+    public void OpenChestInventory()
+    {
+        // Animation event at the end of opening: the Animator goes back to scaled time while the
+        // game is still paused.
+        animator.updateMode = AnimatorUpdateMode.Normal;
+        animator.SetInteger("Chest", 2);
+        Inventory.SetActive(true);
+    }
+
+    public void CloseChestInventory()
+    {
+        animator.SetInteger("Chest", 0);
+        Inventory.SetActive(false);
+        Time.timeScale = 1;
+        one = true;
+    }
+}
