@@ -10,7 +10,7 @@ using UnityEngine.Serialization;
 /// A roaming monster. Its stats come from the saved file when one exists, otherwise from the slime
 /// preset.
 /// </summary>
-public class Enemies : MonoBehaviour, IObjerctSpecifications
+public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.Enemy.IDamageble
 {
     private string prefabName;
 
@@ -236,5 +236,25 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications
     public void Dead()
     {
         Destroy(this.gameObject);
+    }
+
+    public void OnHit(float damage, Vector2 knockback)
+    {
+        transform.position += (Vector3)knockback;
+        OnHit(damage);
+    }
+
+    public void OnHit(float damage)
+    {
+        Health -= damage;
+        if (Health <= 0)
+        {
+            RemoveObject();
+        }
+    }
+
+    public void RemoveObject()
+    {
+        Dead();
     }
 }

@@ -1,6 +1,6 @@
 using Assets.Characters.Player;
-using Assets.Characters.Player.PlayerMagic;
-using Assets.Characters.Player.PlayerMagic.DamageMagic;
+using static Assets.Characters.Player.PlayerMagic;
+using static Assets.Characters.Player.PlayerMagic.DamageMagic;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -479,7 +479,7 @@ namespace Assets.Characters.Player
         /// Result is (success, message). A spell that is already owned returns true without
         /// spending money.
         /// </summary>
-        public static ValueTuple<bool,string> magicByKeyUpdate(MagicType magicType)
+        public static (bool by, string mesage) magicByKeyUpdate(MagicType magicType)
         {
             if(isMagicBy(magicType) == true)
             {
@@ -573,7 +573,7 @@ namespace Assets.Characters.Player
         /// Returns the colour and the 1-based slot number. An owned but unequipped spell gets the
         /// occupied colour with -1; anything else gets the free colour with -1.
         /// </summary>
-        public static ValueTuple<Color, int> isSlotOccupied(MagicType magicType)
+        public static (Color, int number) isSlotOccupied(MagicType magicType)
         {
 
             if (slot1 == magicType)
