@@ -51,4 +51,34 @@ public class WorldTests : GameTest
         Assert.Null(GameObject.Find("PauseMenu"));
         Assert.Equal(1, Time.timeScale);
     }
+
+    [Fact]
+    public void W4_SwordSwingHitsPushesAndFinallyRemovesTheSlime()
+    {
+        PlayerController hero = null;
+        Enemies slime = null;
+        WorldHero.Scenes(() =>
+        {
+            hero = WorldHero.Hero(Vector3.zero);
+            slime = WorldHero.Enemy("Slime", new Vector3(0.55f, 0, 0));
+            WorldHero.Enemy("Slime2", new Vector3(-0.55f, 0, 0));
+        });
+        EngineHost.LoadScene(1);
+        EngineHost.RunFrame();
+        hero.animator.SetBool("Attack", true);
+        EngineHost.RunFrames(2);
+        Assert.Equal(57, slime.Health);
+        Assert.Equal(1.05f, slime.transform.position.x, 4);
+        hero.animator.SetBool("Attack", false);
+        EngineHost.RunFrame();
+        Assert.False(hero.swordAttack.swordCollider.enabled);
+
+        EngineHost.SetAxis("Horizontal", -1);
+        EngineHost.RunFrame();
+        EngineHost.SetField(hero.swordAttack, "damage", 60f);
+        hero.animator.SetBool("Attack", true);
+        EngineHost.RunFrames(2);
+        Assert.Null(GameObject.Find("Slime2"));
+        Assert.Equal(57, slime.Health);
+    }
 }
