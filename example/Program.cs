@@ -104,7 +104,7 @@ void BuildWorld()
 
     Make("Wall", null, typeof(CircleCollider2D)).transform.position = new Vector3(2, 0, 0);
 
-    var slime = Make("Slime", null, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Animator), typeof(Enemies));
+    var slime = Make("Slime", null, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Enemies));
     slime.tag = "Enemy";
     slime.layer = 6;
     slime.GetComponent<CircleCollider2D>().isTrigger = true;
