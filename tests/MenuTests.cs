@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -52,6 +53,117 @@ public class MenuTests : GameTest
         var music = GameObject.Find("Music").GetComponent<AudioSource>();
         Assert.Equal(0.4f, music.volume);
         Assert.Equal(-0.5f, music.panStereo);
+    }
+
+    private static GameObject Button(string name, Transform parent, UnityAction onClick)
+    {
+        var obj = Make(name, parent, typeof(Button));
+        obj.GetComponent<Button>().onClick.AddPersistentListener(onClick);
+        return obj;
+    }
+
+    [Fact]
+    public void M1_PlayRestoresTimeAndLoadsTheGameScene()
+    {
+        EngineHost.RegisterScene(() => Button("Play", null, Make("Menu", null, typeof(ClickPlay)).GetComponent<ClickPlay>().Click));
+        EngineHost.RegisterScene(() => Make("World"));
+        EngineHost.LoadScene(0);
+        Time.timeScale = 0;
+        EngineHost.Click(GameObject.Find("Play"));
+        EngineHost.RunFrame();
+        Assert.Equal(1, Time.timeScale);
+        Assert.NotNull(GameObject.Find("World"));
+        Assert.Null(GameObject.Find("Play"));
+    }
+
+    [Fact]
+    public void M2_LoadingScreenShowsProgressEachFrameThenLoadsTheScene()
+    {
+        EngineHost.RegisterScene(() =>
+        {
+            var loading = Make("Loading", null, typeof(SceneLoading)).GetComponent<SceneLoading>();
+            loading.sceneID = 2;
+            loading.loadingtImg = Make("Fill", null, typeof(Image)).GetComponent<Image>();
+            loading.progressText = Make("Percent", null, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            Button("Load", null, loading.StartLoad);
+        });
+        EngineHost.RegisterScene(() => Make("World"));
+        EngineHost.RegisterScene(() => Make("Battle"));
+        EngineHost.LoadScene(0);
+        var fill = GameObject.Find("Fill").GetComponent<Image>();
+        var text = GameObject.Find("Percent").GetComponent<TextMeshProUGUI>();
+        EngineHost.Click(GameObject.Find("Load"));
+        foreach (var percent in new[] { 0, 33, 67 })
+        {
+            Assert.Equal(percent + "%", text.text);
+            Assert.Equal(percent / 100f, fill.fillAmount, 2);
+            EngineHost.RunFrame();
+        }
+        EngineHost.RunFrame();
+        Assert.NotNull(GameObject.Find("Battle"));
+        Assert.Null(GameObject.Find("Loading"));
+    }
+
+    [Fact]
+    public void M3_QuitClosesTheApplication()
+    {
+        EngineHost.RegisterScene(() => Button("Quit", null, Make("Menu", null, typeof(ClickExit)).GetComponent<ClickExit>().Click));
+        EngineHost.LoadScene(0);
+        EngineHost.Click(GameObject.Find("Quit"));
+        Assert.True(Application.isQuit);
+    }
+
+    [Fact]
+    public void M4_SettingsPanelOpensOverTheMenuAndItsTabsShowTheirPages()
+    {
+        var (idle, hover, active) = (new Sprite(), new Sprite(), new Sprite());
+        EngineHost.RegisterScene(() =>
+        {
+            var grid = Make("Grid");
+            var settings = Make("Settings");
+            var click = Make("Menu", null, typeof(ClickSetting)).GetComponent<ClickSetting>();
+            EngineHost.SetField(click, "gridMenu", grid);
+            EngineHost.SetField(click, "settings", settings);
+            Button("Options", grid.transform, click.OpenSettings);
+            Button("Back", settings.transform, click.CloseSettings);
+            var group = Make("Tabs", settings.transform, typeof(TabGroup)).GetComponent<TabGroup>();
+            EngineHost.SetField(group, "tabIdle", idle);
+            EngineHost.SetField(group, "tabHover", hover);
+            EngineHost.SetField(group, "tabActive", active);
+            var pages = new System.Collections.Generic.List<GameObject>();
+            foreach (var name in new[] { "Game", "Sound", "Keys" })
+            {
+                EngineHost.SetField(Make("Tab" + name, group.transform, typeof(Image), typeof(TabButton)).GetComponent<TabButton>(), "tabGroup", group);
+                pages.Add(Make("Page" + name, settings.transform));
+            }
+            EngineHost.SetField(group, "pageSettings", pages);
+            settings.SetActive(false);
+        });
+        EngineHost.LoadScene(0);
+        EngineHost.RunFrame();
+        EngineHost.Click(GameObject.Find("Options"));
+        Assert.Null(GameObject.Find("Grid"));
+        EngineHost.RunFrame();
+        Assert.NotNull(GameObject.Find("PageGame"));
+        Assert.Null(GameObject.Find("PageSound"));
+        Sprite Back(string tab) => GameObject.Find(tab).GetComponent<Image>().sprite;
+
+        EngineHost.Enter(GameObject.Find("TabSound"));
+        Assert.Equal(hover, Back("TabSound"));
+        EngineHost.Exit(GameObject.Find("TabSound"));
+        EngineHost.Enter(GameObject.Find("TabGame"));
+        Assert.Equal(idle, Back("TabSound"));
+        Assert.NotEqual(hover, Back("TabGame"));
+
+        EngineHost.Click(GameObject.Find("TabKeys"));
+        Assert.Equal(active, Back("TabKeys"));
+        Assert.Equal(idle, Back("TabGame"));
+        Assert.NotNull(GameObject.Find("PageKeys"));
+        Assert.Null(GameObject.Find("PageGame"));
+
+        EngineHost.Click(GameObject.Find("Back"));
+        Assert.NotNull(GameObject.Find("Options"));
+        Assert.Null(GameObject.Find("Settings"));
     }
 
     private static void SceneManagerLoad(int index)
