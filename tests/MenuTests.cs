@@ -23,7 +23,8 @@ public class MenuTests : GameTest
     [Fact]
     public void M5_SavedMusicSettingsAreShownAndAppliedByTheNextScene()
     {
-        EngineHost.RegisterScene(() => MusicSettings(Make("Music", null, typeof(AudioSource)).GetComponent<AudioSource>()));
+        EngineHost.RegisterScene(() => EngineHost.SetField(Make("Restore", null, typeof(ClickRestore)).GetComponent<ClickRestore>(), "volume",
+            MusicSettings(Make("Music", null, typeof(AudioSource)).GetComponent<AudioSource>())));
         EngineHost.RegisterScene(() => Make("Music", null, typeof(AudioSource), typeof(InitAudioLoad)));
         EngineHost.LoadScene(0);
         EngineHost.RunFrame();
@@ -53,6 +54,14 @@ public class MenuTests : GameTest
         var music = GameObject.Find("Music").GetComponent<AudioSource>();
         Assert.Equal(0.4f, music.volume);
         Assert.Equal(-0.5f, music.panStereo);
+
+        SceneManagerLoad(0);
+        GameObject.Find("Restore").GetComponent<ClickRestore>().Restore();
+        volume = Object.FindObjectsOfType(typeof(VolumeValue))[0] as VolumeValue;
+        Assert.Equal(0.15f, volume.sliderVolume.value);
+        Assert.Equal(0f, volume.sliderStereo.value);
+        SceneManagerLoad(1);
+        Assert.Equal(0.15f, GameObject.Find("Music").GetComponent<AudioSource>().volume);
     }
 
     private static GameObject Button(string name, Transform parent, UnityAction onClick)
