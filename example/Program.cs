@@ -41,15 +41,15 @@ EngineHost.RunFrames(50);
 EngineHost.SetAxis("Horizontal", 0);
 Show();
 
-Console.WriteLine("-- Gain 150 exp (the exp button: LevelView.ClickButtonExp)");
-GameObject.Find("LevelView").GetComponent<LevelView>().ClickButtonExp(150);
+Console.WriteLine("-- Click the exp button (LevelView.ClickButtonExp(150))");
+EngineHost.Click(GameObject.Find("ExpButton"));
 EngineHost.RunFrames(2);
 Show();
 Console.WriteLine("-- ... 2 s later");
 EngineHost.RunFrames(100);
 Show();
-Console.WriteLine("-- ... 1 s later");
-EngineHost.RunFrames(50);
+Console.WriteLine("-- ... 2 s later");
+EngineHost.RunFrames(100);
 Show();
 
 Console.WriteLine("-- Walk down (Vertical axis -1) into the slime");
@@ -78,7 +78,7 @@ void Show()
 {
     var p = hero.transform.position;
     var label = GameObject.Find("TextLvlExp(Clone)")?.GetComponent<TextMeshProUGUI>();
-    Console.WriteLine($"   hero at ({p.x:0.00}, {p.y:0.00}), health {PlayerCharacter.Health}, material {hero.GetComponent<SpriteRenderer>().material?.name ?? "-"}," +
+    Console.WriteLine($"   hero at ({p.x:0.00}, {p.y:0.00}), health {PlayerCharacter.Health}, material {hero.GetComponent<SpriteRenderer>().material.name}," +
         $" time scale {Time.timeScale}; level {levelText.text}, exp {expText.text} / {expMaxText.text}" + (label != null ? $", label \"{label.text}\"" : "") +
         $"; talent points {Assets.Characters.Player.PlayerTalants.CountTalant}, skill points {Assets.Characters.Player.PlayerSkills.SkillsCount}");
     if (!card.activeSelf) return;
@@ -96,7 +96,7 @@ void BuildWorld()
     hero.tag = "Player";
     var controller = hero.GetComponent<PlayerController>();
     controller.animator = hero.GetComponent<Animator>();
-    controller.materialBase = new Material { name = "Base" };
+    controller.materialBase = hero.GetComponent<SpriteRenderer>().material = new Material { name = "Base" };
     controller.materialLevelUp = new Material { name = "LevelUp" };
     var itemsNear = Make("ItemWorldEnter", null, typeof(Canvas));
     itemsNear.SetActive(false);
@@ -115,6 +115,7 @@ void BuildWorld()
     view.levelText = levelText = Text("TextLevel", canvas);
     view.txtExp = expText = Text("TextExp", canvas);
     view.txtExpMax = expMaxText = Text("TextExpMax", canvas);
+    Make("ExpButton", canvas, typeof(Button)).GetComponent<Button>().onClick.AddPersistentListener(() => view.ClickButtonExp(150));
     view.expBarImg = Make("ExpBar", canvas, typeof(Image)).GetComponent<Image>();
     EngineHost.SetField(view, "canvasTextExp", Make("CanvasTextExp", canvas));
     EngineHost.SetField(view, "objTextLvlExp", Text("TextLvlExp", null));
