@@ -382,7 +382,7 @@ public class GameKeyboards : MonoBehaviour
                 }
                 else
                 {
-                    isKeyboards = false;
+                    // Input stops here (every slot is spent) but the countdown runs on to the time-out.
                 }
             }
         }

@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using static WorldHero;
+
+/// <summary>
+/// The battle scene (2) as the scene file wires it, and the world (1) it is reached from: the hero
+/// meets the monster "Slime", whose Animator also holds the battle clips the battle copies.
+/// </summary>
+public static class BattleScene
+{
+    /// <summary>The newest "damageHP" text each time a clip's "Seen" event ran (they vanish that frame).</summary>
+    public static readonly List<string> Seen = new List<string>();
+
+    /// <summary>Records the damage texts; a clip event placed after the hit.</summary>
+    public class Recorder : MonoBehaviour
+    {
+        private void Seen() => BattleScene.Seen.Add(Object.FindObjectsOfType(typeof(TextMeshProUGUI))
+            .Cast<TextMeshProUGUI>().Last(t => t.name == "damageHP").text);
+    }
+
+    private static readonly List<(System.Reflection.FieldInfo, object)> initial = new();
+
+    /// <summary>
+    /// The scripts' static fields as their initializers set them, taken when the tests load:
+    /// GameTest nulls them and cannot run the initializers again.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Snapshot()
+    {
+        foreach (var type in typeof(PlayerCharacter).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            initial.AddRange(type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public |
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))));
+        }
+    }
+
+    /// <summary>Scenes 0 (empty), 1 (world: hero at the origin, Slime at 0.25 touching it) and 2.</summary>
+    public static void Register()
+    {
+        Seen.Clear();
+        foreach (var (field, value) in initial)
+        {
+            field.SetValue(null, value is System.Collections.ICollection ? System.Activator.CreateInstance(value.GetType(), value) : value);
+        }
+        EngineHost.RegisterScene(() => { });
+        EngineHost.RegisterScene(World);
+        EngineHost.RegisterScene(Battle);
+    }
+
+    private static void World()
+    {
+        var hero = Hero(Vector3.zero);
+        Loader();
+        LevelView(hero);
+        var card = ((Canvas)typeof(TriggerEnemy).GetField("ButtleArena", System.Reflection.BindingFlags.NonPublic |
+            System.Reflection.BindingFlags.Instance).GetValue(EncounterCard(hero))).transform;
+        var play = card.gameObject.AddComponent<ClickPlay>();
+        play.Next_Game = 2;
+        card.Find("Fight").GetComponent<Button>().onClick.AddPersistentListener(play.Click);
+        Enemy("Slime", new Vector3(0.25f, 0, 0)).GetComponent<Animator>().runtimeAnimatorController =
+            new RuntimeAnimatorController().AddClip("isAttack", true, "AttackPlayer", "Seen", "AttackPlayerEnd", "PerehodNaPlayer");
+    }
+
+    /// <summary>Writes the enemy save as Menu.QuitScene does, with one record for Slime.</summary>
+    public static void SaveSlime(float health, float attack, float defense, float intellect = 0) =>
+        BinarySerializer.SerializeEnemy(new DataEnemySerializer { EnemiesAll = { new DataEnemySerializer.DataEnemy {
+            PrefabName = "Slime", Name = "Генадий(Слизь)", Health = health, HealthMax = 60, Attack = attack,
+            Defense = defense, Speed = 1, Intellect = intellect, Exp = 15, X = 0.25f } } });
+
+    /// <summary>Loads the world, touches the slime and clicks Fight: the battle is on, the player's turn.</summary>
+    public static GameKeyboards Enter()
+    {
+        EngineHost.LoadScene(1);
+        EngineHost.RunFrame();
+        EngineHost.Click(GameObject.Find("Fight"));
+        EngineHost.RunFrame();
+        return (GameKeyboards)Object.FindObjectsOfType(typeof(GameKeyboards))[0];
+    }
+
+    public static string Shown(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
+
+    /// <summary>The six shown letters as keys.</summary>
+    public static KeyCode[] Letters() =>
+        Enumerable.Range(1, 6).Select(i => System.Enum.Parse<KeyCode>(Shown($"keyboard{i}Text"))).ToArray();
+
+    private static void Battle()
+    {
+        var game = Obj("GameKeyboards", null, typeof(GameKeyboards)).GetComponent<GameKeyboards>();
+        foreach (var name in new[] { "txtName", "txtAttack", "txtDefense", "txtRatio", "txtTime", "txtKoefCount",
+                     "txtKoefCountMax", "txtHP", "txtHPMax", "txtMana", "txtManaMax", "txtHPEnemy", "txtHPMaxEnemy" })
+        {
+            EngineHost.SetField(game, name, WorldHero.Text(name, game.transform));
+        }
+        foreach (var name in new[] { "hp_strip", "mana_strip", "hp_stripEnemy" })
+        {
+            EngineHost.SetField(game, name, Obj(name, game.transform, typeof(Image)).GetComponent<Image>());
+        }
+        EngineHost.SetField(game, "canvasKoef", Obj("CanvasKoef", null, typeof(Canvas)).GetComponent<Canvas>());
+        EngineHost.SetField(game, "spritePlayer", Sprite("SpritePlayer", -4, typeof(PlayerClass), game));
+        EngineHost.SetField(game, "spriteEnemy", Sprite("SpriteEnemy", 4, typeof(EnemyClass), game));
+        GameObject.Find("SpritePlayer").GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+            .AddClip("isAttack", true, "AttackMonster", "Seen", "AttackMonsterEnd", "PerehodNaEnemy");
+        Obj("Interface_Player", null, typeof(Canvas));
+        Obj("Interface_Enemy", null, typeof(Canvas));
+        Button("ButtonAttack", null, game.ButtonAttack);
+        Button("ButtonDefense+", null, game.ButtonDefence);
+        Button("ButtonRun", null, game.ButtonRun);
+        for (int i = 1; i <= 6; i++)
+        {
+            Obj($"keyboard{i}Image", null, typeof(Image));
+            WorldHero.Text($"keyboard{i}Text", null);
+        }
+
+        var slots = Obj("MagicSlot", null, typeof(MagicSlot)).GetComponent<MagicSlot>();
+        EngineHost.SetField(slots, "gameKeyboard", game);
+        EngineHost.SetField(game, "magicSlot", slots);
+        var casts = new System.Action[] { slots.MagicSlot1, slots.MagicSlot2, slots.MagicSlot3 };
+        for (int i = 1; i <= 3; i++)
+        {
+            var slot = Button($"Slot{i}", slots.transform, casts[i - 1]);
+            slot.gameObject.AddComponent<Image>();
+            var collback = Obj("Collback", slot.transform, typeof(Image));
+            WorldHero.Text("Text", collback.transform);
+            collback.SetActive(false);
+            EngineHost.SetField(slots, $"buttonSlot{i}", slot.gameObject);
+        }
+
+        var icons = Obj("AssetsPFImageMagic", null, typeof(AssetsPFImageMagic)).GetComponent<AssetsPFImageMagic>();
+        Obj("Content", icons.transform);
+        icons.pfImageMagic = Obj("pfImageMagic", Prefabs(), typeof(Image), typeof(DamageMagicEnter)).transform;
+        WorldHero.Text("Rollback", icons.pfImageMagic);
+        Obj("DamageMagicCanvas", null, typeof(Canvas)).tag = "DamageMagicCanvas";
+        WorldHero.Text("DamageMagicText", null).gameObject.tag = "DamageMagicText";
+    }
+
+    private static GameObject Sprite(string name, float x, System.Type relay, GameKeyboards game)
+    {
+        var sprite = Obj(name, null, typeof(SpriteRenderer), typeof(Animator), relay, typeof(Recorder));
+        sprite.transform.position = new Vector3(x, 0, 0);
+        EngineHost.SetField(sprite.GetComponent(relay), "gameKeyboards", game);
+        return sprite;
+    }
+}
