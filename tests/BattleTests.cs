@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static BattleScene;
@@ -13,6 +14,12 @@ public class BattleTests : GameTest
             EngineHost.PressKey(key);
             EngineHost.RunFrame();
         }
+    }
+
+    /// <summary>Runs frames until the battle is over and the world has loaded.</summary>
+    private static void ToWorld()
+    {
+        for (int i = 0; i < 1000 && SceneManager.GetActiveScene().buildIndex == 2; i++) EngineHost.RunFrame();
     }
 
     private static void Click(string name) => EngineHost.Click(GameObject.Find(name));
@@ -71,5 +78,51 @@ public class BattleTests : GameTest
         Assert.Equal("11", Shown("txtMana"));
         Assert.Equal("15", Shown("txtTime"));
         Assert.True(GameObject.Find("ButtonAttack").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void B2_TimedOutFleeCostsHealthAndGivesTheEnemyItsTurnAFinishedOneEscapes()
+    {
+        Register();
+        SaveSlime(60, 2, 0);
+        WorldHero.SavePlayer(p => p.Defense = 0);
+        Enter();
+        Click("ButtonRun");
+        EngineHost.RunFrames(510);
+        Assert.Equal("25", Shown("txtHP"));
+        Assert.Equal("10", Shown("txtMana"));
+
+        Click("ButtonRun");
+        Press(Letters());
+        ToWorld();
+        Assert.Equal(20, PlayerCharacter.Health, 0);
+        Assert.Equal(0.25f, GameObject.FindGameObjectWithTag("Player").transform.position.x);
+    }
+
+    [Fact]
+    public void B3_LostBattleSavesZeroHealthAWonOneLeavesTheCorpseAndShowsTheExp()
+    {
+        Register();
+        SaveSlime(60, 40, 0);
+        WorldHero.SavePlayer(p => p.Defense = 0);
+        Enter();
+        Click("ButtonDefense+");
+        ToWorld();
+        Assert.Equal(0, BinarySerializer.DeserializePlayer().Health);
+        Assert.True(GameObject.Find("Slime").GetComponent<CircleCollider2D>().enabled);
+
+        EngineHost.Reset();
+        Register();
+        SaveSlime(2, 1, 0);
+        WorldHero.SavePlayer(p => { });
+        Enter();
+        Click("ButtonAttack");
+        ToWorld();
+        var slime = GameObject.Find("Slime");
+        Assert.False(slime.GetComponent<CircleCollider2D>().enabled);
+        Assert.True(slime.GetComponent<Animator>().GetBool("isDead"));
+        Assert.Equal(slime.transform.position, GameObject.FindGameObjectWithTag("Player").transform.position);
+        Assert.Equal("+ 15 exp", Shown("TextLvlExp(Clone)"));
+        Assert.Equal(1f, Time.timeScale);
     }
 }
