@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Assets.Characters.Player.PlayerMagic;
 using static BattleScene;
 
 public class BattleTests : GameTest
@@ -21,6 +22,9 @@ public class BattleTests : GameTest
     {
         for (int i = 0; i < 1000 && SceneManager.GetActiveScene().buildIndex == 2; i++) EngineHost.RunFrame();
     }
+
+    private static string Icon(string effect) =>
+        GameObject.Find("DamageMagic" + effect)?.transform.Find("Rollback").GetComponent<TMPro.TextMeshProUGUI>().text;
 
     private static void Click(string name) => EngineHost.Click(GameObject.Find(name));
 
@@ -124,5 +128,84 @@ public class BattleTests : GameTest
         Assert.Equal(slime.transform.position, GameObject.FindGameObjectWithTag("Player").transform.position);
         Assert.Equal("+ 15 exp", Shown("TextLvlExp(Clone)"));
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void B4_SlotsCastSpellsWithStatusIconsAndCooldownsAndAnIconExplainsItsEffect()
+    {
+        Register();
+        SaveSlime(60, 2, 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.DefenceIron; p.Slot3 = MagicType.Fireball; });
+        Enter();
+        Assert.Equal("DefenceIron", GameObject.Find("Slot1").GetComponent<Image>().sprite.name);
+        Assert.Null(GameObject.Find("Slot2"));
+        Click("Slot3");
+        Assert.Equal("- 15 xp", Shown("damageHP"));
+        Assert.Equal("1", Icon("AttackProc"));
+        var cooldown = GameObject.Find("Slot3").transform.Find("Collback");
+        Assert.Equal("3", cooldown.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.False(GameObject.Find("Slot3").GetComponent<Button>().interactable);
+        var hint = GameObject.Find("DamageMagicCanvas").GetComponent<Canvas>();
+        EngineHost.Enter(GameObject.Find("DamageMagicAttackProc"));
+        Assert.True(hint.enabled);
+        Assert.Equal("Атака игрока в несколько раз.\nМгновенное действие.", Shown("DamageMagicText"));
+        EngineHost.Exit(GameObject.Find("DamageMagicAttackProc"));
+        Assert.False(hint.enabled);
+        Click("Slot1");
+        Assert.Equal("20%", Shown("txtDefense"));
+        Assert.Equal("3", Icon("DefenseUpdate"));
+
+        Click("ButtonAttack");
+        EngineHost.RunFrames(751);
+        Assert.Equal("42", Shown("txtHPEnemy"));
+        Assert.Null(Icon("AttackProc"));
+        Assert.Equal("2", Icon("DefenseUpdate"));
+        Assert.Equal("2", cooldown.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(2 / 3f, cooldown.GetComponent<Image>().fillAmount, 4);
+    }
+
+    [Fact]
+    public void B4_FreezingSkipsTheEnemyTurnsThenTheEnemyActsAgain()
+    {
+        Register();
+        SaveSlime(60, 2, 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.AbsoluteZero; });
+        Enter();
+        Click("Slot1");
+        Assert.Equal(Color_UI.ColorGameFreezing, GameObject.Find("SpriteEnemy").GetComponent<SpriteRenderer>().color);
+        for (int turn = 1; turn <= 3; turn++)
+        {
+            Click("ButtonAttack");
+            EngineHost.RunFrames(751);
+        }
+        Assert.Equal(4, Seen.Count);
+        Assert.Equal("28", Shown("txtHP"));
+        Assert.Equal(Color_UI.ColorGameOriginPerson, GameObject.Find("SpriteEnemy").GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void B4_HealingStopsAtTheMaximumAndTimedBonusesEndWithTheirSteps()
+    {
+        Register();
+        SaveSlime(60, 2, 0);
+        WorldHero.SavePlayer(p => { p.Health = 25; p.Slot1 = MagicType.Health1; p.Slot2 = MagicType.SwordAsura; p.Slot3 = MagicType.LoversSun; });
+        Enter();
+        Click("Slot1");
+        Click("Slot2");
+        Click("Slot3");
+        Assert.Equal("9", Shown("txtAttack"));
+        Assert.Equal("45%", Shown("txtDefense"));
+        Assert.Equal("5%", Shown("txtRatio"));
+        EngineHost.RunFrame();
+        Assert.Equal("30", Shown("txtHP"));
+        Click("ButtonDefense+");
+        EngineHost.RunFrames(751);
+        Assert.Equal("1", Icon("KoefUp"));
+        Click("ButtonDefense+");
+        EngineHost.RunFrames(751);
+        Assert.Null(Icon("AttackUpdate"));
+        Assert.Equal("3", Shown("txtAttack"));
+        Assert.Equal("25%", Shown("txtDefense"));
+        Assert.Equal("0%", Shown("txtRatio"));
     }
 }
