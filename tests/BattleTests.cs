@@ -208,4 +208,22 @@ public class BattleTests : GameTest
         Assert.Equal("25%", Shown("txtDefense"));
         Assert.Equal("0%", Shown("txtRatio"));
     }
+
+    [Fact]
+    public void B1_DefenceBlocksBothWaysAndADefenceRoundCapsItAt70Percent()
+    {
+        Register();
+        SaveSlime(60, 2, 1);
+        WorldHero.SavePlayer(p => p.Defense = 1);
+        Enter();
+        Click("ButtonAttack");
+        EngineHost.RunFrames(751);
+        Assert.Equal(new[] { "Блок", "Блок" }, Seen);
+        Assert.Equal("60", Shown("txtHPEnemy"));
+        Assert.Equal("30", Shown("txtHP"));
+        Assert.Equal("100%", Shown("txtDefense"));
+        Click("ButtonDefense+");
+        EngineHost.RunFrames(751);
+        Assert.Equal("70%", Shown("txtDefense"));
+    }
 }
