@@ -148,4 +148,62 @@ public class TraderTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(Img(4), WorldBag.Sprite(WorldBag.Cell(inv, 0)));
     }
+
+    private void Shows(int n, int id, string count)
+    {
+        Assert.Equal(Img(id), WorldBag.Sprite(WorldBag.Cell(inv, n)));
+        Assert.Equal(count, WorldBag.Count(WorldBag.Cell(inv, n)));
+    }
+
+    [Fact]
+    public void W12_RecipeBlockedWhileShort_DropOnAFullCellSwaps_ClickTakesBack()
+    {
+        OpenTrader();
+        Drop(4, 0);
+        var rows = new[] { "Herb 8 Kulta 16 Выбрано", "Herb 5 HealthPotion  Выбрать", "Herb 10 ManaPotion  Недоступно" };
+        Assert.Equal(rows, Rows());
+        ClickRow(2);
+        EngineHost.RunFrame();
+        Assert.Equal(rows, Rows());
+
+        Drop(3, 0);
+        Assert.Equal(Img(2), cells[0].sprite);
+        Assert.Equal("10", counts[0].text);
+        Shows(3, 1, "8");
+        Assert.Equal(new[] { "ManaCrystal 10 Kulta 50 Выбрано" }, Rows());
+
+        EngineHost.Click(cells[0].gameObject);
+        EngineHost.RunFrame();
+        Assert.Equal(Img(0), cells[0].sprite);
+        Shows(4, 2, "10");
+        Assert.Empty(Rows());
+    }
+
+    [Fact]
+    public void W12_ExchangeTypeOpensExtraCells_ClosingGivesTheirItemsBack()
+    {
+        OpenTrader();
+        Drop(2, 0);
+        Drop(1, 1);
+        Drop(3, 0);
+        Assert.Equal(Img(2), cells[0].sprite);
+        Assert.True(cells[1].gameObject.activeSelf);
+        Assert.False(cells[2].gameObject.activeSelf);
+        Assert.Equal(Color_UI.ColorChangeTraderImageActiveOff, GameObject.Find("CellSecondary2").GetComponent<Image>().color);
+
+        Drop(3, 0);
+        Assert.Equal(Img(6), cells[0].sprite);
+        Assert.True(cells[2].gameObject.activeSelf);
+        Shows(3, 2, "10");
+
+        Drop(0, 0);
+        Assert.False(cells[1].gameObject.activeSelf || cells[2].gameObject.activeSelf);
+        Shows(0, 6, "");
+        Shows(1, 4, "2");
+
+        EngineHost.PressKey(KeyCode.G);
+        EngineHost.RunFrame();
+        Shows(2, 1, "15");
+        Assert.Equal(1, Time.timeScale);
+    }
 }
