@@ -126,10 +126,10 @@ public class TriggerDropTrader : MonoBehaviour, IPointerClickHandler
   {
     inventory = GetInventories();
     itemInfo = Resources.LoadAll<ItemInfo>("Item");
-    // If the recorded slot has been filled since, the item goes to the first free slot, after one
-    // sorting pass if none is free; with still no room it returns false and the cell keeps its
-    // item.
-    if (inventory[0].InventoryList[id].IdInventory != 0)
+    // If no slot was found (-1) or the recorded slot has been filled since, the item goes to the
+    // first free slot, after one sorting pass if none is free; with still no room it returns false
+    // and the cell keeps its item.
+    if (id < 0 || inventory[0].InventoryList[id].IdInventory != 0)
     {
       id = InventoryAddInEmpty();
       if (id == -1)

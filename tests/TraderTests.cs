@@ -206,4 +206,21 @@ public class TraderTests : GameTest
         Shows(2, 1, "15");
         Assert.Equal(1, Time.timeScale);
     }
+
+    [Fact]
+    public void W12_ClosingWithAFullBagSortsItForRoomAndRestoresTime()
+    {
+        var bag = Resources.Load<Inventory>("Inventory").InventoryList;
+        for (int n = 5; n < 20; n++) bag[n] = new ItemInventoryInfo { IdInventory = 6, Count = 1, ItemObject = Resources.LoadAll<ItemInfo>("Item")[6] };
+        OpenTrader();
+        Drop(0, 0);
+        ClickRow(1);
+        EngineHost.Click(exchange.gameObject);
+        EngineHost.PressKey(KeyCode.G);
+        EngineHost.RunFrame();
+        Assert.False(screen.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+        Shows(0, 4, "3");
+        Shows(1, 1, "10");
+    }
 }
