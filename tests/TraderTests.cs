@@ -7,7 +7,6 @@ using Xunit;
 
 public class TraderTests : GameTest
 {
-    private TraderCenterExchange center;
     private ChangeTraderDeal deal;
     private GameObject screen, content;
     private readonly Image[] cells = new Image[3];
@@ -26,7 +25,7 @@ public class TraderTests : GameTest
     private void Trader(InventoryPlayer bag, Keyboard keys)
     {
         var empty = Resources.LoadAll<ItemInfo>("Item")[0].Img;
-        center = Add<TraderCenterExchange>("Trader", null);
+        var center = Add<TraderCenterExchange>("Trader", null);
         center.transform.position = new Vector3(1.5f, 0, 0);
         center.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
         screen = Make("CanvasEnterTrader", null, typeof(Canvas));
@@ -95,6 +94,12 @@ public class TraderTests : GameTest
 
     private static Sprite Img(int id) => Resources.LoadAll<ItemInfo>("Item")[id].Img;
 
+    private void Shows(int n, int id, string count)
+    {
+        Assert.Equal(Img(id), WorldBag.Sprite(WorldBag.Cell(inv, n)));
+        Assert.Equal(count, WorldBag.Count(WorldBag.Cell(inv, n)));
+    }
+
     /// <summary>Picks bag cell n up and drops it on trade cell i.</summary>
     private void Drop(int n, int i)
     {
@@ -119,20 +124,21 @@ public class TraderTests : GameTest
         Assert.Equal(Color_UI.ColorChangeTraderNonInvisible, GameObject.Find("IconG").GetComponent<Image>().color);
         Assert.Equal(Color_UI.ColorChangeTraderInvisible, GameObject.Find("IconI").GetComponent<Image>().color);
         Assert.Null(GameObject.Find("InventoryPath"));
+        Assert.Equal(-300, GameObject.Find("InventoryBack").transform.localPosition.x);
         Assert.True(screen.activeSelf && WorldBag.Panel(inv).activeSelf);
         Assert.Equal(0, Time.timeScale);
 
         Drop(0, 0);
         Assert.Equal(Img(1), cells[0].sprite);
         Assert.Equal("15", counts[0].text);
-        Assert.Equal(Img(0), WorldBag.Sprite(WorldBag.Cell(inv, 0)));
+        Shows(0, 0, "");
         Assert.Equal(new[] { "Herb 15 Kulta 30 Выбрано", "Herb 5 HealthPotion  Выбрать", "Herb 10 ManaPotion  Выбрать" }, Rows());
 
         ClickRow(1);
         EngineHost.Click(exchange.gameObject);
         EngineHost.RunFrame();
         Assert.Equal("10", counts[0].text);
-        Assert.Equal(Img(4), WorldBag.Sprite(WorldBag.Cell(inv, 0)));
+        Shows(0, 4, "");
         Assert.Equal(new[] { "Herb 10 Kulta 20 Выбрать", "Herb 5 HealthPotion  Выбрано", "Herb 10 ManaPotion  Выбрать" }, Rows());
 
         ClickRow(0);
@@ -146,13 +152,7 @@ public class TraderTests : GameTest
         EngineHost.RunFrame();
         Assert.False(screen.activeSelf || WorldBag.Panel(inv).activeSelf);
         Assert.Equal(1, Time.timeScale);
-        Assert.Equal(Img(4), WorldBag.Sprite(WorldBag.Cell(inv, 0)));
-    }
-
-    private void Shows(int n, int id, string count)
-    {
-        Assert.Equal(Img(id), WorldBag.Sprite(WorldBag.Cell(inv, n)));
-        Assert.Equal(count, WorldBag.Count(WorldBag.Cell(inv, n)));
+        Shows(0, 4, "");
     }
 
     [Fact]
