@@ -45,6 +45,8 @@ public class Menu : MonoBehaviour
     public void Load()
     {
         Debug.Log("Load...");
+        Resume();
+        SceneManager.LoadScene(1);
     }
 
     public void QuitScene()
@@ -67,6 +69,7 @@ public class Menu : MonoBehaviour
         dataEnemySerializer.SaveChanges(obsEnemy);
 
         BinarySerializer.SerializeEnemy(dataEnemySerializer);
+        GameIsPaused = false;
         SceneManager.LoadScene(0);
     }
 }

@@ -38,10 +38,17 @@ public static class WorldHero
         return holder.transform;
     }
 
-    /// <summary>Empty main menu (0) and battle (2) scenes around the given world scene (1).</summary>
+    /// <summary>
+    /// The main menu (0: only the button Play with ClickPlay) and an empty battle scene (2) around
+    /// the given world scene (1).
+    /// </summary>
     public static void Scenes(Action world)
     {
-        EngineHost.RegisterScene(() => { });
+        EngineHost.RegisterScene(() =>
+        {
+            var play = Obj("Play", null, typeof(ClickPlay), typeof(Button));
+            play.GetComponent<Button>().onClick.AddPersistentListener(play.GetComponent<ClickPlay>().Click);
+        });
         EngineHost.RegisterScene(world);
         EngineHost.RegisterScene(() => { });
     }
@@ -175,7 +182,8 @@ public static class WorldHero
     /// <summary>
     /// ItemAssets with the world item prefab (ItemWorld, sprite, trigger, tag ItemsWorld, child
     /// Text), the nearby-row prefab (tag ItemsEnter; ImageBack, ImageItem, TextItem, TextItemName,
-    /// N) and the holder ItemWorldMir that spawned items go under.
+    /// N) and the holder ItemWorldMir that spawned items go under. Build it before LoadingSceneGame,
+    /// whose Awake spawns drops through ItemAssets.Instance.
     /// </summary>
     public static ItemAssets ItemAssets()
     {
