@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -19,14 +20,24 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Reset();
         Application.dataPath = DataPath;
-        foreach (var type in typeof(PlayerCharacter).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        var types = typeof(PlayerCharacter).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToList();
+        foreach (var field in types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
         {
-            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-            }
-            type.TypeInitializer?.Invoke(null, null);
+            if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
         }
+        foreach (var initializer in types.Select(t => t.TypeInitializer).Where(i => i != null)) Rerun(initializer);
+    }
+
+    /// <summary>Runs a static initializer again (reflection runs each only once).</summary>
+    private static void Rerun(ConstructorInfo initializer)
+    {
+        var call = new DynamicMethod("", null, null, typeof(GameTest).Module, true);
+        var il = call.GetILGenerator();
+        il.Emit(OpCodes.Ldc_I8, (long)initializer.MethodHandle.GetFunctionPointer());
+        il.Emit(OpCodes.Conv_I);
+        il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, null, null);
+        il.Emit(OpCodes.Ret);
+        call.Invoke(null, null);
     }
 
     public void Dispose() => Directory.Delete(DataPath, true);
