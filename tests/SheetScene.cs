@@ -11,12 +11,31 @@ using static Assets.Characters.Player.PlayerSkills;
 /// <summary>The world's character sheet as the scene file holds it: tabs, stats, skill and magic trees.</summary>
 public abstract class SheetScene : GameTest
 {
+    /// <summary>
+    /// GameTest's reflective call of each type initializer does not run it again on .NET 10, so the
+    /// static fields with initializers (Color_UI, TabsSkills.isActivateCanvas, ...) stay zero/null
+    /// from the second test on; the initializers are called here through their code pointer.
+    /// </summary>
+    protected SheetScene()
+    {
+        foreach (var init in typeof(PlayerCharacter).Assembly.GetTypes().Select(t => t.TypeInitializer).Where(i => i != null))
+        {
+            var call = new System.Reflection.Emit.DynamicMethod("", null, null, typeof(SheetScene).Module, true);
+            var il = call.GetILGenerator();
+            il.Emit(System.Reflection.Emit.OpCodes.Ldc_I8, (long)init.MethodHandle.GetFunctionPointer());
+            il.Emit(System.Reflection.Emit.OpCodes.Conv_I);
+            il.EmitCalli(System.Reflection.Emit.OpCodes.Calli, CallingConventions.Standard, null, null, null);
+            il.Emit(System.Reflection.Emit.OpCodes.Ret);
+            call.Invoke(null, null);
+        }
+    }
+
     private const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     private static readonly Dictionary<string, GameObject> named = new();
     /// <summary>The scene's object of that name, active or not.</summary>
     protected static GameObject Obj(string name) => named[name];
-    private static GameObject M(string name, Transform parent, params Type[] types)
+    private static GameObject M(string name, Transform parent = null, params Type[] types)
     {
         var o = Make(name, parent, types);
         named.TryAdd(name, o);
@@ -74,6 +93,17 @@ public abstract class SheetScene : GameTest
             prefabs.gameObject.SetActive(false);
             var specific = M("CanvasSpecific", null, typeof(Canvas));
             var stats = Script<SpecificationsInterface>("Specifications", null, ("canvasSpecific", specific.GetComponent<Canvas>()));
+            var help = M("CanvasHelp", specific.transform, typeof(Canvas)).GetComponent<Canvas>();
+            foreach (var n in new[] { "Attack", "Defence", "Mana", "Intellect", "Lucky" })
+            {
+                Obj(n.ToLower() + "Button").GetComponent<Button>().onClick.AddPersistentListener(Call(stats, n + "Upgrade"));
+                var row = M("Row" + n, specific.transform, typeof(MouseEnterAndExit)).GetComponent<MouseEnterAndExit>();
+                EngineHost.SetField(row, "canvasSpecificHelp", help);
+                row.onPointerEnter.AddPersistentListener(Call(stats, "MouseEventEnterCharacter" + n));
+            }
+            Button("ButtonReset", specific.transform, stats.ResetUpgrade);
+            Button("ButtonEnter", specific.transform, stats.EnterUpgrade);
+            M("TextQuit", specific.transform, typeof(TextMeshProUGUI), typeof(MouseOverColor));
             var skills = M("Skills", null, typeof(ScillsInterface)).GetComponent<ScillsInterface>();
             var canvas = M("CanvasSkills", skills.transform, typeof(Canvas)).transform;
             var tip = Script<ToolTipManager>("ToolTip", canvas);
@@ -117,6 +147,9 @@ public abstract class SheetScene : GameTest
         EngineHost.LoadScene(1);
         EngineHost.RunFrame();
     }
+
+    private static UnityEngine.Events.UnityAction Call(object target, string method) =>
+        (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method);
 
     private static Transform Nodes(Component tree, string group)
     {

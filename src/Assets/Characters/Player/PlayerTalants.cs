@@ -108,22 +108,22 @@ namespace Assets.Characters.Player
         }
         /// <summary>
         /// Selects a stat by n (1 attack, 2 defence, 3 mana, 4 intellect, 5 luck). It is true when
-        /// level+1 is no more than countTalant, and any other n gives false. It does not check the
+        /// the stat's talent cost is no more than countTalant, and any other n gives false. It does not check the
         /// caps above.
         /// </summary>
         public static bool IsLevelUpgrade(int n, int countTalant)
         {
             switch (n)
             {
-                case 1: if (lvlAttack + 1 <= countTalant) return true;
+                case 1: if (LvlAttack.Item3 <= countTalant) return true;
                     break;
-                case 2: if (lvlDefence + 1 <= countTalant) return true;
+                case 2: if (LvlDefence.Item3 <= countTalant) return true;
                     break;
-                case 3: if (lvlMana + 1 <= countTalant) return true;
+                case 3: if (LvlMana.Item3 <= countTalant) return true;
                     break;
-                case 4: if (lvlIntellect + 1 <= countTalant) return true;
+                case 4: if (LvlIntellect.Item3 <= countTalant) return true;
                     break;
-                case 5: if (lvlLucky + 1 <= countTalant) return true;
+                case 5: if (LvlLucky.Item3 <= countTalant) return true;
                     break;
             }
             return false;
