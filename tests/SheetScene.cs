@@ -111,6 +111,8 @@ public abstract class SheetScene : GameTest
             var monster = Script<TreeMonsterSkills>("MonsterTree", canvas);
             var magic = Script<TreeMagicSkills>("MagicTree", canvas, ("pfNumberSlot", M("NumberSlot", prefabs, typeof(Image)).transform));
             foreach (var tree in new Component[] { common, monster, magic }) tree.gameObject.AddComponent<Canvas>();
+            Obj("buttonPrice").GetComponent<Button>().onClick.AddPersistentListener(magic.ByMagic);
+            Obj("buttonUse").GetComponent<Button>().onClick.AddPersistentListener(magic.UseSlotMagic);
             foreach (var type in Enum.GetValues<SkillType>().Skip(1))
             {
                 var node = M($"{type}", Nodes(type < SkillType.MonsterBoost ? common : monster, "Skills"), typeof(Image), typeof(ToolTip));

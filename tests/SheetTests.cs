@@ -103,3 +103,106 @@ public class SheetStatsTests : SheetScene
         Assert.Equal(Color.white, Obj("TextQuit").GetComponent<TMPro.TextMeshProUGUI>().color);
     }
 }
+
+public class SheetTreeTests : SheetScene
+{
+    private static readonly Color Grey = Color_UI.ColorSkillsCanUnlocked;
+    private static string Help => Text(One<ToolTipManager>(), "txtHelpSkills");
+    private static void TapAll(string names) { foreach (var n in names.Split()) Tap(Obj(n)); }
+
+    [Fact]
+    public void C3_SkillTreesColourNodesAndUnlockWithEachRefusal()
+    {
+        (PlayerCharacter.HealthMax, PlayerSkills.SkillsCount) = (30, 1);
+        LoadSheet();
+        TapAll("ButtonSkills ButtonCommon");
+        Assert.Equal(Grey, Tint(Obj("MaxHP_1")));
+        Assert.Equal(Color.red, Tint(Obj("MaxHP_2").transform.Find("ImageLine0").gameObject));
+        EngineHost.Enter(Obj("MaxHP_2"));
+        Assert.Equal(("Навык MaxHP_2", "Заблокирован"), (Text(One<ToolTipManager>(), "txtNameSkills"), Text(One<ToolTipManager>(), "txtStatusSkills")));
+        Tap(Obj("MaxHP_2"));
+        Assert.Equal("Навык заблокирован!\n\rРазблокируйте предыдущие навыки!", Help);
+
+        Tap(Obj("MaxHP_1"));
+        Assert.Equal((80f, 80f), (PlayerCharacter.HealthMax, PlayerCharacter.Health));
+        Assert.Equal(("Разблокирован", "0"), (Text(One<ToolTipManager>(), "txtStatusSkills"), Text(One<TreeCommonSkills>(), "skillsPoint")));
+        Assert.Equal((Color.white, Grey), (Tint(Obj("MaxHP_1")), Tint(Obj("MaxHP_2"))));
+        Tap(Obj("MaxHP_1"));
+        Assert.Equal("Навык уже разблокирован!", Help);
+        Tap(Obj("MaxHP_2"));
+        Assert.Equal("Не хватает очков навыков!", Help);
+
+        Tap(Obj("ButtonMonster"));
+        Assert.Equal((Grey, Color.red), (Tint(Obj("MonsterBoost")), Tint(Obj("MonsterWeakeningAttack"))));
+    }
+
+    [Fact]
+    public void C3_SkillsOpenOnlyWhenEveryPrerequisiteIsUnlocked()
+    {
+        (PlayerCharacter.HealthMax, PlayerSkills.SkillsCount) = (30, 100);
+        LoadSheet();
+        TapAll("ButtonSkills ButtonCommon MaxHP_1 MaxHP_2 MaxHPAttack_1");
+        var line = Obj("SelfHealingMax").transform.Find("CanvasImage/ImageLine0").gameObject;
+        Assert.Equal((Color.red, Color.red), (Tint(Obj("SelfHealing")), Tint(line)));
+        TapAll("MaxHPAttack_2 Time_1 Koef_1 Time_2 Koef_2 Speed_1 Intellect_1 Speed_2 Intellect_2");
+        Assert.Equal((Grey, Grey, Color.red), (Tint(Obj("SelfHealing")), Tint(line), Tint(Obj("SelfHealingMax"))));
+        TapAll("SelfHealing DoubleAttack Defense");
+        Assert.Equal((Color.white, Grey, Color.red), (Tint(line), Tint(Obj("TripleAttack")), Tint(Obj("UltiMaximum"))));
+        Assert.Equal((180f, "85"), (PlayerCharacter.HealthMax, Text(One<TreeCommonSkills>(), "skillsPoint")));
+    }
+}
+
+public class SheetMagicTests : SheetScene
+{
+    private static TreeMagicSkills Magic => One<TreeMagicSkills>();
+    private static string Label(string button) => Obj(button).transform.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text;
+    private static Sprite Badge(string spell) => Obj(spell).transform.Find("ImageNumberSlot")?.GetComponent<Image>().sprite;
+    private static void Use(string spell) { Tap(Obj(spell)); Tap(Obj("buttonUse")); }
+
+    [Fact]
+    public void C4_SpellCardBuyingAndEquippingWithANumberBadge()
+    {
+        (PlayerCharacter.Level, PlayerCharacter.Money) = (2, 15);
+        LoadSheet();
+        Tap(Obj("ButtonSkills"));
+        Tap(Obj("ButtonMagic"));
+        Assert.Equal(Color_UI.ColorMagicSlotIsNotOccupied, Tint(Obj("Fireball")));
+        Tap(Obj("Fireball"));
+        Assert.True(Obj("canvasMagicInfo").activeSelf);
+        Assert.Equal(("Огненный шар", "3", "20", "3", "10"), (Text(Magic, "magicName"), Text(Magic, "magicLevel"), Text(Magic, "magicReqirement"), Text(Magic, "magicRollback"), Text(Magic, "magicPrice")));
+        Assert.Equal("Fireball", ((Image)Field(Magic, "imageMagic")).sprite.name);
+        Assert.Equal("AttackProc", Obj("DamageIcons").transform.GetChild(0).GetComponent<Image>().sprite.name);
+        Assert.Equal(("Купить", "Надеть"), (Label("buttonPrice"), Label("buttonUse")));
+        Tap(Obj("buttonUse"));
+        Assert.Equal(PlayerMagic.MagicType.None, PlayerMagic.slot1);
+
+        Tap(Obj("buttonPrice"));
+        Assert.Equal((5, "Куплено", Color.white), (PlayerCharacter.Money, Label("buttonPrice"), Tint(Obj("Fireball"))));
+        Tap(Obj("buttonUse"));
+        Assert.Equal(("Первый слот занят!", "Снять", "number1"), (Text(Magic, "magicDebug"), Label("buttonUse"), Badge("Fireball").name));
+        Tap(Obj("buttonUse"));
+        Assert.Equal(("Предмет снят", "Надеть", null), (Text(Magic, "magicDebug"), Label("buttonUse"), Badge("Fireball")));
+    }
+
+    [Fact]
+    public void C4_SpellsAreBoughtByTheRulesAndFillThreeSlots()
+    {
+        (PlayerCharacter.Level, PlayerCharacter.Money) = (2, 46);
+        LoadSheet();
+        TapAll("ButtonSkills ButtonMagic Lighthing buttonPrice");
+        Assert.Equal(("Разблокируйте, предыдущую магию!", "Купить"), (Text(Magic, "magicDebug"), Label("buttonPrice")));
+        TapAll("Fireball buttonPrice Lighthing buttonPrice");
+        Assert.Equal("Недостаточный уровень!", Text(Magic, "magicDebug"));
+        TapAll("Health1 buttonPrice DefenceIron buttonPrice AbsoluteZero buttonPrice LoversSun buttonPrice");
+        Assert.Equal(("Недостаточно средств", 0), (Text(Magic, "magicDebug"), PlayerCharacter.Money));
+
+        foreach (var spell in new[] { "Fireball", "Health1", "DefenceIron", "AbsoluteZero" }) Use(spell);
+        Assert.Equal(("Нет свободного слота", "Надеть"), (Text(Magic, "magicDebug"), Label("buttonUse")));
+        Assert.Equal(new[] { "number1", "number2", "number3" }, new[] { "Fireball", "Health1", "DefenceIron" }.Select(s => Badge(s).name));
+        Use("Health1");
+        Use("AbsoluteZero");
+        Assert.Equal(("Второй слот занят!", "number2", null), (Text(Magic, "magicDebug"), Badge("AbsoluteZero").name, Badge("Health1")));
+    }
+
+    private static void TapAll(string names) { foreach (var n in names.Split()) Tap(Obj(n)); }
+}
