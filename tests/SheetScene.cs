@@ -2,30 +2,28 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Assets.Characters.Player;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Assets.Characters.Player.PlayerSkills;
 
 /// <summary>The world's character sheet as the scene file holds it: tabs, stats, skill and magic trees.</summary>
 public abstract class SheetScene : GameTest
 {
-    /// <summary>
-    /// GameTest's reflective call of each type initializer does not run it again on .NET 10, so the
-    /// static fields with initializers (Color_UI, TabsSkills.isActivateCanvas, ...) stay zero/null
-    /// from the second test on; the initializers are called here through their code pointer.
-    /// </summary>
+    /// <summary>GameTest's TypeInitializer.Invoke does not rerun static initializers on .NET 10: rerun them.</summary>
     protected SheetScene()
     {
         foreach (var init in typeof(PlayerCharacter).Assembly.GetTypes().Select(t => t.TypeInitializer).Where(i => i != null))
         {
-            var call = new System.Reflection.Emit.DynamicMethod("", null, null, typeof(SheetScene).Module, true);
+            var call = new DynamicMethod("", null, null, typeof(SheetScene).Module, true);
             var il = call.GetILGenerator();
-            il.Emit(System.Reflection.Emit.OpCodes.Ldc_I8, (long)init.MethodHandle.GetFunctionPointer());
-            il.Emit(System.Reflection.Emit.OpCodes.Conv_I);
-            il.EmitCalli(System.Reflection.Emit.OpCodes.Calli, CallingConventions.Standard, null, null, null);
-            il.Emit(System.Reflection.Emit.OpCodes.Ret);
+            il.Emit(OpCodes.Ldc_I8, (long)init.MethodHandle.GetFunctionPointer());
+            il.Emit(OpCodes.Conv_I);
+            il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, null, null);
+            il.Emit(OpCodes.Ret);
             call.Invoke(null, null);
         }
     }
@@ -46,15 +44,18 @@ public abstract class SheetScene : GameTest
     protected static Color Tint(GameObject o) => o.GetComponent<Image>().color;
     protected static T One<T>() where T : Component => (T)UnityEngine.Object.FindObjectsOfType(typeof(T)).Single();
 
-    /// <summary>Clicks the object, then runs a frame.</summary>
-    protected static void Tap(GameObject o) { EngineHost.Click(o); EngineHost.RunFrame(); }
+    /// <summary>Clicks each named object, running a frame after each click.</summary>
+    protected static void Tap(string names)
+    {
+        foreach (var n in names.Split()) { EngineHost.Click(Obj(n)); EngineHost.RunFrame(); }
+    }
 
     /// <summary>A button object (Image, Button and a "Text" label) whose click calls the action.</summary>
-    protected static GameObject Button(string name, Transform parent, Action click = null)
+    protected static GameObject Button(string name, Transform parent, UnityAction click = null)
     {
         var o = M(name, parent, typeof(Image), typeof(Button));
         M("Text", o.transform, typeof(TextMeshProUGUI));
-        if (click != null) o.GetComponent<Button>().onClick.AddPersistentListener(() => click());
+        if (click != null) o.GetComponent<Button>().onClick.AddPersistentListener(click);
         return o;
     }
 
@@ -150,8 +151,8 @@ public abstract class SheetScene : GameTest
         EngineHost.RunFrame();
     }
 
-    private static UnityEngine.Events.UnityAction Call(object target, string method) =>
-        (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method);
+    private static UnityAction Call(object target, string method) =>
+        (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method);
 
     private static Transform Nodes(Component tree, string group)
     {

@@ -10,27 +10,24 @@ public class SheetTests : SheetScene
     public void C1_TabsShowTheStatsOrSkillsCanvasAndCloseAll()
     {
         LoadSheet();
-        Tap(Obj("ButtonSpecific"));
+        Tap("ButtonSpecific");
         Assert.True(Obj("CanvasSpecific").activeSelf);
         Assert.Equal(Color.green, Tint(Obj("ButtonSpecific")));
 
-        Tap(Obj("ButtonSkills"));
+        Tap("ButtonSkills");
         Assert.False(Obj("CanvasSpecific").activeSelf);
         Assert.Equal(Color.white, Tint(Obj("ButtonSpecific")));
         Assert.Equal(Color.green, Tint(Obj("ButtonSkills")));
-        Tap(Obj("ButtonCommon"));
+        Tap("ButtonCommon");
         EngineHost.Enter(Obj("MaxHP_1"));
         Assert.True(Obj("ToolTip").activeSelf);
 
-        Tap(Obj("ButtonSkills"));
+        Tap("ButtonSkills");
         Assert.False(Obj("CanvasSkills").activeSelf);
         Assert.False(Obj("ToolTip").activeSelf);
         Assert.False(Obj("CommonTree").activeSelf);
     }
-}
 
-public class SheetStatsTests : SheetScene
-{
     private static SpecificationsInterface Stats => One<SpecificationsInterface>();
 
     [Fact]
@@ -39,7 +36,7 @@ public class SheetStatsTests : SheetScene
         (PlayerCharacter.Attack, PlayerCharacter.Defense, PlayerCharacter.Mana, PlayerCharacter.ManaMax) = (3, 0.15f, 10, 15);
         (PlayerCharacter.Intellect, PlayerCharacter.Lucky, PlayerTalants.CountTalant) = (5, 15, 4);
         LoadSheet();
-        Tap(Obj("ButtonSpecific"));
+        Tap("ButtonSpecific");
         Assert.Equal("4", Text(Stats, "txtTalant"));
         Assert.Equal(new[] { "3", "4", "15%", "16%", "10", "15", "5", "6", "15%", "20%" }, new[] { "Attack", "Defence", "Mana", "Intellect", "Lucky" }
             .SelectMany(n => new[] { Text(Stats, $"txt{n}Prev"), Text(Stats, $"txt{n}Next") }));
@@ -47,20 +44,20 @@ public class SheetStatsTests : SheetScene
         Assert.Equal(("1 уровень", "3", "Мана"), (Text(Stats, "txtLevelCharacter"), Text(Stats, "txtLevelCharacterPrice"), Text(Stats, "txtTypeCharacter")));
         Assert.StartsWith("Мана - ", Text(Stats, "txtDescriptionCharacter"));
 
-        Tap(Obj("manaButton"));
+        Tap("manaButton");
         Assert.Equal(("1", "15", "MAX"), (Text(Stats, "txtTalant"), Text(Stats, "txtManaPrev"), Text(Stats, "txtManaNext")));
         Assert.False(Obj("manaButton").GetComponent<Button>().interactable);
         Assert.Equal(Color.white, Tint(Obj("attackButton")));
         Assert.Equal(Color.red, Tint(Obj("intellectButton")));
-        Tap(Obj("intellectButton"));
+        Tap("intellectButton");
         Assert.Equal(("1", "5"), (Text(Stats, "txtTalant"), Text(Stats, "txtIntellectPrev")));
 
-        Tap(Obj("ButtonReset"));
+        Tap("ButtonReset");
         Assert.Equal(("4", "10", "15"), (Text(Stats, "txtTalant"), Text(Stats, "txtManaPrev"), Text(Stats, "txtManaNext")));
         Assert.True(Obj("manaButton").GetComponent<Button>().interactable);
-        Tap(Obj("attackButton"));
+        Tap("attackButton");
         Assert.Equal(3, PlayerCharacter.Attack);
-        Tap(Obj("ButtonEnter"));
+        Tap("ButtonEnter");
         Assert.Equal((4f, 10, 3), (PlayerCharacter.Attack, PlayerCharacter.Mana, PlayerTalants.CountTalant));
         Assert.Equal(("4", "5"), (Text(Stats, "txtAttackPrev"), Text(Stats, "txtAttackNext")));
     }
@@ -71,8 +68,8 @@ public class SheetStatsTests : SheetScene
         (PlayerCharacter.Attack, PlayerCharacter.Defense, PlayerCharacter.Intellect, PlayerCharacter.Lucky) = (3, 0.15f, 5, 15);
         PlayerTalants.CountTalant = 1000;
         LoadSheet();
-        Tap(Obj("ButtonSpecific"));
-        void Upgrade(string stat, int times) { for (int i = 0; i < times; i++) Tap(Obj(stat + "Button")); }
+        Tap("ButtonSpecific");
+        void Upgrade(string stat, int times) => Tap(string.Join(" ", Enumerable.Repeat(stat + "Button", times)));
         Upgrade("attack", 9);
         Assert.Equal(("10 уровень", "4", "982"), (Text(Stats, "txtLevelCharacter"), Text(Stats, "txtLevelCharacterPrice"), Text(Stats, "txtTalant")));
         Assert.Equal(("15", "18"), (Text(Stats, "txtAttackPrev"), Text(Stats, "txtAttackNext")));
@@ -90,7 +87,7 @@ public class SheetStatsTests : SheetScene
     public void C5_HoverShowsTheHelpCanvasAndTintsTheText()
     {
         LoadSheet();
-        Tap(Obj("ButtonSpecific"));
+        Tap("ButtonSpecific");
         EngineHost.Enter(Obj("RowLucky"));
         Assert.True(Obj("CanvasHelp").activeSelf);
         Assert.Equal("Удача", Text(Stats, "txtTypeCharacter"));
@@ -102,37 +99,33 @@ public class SheetStatsTests : SheetScene
         EngineHost.Exit(Obj("TextQuit"));
         Assert.Equal(Color.white, Obj("TextQuit").GetComponent<TMPro.TextMeshProUGUI>().color);
     }
-}
 
-public class SheetTreeTests : SheetScene
-{
     private static readonly Color Grey = Color_UI.ColorSkillsCanUnlocked;
     private static string Help => Text(One<ToolTipManager>(), "txtHelpSkills");
-    private static void TapAll(string names) { foreach (var n in names.Split()) Tap(Obj(n)); }
 
     [Fact]
     public void C3_SkillTreesColourNodesAndUnlockWithEachRefusal()
     {
         (PlayerCharacter.HealthMax, PlayerSkills.SkillsCount) = (30, 1);
         LoadSheet();
-        TapAll("ButtonSkills ButtonCommon");
+        Tap("ButtonSkills ButtonCommon");
         Assert.Equal(Grey, Tint(Obj("MaxHP_1")));
         Assert.Equal(Color.red, Tint(Obj("MaxHP_2").transform.Find("ImageLine0").gameObject));
         EngineHost.Enter(Obj("MaxHP_2"));
         Assert.Equal(("Навык MaxHP_2", "Заблокирован"), (Text(One<ToolTipManager>(), "txtNameSkills"), Text(One<ToolTipManager>(), "txtStatusSkills")));
-        Tap(Obj("MaxHP_2"));
+        Tap("MaxHP_2");
         Assert.Equal("Навык заблокирован!\n\rРазблокируйте предыдущие навыки!", Help);
 
-        Tap(Obj("MaxHP_1"));
+        Tap("MaxHP_1");
         Assert.Equal((80f, 80f), (PlayerCharacter.HealthMax, PlayerCharacter.Health));
         Assert.Equal(("Разблокирован", "0"), (Text(One<ToolTipManager>(), "txtStatusSkills"), Text(One<TreeCommonSkills>(), "skillsPoint")));
         Assert.Equal((Color.white, Grey), (Tint(Obj("MaxHP_1")), Tint(Obj("MaxHP_2"))));
-        Tap(Obj("MaxHP_1"));
+        Tap("MaxHP_1");
         Assert.Equal("Навык уже разблокирован!", Help);
-        Tap(Obj("MaxHP_2"));
+        Tap("MaxHP_2");
         Assert.Equal("Не хватает очков навыков!", Help);
 
-        Tap(Obj("ButtonMonster"));
+        Tap("ButtonMonster");
         Assert.Equal((Grey, Color.red), (Tint(Obj("MonsterBoost")), Tint(Obj("MonsterWeakeningAttack"))));
     }
 
@@ -141,46 +134,42 @@ public class SheetTreeTests : SheetScene
     {
         (PlayerCharacter.HealthMax, PlayerSkills.SkillsCount) = (30, 100);
         LoadSheet();
-        TapAll("ButtonSkills ButtonCommon MaxHP_1 MaxHP_2 MaxHPAttack_1");
+        Tap("ButtonSkills ButtonCommon MaxHP_1 MaxHP_2 MaxHPAttack_1");
         var line = Obj("SelfHealingMax").transform.Find("CanvasImage/ImageLine0").gameObject;
         Assert.Equal((Color.red, Color.red), (Tint(Obj("SelfHealing")), Tint(line)));
-        TapAll("MaxHPAttack_2 Time_1 Koef_1 Time_2 Koef_2 Speed_1 Intellect_1 Speed_2 Intellect_2");
+        Tap("MaxHPAttack_2 Time_1 Koef_1 Time_2 Koef_2 Speed_1 Intellect_1 Speed_2 Intellect_2");
         Assert.Equal((Grey, Grey, Color.red), (Tint(Obj("SelfHealing")), Tint(line), Tint(Obj("SelfHealingMax"))));
-        TapAll("SelfHealing DoubleAttack Defense");
+        Tap("SelfHealing DoubleAttack Defense");
         Assert.Equal((Color.white, Grey, Color.red), (Tint(line), Tint(Obj("TripleAttack")), Tint(Obj("UltiMaximum"))));
         Assert.Equal((180f, "85"), (PlayerCharacter.HealthMax, Text(One<TreeCommonSkills>(), "skillsPoint")));
     }
-}
 
-public class SheetMagicTests : SheetScene
-{
     private static TreeMagicSkills Magic => One<TreeMagicSkills>();
     private static string Label(string button) => Obj(button).transform.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text;
     private static Sprite Badge(string spell) => Obj(spell).transform.Find("ImageNumberSlot")?.GetComponent<Image>().sprite;
-    private static void Use(string spell) { Tap(Obj(spell)); Tap(Obj("buttonUse")); }
+    private static void Use(string spell) => Tap(spell + " buttonUse");
 
     [Fact]
     public void C4_SpellCardBuyingAndEquippingWithANumberBadge()
     {
         (PlayerCharacter.Level, PlayerCharacter.Money) = (2, 15);
         LoadSheet();
-        Tap(Obj("ButtonSkills"));
-        Tap(Obj("ButtonMagic"));
+        Tap("ButtonSkills ButtonMagic");
         Assert.Equal(Color_UI.ColorMagicSlotIsNotOccupied, Tint(Obj("Fireball")));
-        Tap(Obj("Fireball"));
+        Tap("Fireball");
         Assert.True(Obj("canvasMagicInfo").activeSelf);
         Assert.Equal(("Огненный шар", "3", "20", "3", "10"), (Text(Magic, "magicName"), Text(Magic, "magicLevel"), Text(Magic, "magicReqirement"), Text(Magic, "magicRollback"), Text(Magic, "magicPrice")));
         Assert.Equal("Fireball", ((Image)Field(Magic, "imageMagic")).sprite.name);
         Assert.Equal("AttackProc", Obj("DamageIcons").transform.GetChild(0).GetComponent<Image>().sprite.name);
         Assert.Equal(("Купить", "Надеть"), (Label("buttonPrice"), Label("buttonUse")));
-        Tap(Obj("buttonUse"));
+        Tap("buttonUse");
         Assert.Equal(PlayerMagic.MagicType.None, PlayerMagic.slot1);
 
-        Tap(Obj("buttonPrice"));
+        Tap("buttonPrice");
         Assert.Equal((5, "Куплено", Color.white), (PlayerCharacter.Money, Label("buttonPrice"), Tint(Obj("Fireball"))));
-        Tap(Obj("buttonUse"));
+        Tap("buttonUse");
         Assert.Equal(("Первый слот занят!", "Снять", "number1"), (Text(Magic, "magicDebug"), Label("buttonUse"), Badge("Fireball").name));
-        Tap(Obj("buttonUse"));
+        Tap("buttonUse");
         Assert.Equal(("Предмет снят", "Надеть", null), (Text(Magic, "magicDebug"), Label("buttonUse"), Badge("Fireball")));
     }
 
@@ -189,11 +178,11 @@ public class SheetMagicTests : SheetScene
     {
         (PlayerCharacter.Level, PlayerCharacter.Money) = (2, 46);
         LoadSheet();
-        TapAll("ButtonSkills ButtonMagic Lighthing buttonPrice");
+        Tap("ButtonSkills ButtonMagic Lighthing buttonPrice");
         Assert.Equal(("Разблокируйте, предыдущую магию!", "Купить"), (Text(Magic, "magicDebug"), Label("buttonPrice")));
-        TapAll("Fireball buttonPrice Lighthing buttonPrice");
+        Tap("Fireball buttonPrice Lighthing buttonPrice");
         Assert.Equal("Недостаточный уровень!", Text(Magic, "magicDebug"));
-        TapAll("Health1 buttonPrice DefenceIron buttonPrice AbsoluteZero buttonPrice LoversSun buttonPrice");
+        Tap("Health1 buttonPrice DefenceIron buttonPrice AbsoluteZero buttonPrice LoversSun buttonPrice");
         Assert.Equal(("Недостаточно средств", 0), (Text(Magic, "magicDebug"), PlayerCharacter.Money));
 
         foreach (var spell in new[] { "Fireball", "Health1", "DefenceIron", "AbsoluteZero" }) Use(spell);
@@ -204,5 +193,4 @@ public class SheetMagicTests : SheetScene
         Assert.Equal(("Второй слот занят!", "number2", null), (Text(Magic, "magicDebug"), Badge("AbsoluteZero").name, Badge("Health1")));
     }
 
-    private static void TapAll(string names) { foreach (var n in names.Split()) Tap(Obj(n)); }
 }
