@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using Assets.Characters.Player;
 using TMPro;
 using UnityEngine;
@@ -13,21 +12,6 @@ using static Assets.Characters.Player.PlayerSkills;
 /// <summary>The world's character sheet as the scene file holds it: tabs, stats, skill and magic trees.</summary>
 public abstract class SheetScene : GameTest
 {
-    /// <summary>GameTest's TypeInitializer.Invoke does not rerun static initializers on .NET 10: rerun them.</summary>
-    protected SheetScene()
-    {
-        foreach (var init in typeof(PlayerCharacter).Assembly.GetTypes().Select(t => t.TypeInitializer).Where(i => i != null))
-        {
-            var call = new DynamicMethod("", null, null, typeof(SheetScene).Module, true);
-            var il = call.GetILGenerator();
-            il.Emit(OpCodes.Ldc_I8, (long)init.MethodHandle.GetFunctionPointer());
-            il.Emit(OpCodes.Conv_I);
-            il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, null, null);
-            il.Emit(OpCodes.Ret);
-            call.Invoke(null, null);
-        }
-    }
-
     private const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     private static readonly Dictionary<string, GameObject> named = new();
