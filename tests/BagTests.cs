@@ -14,12 +14,12 @@ public class BagTests : GameTest
     /// <summary>The world with the bag side (and what extra adds), started.</summary>
     private void Start(Action extra = null)
     {
-        EngineHost.RegisterScene(() =>
+        WorldHero.Scenes(() =>
         {
             (hero, inv, zone, _) = WorldBag.World();
             extra?.Invoke();
         });
-        EngineHost.LoadScene(0);
+        EngineHost.LoadScene(1);
         EngineHost.RunFrame();
     }
 
@@ -112,8 +112,8 @@ public class BagTests : GameTest
     {
         Start();
         ItemWorld.SpawnItemWorld(new Vector3(3, 0), Item(2), 1);
-        ItemWorld.SpawnItemWorld(new Vector3(0.5f, 0), Item(1), 3);
-        var potions = ItemWorld.SpawnItemWorld(new Vector3(0, 0.5f), Item(5), 2);
+        ItemWorld.SpawnItemWorld(new Vector3(0.3f, 0), Item(1), 3);
+        var potions = ItemWorld.SpawnItemWorld(new Vector3(0, 0.3f), Item(5), 2);
         EngineHost.RunFrame();
         var rows = GameObject.FindGameObjectsWithTag("ItemsEnter");
         Assert.Equal(2, rows.Length);
@@ -124,8 +124,8 @@ public class BagTests : GameTest
         Assert.Equal(Color_UI.ColorItemInfoActive, Back(0));
         Assert.Equal(Color_UI.ColorItemInfoNotActive, Back(1));
 
-        EngineHost.Scroll(GameObject.Find("Scroll"), new Vector2(0, -1));
-        EngineHost.Scroll(GameObject.Find("Scroll"), new Vector2(0, -1));
+        EngineHost.Scroll(GameObject.Find("ItemWorldEnter"), new Vector2(0, -1));
+        EngineHost.Scroll(GameObject.Find("ItemWorldEnter"), new Vector2(0, -1));
         Assert.Equal(Color_UI.ColorItemInfoNotActive, Back(0));
         Assert.Equal(Color_UI.ColorItemInfoActive, Back(1));
         Assert.Equal(40, GameObject.Find("Content").transform.localPosition.y);
@@ -152,7 +152,7 @@ public class BagTests : GameTest
             (cell.IdInventory, cell.Count, cell.ItemObject) = (6, 1, Item(6));
         }
         Start();
-        ItemWorld.SpawnItemWorld(new Vector3(0.5f, 0), Item(1), 3);
+        ItemWorld.SpawnItemWorld(new Vector3(0.3f, 0), Item(1), 3);
         EngineHost.RunFrame();
         var log = new System.IO.StringWriter();
         var console = Console.Out;
@@ -201,7 +201,7 @@ public class BagTests : GameTest
     {
         IntChest chest = null;
         Start(() => chest = WorldBag.Chest("Chest1", new Vector3(1.5f, 0), inv));
-        Walk(1, 8);
+        Walk(1, 10);
         Assert.True(inv.InterfaceIconE.activeSelf);
         Assert.False(inv.InterfaceIconI.activeSelf);
         Shows(0, 1, "15");
@@ -222,7 +222,7 @@ public class BagTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(0, chest.GetComponent<Animator>().GetInteger("Chest"));
 
-        Walk(-1, 8);
+        Walk(-1, 10);
         Assert.True(inv.InterfaceIconI.activeSelf);
         Assert.False(inv.InterfaceIconE.activeSelf);
         Assert.Equal((3, 1), (Saved(5).IdInventory, Saved(5).Count));

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -6,35 +7,17 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The bag-side fragments of the world scene (scene 1), built and wired as the scene file holds
-/// them; call them inside a scene builder. Prefabs sit under an inactive "Prefabs" holder, so they
-/// stay out of the world while their copies are active.
+/// them, on top of the hero-side ones (WorldHero); call them inside a scene builder.
 /// </summary>
 public static class WorldBag
 {
-    public static GameObject Obj(string name, Transform parent = null, params Type[] types)
-    {
-        var obj = new GameObject(name);
-        if (parent != null) obj.transform.SetParent(parent, false);
-        foreach (var type in types) obj.AddComponent(type);
-        return obj;
-    }
+    private static GameObject Obj(string name, Transform parent = null, params Type[] types) => WorldHero.Obj(name, parent, types);
 
     private static GameObject Hidden(string name, Transform parent, params Type[] types)
     {
         var obj = Obj(name, parent, types);
         obj.SetActive(false);
         return obj;
-    }
-
-    /// <summary>A minimal hero "Player" (tag Player): body collider, Rigidbody2D, PlayerController.</summary>
-    public static PlayerController Hero(Vector3 position)
-    {
-        var hero = Obj("Player", null, typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator), typeof(PlayerController));
-        hero.tag = "Player";
-        hero.transform.position = position;
-        var player = hero.GetComponent<PlayerController>();
-        player.animator = hero.GetComponent<Animator>();
-        return player;
     }
 
     /// <summary>
@@ -80,69 +63,32 @@ public static class WorldBag
     public static Sprite Sprite(GameObject cell) => cell.GetComponent<Image>().sprite;
 
     /// <summary>
-    /// ItemAssets with its prefabs: the item in the world (tag ItemsWorld, trigger, sprite, "Text"
-    /// label) and the nearby-list row (tag ItemsEnter: ImageBack, ImageItem, TextItem,
-    /// TextItemName, N); spawned items go under "ItemsWorld".
+    /// Joins the keys (WorldHero.Keys) to the bag, the minimap "MiniMap" and the skills tooltip
+    /// panel, and puts the scroll handler (ContentItemInfoChange) on the nearby-items canvas.
     /// </summary>
-    public static ItemAssets Items()
+    public static Keyboard Keys(Keyboard keys, InventoryPlayer inv)
     {
-        var holder = Hidden("Prefabs", null).transform;
-        var assets = Obj("ItemAssets", null, typeof(ItemAssets)).GetComponent<ItemAssets>();
-        var world = Obj("pfItemWorld", holder, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(ItemWorld));
-        world.tag = "ItemsWorld";
-        world.GetComponent<CircleCollider2D>().isTrigger = true;
-        Obj("Text", world.transform, typeof(TextMeshPro));
-        var row = Obj("pfItemEnter", holder);
-        row.tag = "ItemsEnter";
-        Obj("ImageBack", row.transform, typeof(Image));
-        Obj("ImageItem", row.transform, typeof(Image));
-        foreach (var name in new[] { "TextItem", "TextItemName", "N" }) Obj(name, row.transform, typeof(TextMeshProUGUI));
-        assets.pfItemWorld = world.transform;
-        assets.pfItemEnter = row.transform;
-        assets.itemWorldMir = Obj("ItemsWorld").transform;
-        return assets;
-    }
-
-    /// <summary>
-    /// ZoneItem on the hero, with its canvas "ItemWorldEnter" (hidden) holding the scroll view
-    /// "Scroll" (ContentItemInfoChange) and its "Content".
-    /// </summary>
-    public static ZoneItem Zone(GameObject hero)
-    {
-        var canvas = Hidden("ItemWorldEnter", null, typeof(Canvas));
-        var scroll = Obj("Scroll", canvas.transform, typeof(ContentItemInfoChange));
-        var content = Obj("Content", scroll.transform);
-        var zone = hero.AddComponent<ZoneItem>();
-        EngineHost.SetField(zone, "contentItem", content);
-        EngineHost.SetField(zone, "itemWorldEnter", canvas.GetComponent<Canvas>());
-        EngineHost.SetField(scroll.GetComponent<ContentItemInfoChange>(), "content", content.transform);
-        EngineHost.SetField(scroll.GetComponent<ContentItemInfoChange>(), "zoneItemPlayer", zone);
-        return zone;
-    }
-
-    /// <summary>Keyboard "Keyboard" with the minimap "MiniMap" and the skills tooltip panel.</summary>
-    public static Keyboard Keys(PlayerController player, InventoryPlayer inv, ZoneItem zone)
-    {
-        var keys = Obj("Keyboard", null, typeof(Keyboard)).GetComponent<Keyboard>();
-        keys.player = player;
         keys.inv = inv;
-        keys.zoneItemPlayer = zone;
         keys.inventory = Panel(inv);
         keys.miniMap = Obj("MiniMap", null, typeof(Canvas)).GetComponent<Canvas>();
         EngineHost.SetField(keys, "toolTipPanelSkills", Obj("ToolTipPanelSkills"));
+        var content = (GameObject)typeof(ZoneItem).GetField("contentItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keys.zoneItemPlayer);
+        var scroll = content.transform.parent.gameObject.AddComponent<ContentItemInfoChange>();
+        EngineHost.SetField(scroll, "content", content.transform);
+        EngineHost.SetField(scroll, "zoneItemPlayer", keys.zoneItemPlayer);
         return keys;
     }
 
     /// <summary>
-    /// The hero, bag, item assets, zone and keys of one world scene.
+    /// The world's hero, pause menu, keys and item assets (WorldHero) with the bag joined in.
     /// </summary>
     public static (PlayerController hero, InventoryPlayer inv, ZoneItem zone, Keyboard keys) World()
     {
-        var hero = Hero(Vector3.zero);
+        var hero = WorldHero.Hero(Vector3.zero);
         var inv = Bag(hero.gameObject);
-        Items();
-        var zone = Zone(hero.gameObject);
-        return (hero, inv, zone, Keys(hero, inv, zone));
+        WorldHero.ItemAssets();
+        var keys = Keys(WorldHero.Keys(WorldHero.PauseMenu(), hero), inv);
+        return (hero, inv, keys.zoneItemPlayer, keys);
     }
 
     /// <summary>
