@@ -168,7 +168,8 @@ public class BagTests : GameTest
     [Fact]
     public void W9_KeysIMAndEndAct_NoneWhileTheHeroLevelsUp()
     {
-        Start();
+        LevelView view = null;
+        Start(() => view = WorldHero.LevelView(hero));
         var map = GameObject.Find("MiniMap");
         Press(KeyCode.I);
         Assert.True(WorldBag.Panel(inv).activeSelf);
@@ -179,10 +180,7 @@ public class BagTests : GameTest
         Press(KeyCode.M);
         Assert.False(map.activeSelf);
 
-        var level = new Level();
-        hero.SetLevelSystemAnimation(new LevelAnimation(level));
-        PlayerCharacter.IsExpUpgrade = 50;
-        level.AddExp();
+        view.ClickButtonExp(50);
         while (!hero.isLevelUp) EngineHost.RunFrame();
         foreach (var key in new[] { KeyCode.I, KeyCode.M, KeyCode.End }) Press(key);
         Assert.False(WorldBag.Panel(inv).activeSelf);
