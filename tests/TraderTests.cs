@@ -77,16 +77,16 @@ public class TraderTests : GameTest
     /// and G pressed.</summary>
     private void OpenTrader()
     {
-        EngineHost.RegisterScene(() =>
+        WorldHero.Scenes(() =>
         {
             var world = WorldBag.World();
             inv = world.inv;
             Trader(inv, world.keys);
         });
-        EngineHost.LoadScene(0);
+        EngineHost.LoadScene(1);
         PlayerCharacter.Speed = 5;
         EngineHost.SetAxis("Horizontal", 1);
-        EngineHost.RunFrames(6);
+        EngineHost.RunFrames(10);
         EngineHost.SetAxis("Horizontal", 0);
         EngineHost.PressKey(KeyCode.G);
         EngineHost.RunFrames(2);
