@@ -207,6 +207,8 @@ public class TraderTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
+    /// <summary>Swords fill the bag's free slots, the potion of the deal takes the herbs' slot, so
+    /// G finds no room for the herbs left in the cell until the bag is sorted.</summary>
     [Fact]
     public void W12_ClosingWithAFullBagSortsItForRoomAndRestoresTime()
     {
