@@ -21,32 +21,10 @@ public static class BattleScene
             .Cast<TextMeshProUGUI>().Last(t => t.name == "damageHP").text);
     }
 
-    private static readonly List<(System.Reflection.FieldInfo, object)> initial = new();
-
-    /// <summary>
-    /// The scripts' static fields as their initializers set them, taken when the tests load:
-    /// GameTest nulls them and cannot run the initializers again.
-    /// </summary>
-    [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void Snapshot()
-    {
-        foreach (var type in typeof(PlayerCharacter).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-        {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-            initial.AddRange(type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public |
-                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)
-                .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))));
-        }
-    }
-
     /// <summary>Scenes 0 (empty), 1 (world: hero at the origin, Slime at 0.25 touching it) and 2.</summary>
     public static void Register()
     {
         Seen.Clear();
-        foreach (var (field, value) in initial)
-        {
-            field.SetValue(null, value is System.Collections.ICollection ? System.Activator.CreateInstance(value.GetType(), value) : value);
-        }
         EngineHost.RegisterScene(() => { });
         EngineHost.RegisterScene(World);
         EngineHost.RegisterScene(Battle);
