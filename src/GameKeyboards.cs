@@ -634,7 +634,7 @@ public class GameKeyboards : MonoBehaviour
             {
                 // On a kill, experience is granted and saved with position (0,0,0) before the
                 // scene changes.
-                PlayerCharacter.IsExpUpgrade += enemy.Exp;
+                PlayerCharacter.IsExpUpgrade = enemy.Exp;
                 SaveDataPlayer(new Vector3(0, 0, 0));
 
                 PlayerCharacter.SetExpAnimation(true);

@@ -21,7 +21,7 @@ public static class BattleScene
             .Cast<TextMeshProUGUI>().Last(t => t.name == "damageHP").text);
     }
 
-    /// <summary>Scenes 0 (empty), 1 (world: hero at the origin, Slime at 0.25 touching it) and 2.</summary>
+    /// <summary>Scenes 0 (empty), 1 (world: hero at the origin, Slime at 0.25 touching it, Slime2 at 0.7) and 2.</summary>
     public static void Register()
     {
         Seen.Clear();
@@ -40,15 +40,20 @@ public static class BattleScene
         var play = card.gameObject.AddComponent<ClickPlay>();
         play.Next_Game = 2;
         card.Find("Fight").GetComponent<Button>().onClick.AddPersistentListener(play.Click);
-        Enemy("Slime", new Vector3(0.25f, 0, 0)).GetComponent<Animator>().runtimeAnimatorController =
-            new RuntimeAnimatorController().AddClip("isAttack", true, "AttackPlayer", "Seen", "AttackPlayerEnd", "PerehodNaPlayer");
+        foreach (var (name, x) in new[] { ("Slime", 0.25f), ("Slime2", 0.7f) })
+        {
+            Enemy(name, new Vector3(x, 0, 0)).GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+                .AddClip("isAttack", true, "AttackPlayer", "Seen", "AttackPlayerEnd", "PerehodNaPlayer");
+        }
     }
 
-    /// <summary>Writes the enemy save as Menu.QuitScene does, with one record for Slime.</summary>
-    public static void SaveSlime(float health, float attack, float defense, float intellect = 0) =>
-        BinarySerializer.SerializeEnemy(new DataEnemySerializer { EnemiesAll = { new DataEnemySerializer.DataEnemy {
-            PrefabName = "Slime", Name = "Генадий(Слизь)", Health = health, HealthMax = 60, Attack = attack,
-            Defense = defense, Speed = 1, Intellect = intellect, Exp = 15, X = 0.25f } } });
+    /// <summary>
+    /// Writes the enemy save as Menu.QuitScene does: Slime (exp 15) and Slime2 (exp 20) with these stats.
+    /// </summary>
+    public static void SaveSlime(float health, float attack, float defense) =>
+        BinarySerializer.SerializeEnemy(new DataEnemySerializer { EnemiesAll = new[] { ("Slime", 15, 0.25f), ("Slime2", 20, 0.7f) }
+            .Select(e => new DataEnemySerializer.DataEnemy { PrefabName = e.Item1, Name = "Генадий(Слизь)", Health = health,
+                HealthMax = 60, Attack = attack, Defense = defense, Speed = 1, Exp = e.Item2, X = e.Item3 }).ToList() });
 
     /// <summary>Loads the world, touches the slime and clicks Fight: the battle is on, the player's turn.</summary>
     public static GameKeyboards Enter()

@@ -127,7 +127,14 @@ public class BattleTests : GameTest
         Assert.True(slime.GetComponent<Animator>().GetBool("isDead"));
         Assert.Equal(slime.transform.position, GameObject.FindGameObjectWithTag("Player").transform.position);
         Assert.Equal("+ 15 exp", Shown("TextLvlExp(Clone)"));
-        Assert.Equal(1f, Time.timeScale);
+
+        EngineHost.SetAxis("Horizontal", 1);
+        EngineHost.RunFrames(10);
+        Click("Fight");
+        EngineHost.RunFrame();
+        Click("ButtonAttack");
+        ToWorld();
+        Assert.Equal("+ 20 exp", Shown("TextLvlExp(Clone)"));
     }
 
     [Fact]
