@@ -191,11 +191,11 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B4_HealingStopsAtTheMaximumAndTimedBonusesEndWithTheirSteps()
+    public void B4_HealingStopsAtTheMaximumTimedBonusesEndWithTheirStepsAndACooldownEnds()
     {
         Register();
         SaveSlime(60, 2, 0);
-        WorldHero.SavePlayer(p => { p.Health = 25; p.Slot1 = MagicType.Health1; p.Slot2 = MagicType.SwordAsura; p.Slot3 = MagicType.LoversSun; });
+        WorldHero.SavePlayer(p => { p.Health = 25; p.Slot1 = MagicType.Health2; p.Slot2 = MagicType.SwordAsura; p.Slot3 = MagicType.LoversSun; });
         Enter();
         Click("Slot1");
         Click("Slot2");
@@ -214,6 +214,8 @@ public class BattleTests : GameTest
         Assert.Equal("3", Shown("txtAttack"));
         Assert.Equal("25%", Shown("txtDefense"));
         Assert.Equal("0%", Shown("txtRatio"));
+        Assert.False(GameObject.Find("Slot1").transform.Find("Collback").gameObject.activeSelf);
+        Assert.True(GameObject.Find("Slot1").GetComponent<Button>().interactable);
     }
 
     [Fact]
