@@ -56,13 +56,12 @@ public static class BattleScene
                 HealthMax = 60, Attack = attack, Defense = defense, Speed = 1, Exp = e.Item2, X = e.Item3 }).ToList() });
 
     /// <summary>Loads the world, touches the slime and clicks Fight: the battle is on, the player's turn.</summary>
-    public static GameKeyboards Enter()
+    public static void Enter()
     {
         EngineHost.LoadScene(1);
         EngineHost.RunFrame();
         EngineHost.Click(GameObject.Find("Fight"));
         EngineHost.RunFrame();
-        return (GameKeyboards)Object.FindObjectsOfType(typeof(GameKeyboards))[0];
     }
 
     public static string Shown(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
