@@ -142,7 +142,7 @@ namespace UnityEngine
 
     public enum AnimatorUpdateMode
     {
-        Normal, AnimatePhysics, UnscaledTime
+        Normal, UnscaledTime
     }
 
     /// <summary>A table of clips: the parameter value that plays each, and its events' names.</summary>

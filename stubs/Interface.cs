@@ -15,7 +15,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         /// <summary>A listener as a scene file holds it: Instantiate carries it over.</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);

@@ -74,8 +74,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value) => tag == value;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
@@ -95,7 +93,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
 
         public static GameObject Find(string name) =>
             EngineHost.ActiveObjects().FirstOrDefault(o => o.name == name);
@@ -116,7 +113,6 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public string tag { get => owner.tag; set => owner.tag = value; }
-        public bool CompareTag(string value) => owner.CompareTag(value);
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
@@ -134,8 +130,6 @@ namespace UnityEngine
             Walk(transform);
             return found.ToArray();
         }
-
-        public void SendMessage(string methodName, object value = null) => EngineHost.SendMessage(owner, methodName, value);
     }
 
     public class Behaviour : Component
@@ -166,7 +160,6 @@ namespace UnityEngine
         [NonSerialized] private Transform parentTransform;
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion rotation = Quaternion.identity;
 
         public Transform parent
         {
@@ -210,13 +203,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-
-        public Vector2 sizeDelta;
         public Vector2 anchorMin;
         public Vector2 anchorMax;
         public Vector2 pivot;
