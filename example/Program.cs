@@ -36,10 +36,7 @@ EngineHost.RunFrames(2);
 Show();
 
 Console.WriteLine("-- Walk right (Horizontal axis 1) for 1 s; the wall stands at x 2");
-EngineHost.SetAxis("Horizontal", 1);
-EngineHost.RunFrames(50);
-EngineHost.SetAxis("Horizontal", 0);
-Show();
+Walk("Horizontal", 1, 50);
 
 Console.WriteLine("-- Click the exp button (LevelView.ClickButtonExp(150))");
 EngineHost.Click(GameObject.Find("ExpButton"));
@@ -53,10 +50,7 @@ EngineHost.RunFrames(100);
 Show();
 
 Console.WriteLine("-- Walk down (Vertical axis -1) into the slime");
-EngineHost.SetAxis("Vertical", -1);
-EngineHost.RunFrames(80);
-EngineHost.SetAxis("Vertical", 0);
-Show();
+Walk("Vertical", -1, 80);
 
 Console.WriteLine("-- Click Run on the battle card (TriggerEnemy.RunPlayer)");
 EngineHost.Click(GameObject.Find("Run"));
@@ -73,6 +67,14 @@ EngineHost.Click(GameObject.Find("SaveAndQuit"));
 EngineHost.RunFrames(2);
 Console.WriteLine("   main menu " + (GameObject.Find("Play") != null ? "shown" : "missing") +
     ", saved: " + string.Join(", ", Array.ConvertAll(Directory.GetFiles(Application.dataPath), Path.GetFileName)));
+
+void Walk(string axis, float value, int frames)
+{
+    EngineHost.SetAxis(axis, value);
+    EngineHost.RunFrames(frames);
+    EngineHost.SetAxis(axis, 0);
+    Show();
+}
 
 void Show()
 {

@@ -47,7 +47,6 @@ public class BagTests : GameTest
 
     private static ItemInventoryInfo Saved(int cell) => Resources.Load<Inventory>("Inventory").InventoryList[cell];
 
-    private static string Text(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
 
     [Fact]
     public void W10_TheBagShowsTheInventoryAssetIn28CellsAndMovesSwapsMergesAndDescribesItems()
@@ -84,7 +83,7 @@ public class BagTests : GameTest
         EngineHost.Enter(WorldBag.Cell(inv, 2));
         Assert.True(GameObject.Find("ItemInfo").activeSelf);
         Assert.Equal(new[] { "Зелье здоровья", "Красное зелье в стеклянном флаконе. Быстро затягивает раны.", "30", "5", "Восстанавливает 30% здоровья" },
-            new[] { "textItemName", "textDesc", "textPrice", "textMaxCount", "textHelp" }.Select(Text));
+            new[] { "textItemName", "textDesc", "textPrice", "textMaxCount", "textHelp" }.Select(Shown));
         EngineHost.Exit(WorldBag.Cell(inv, 2));
         Assert.Null(GameObject.Find("ItemInfo"));
     }

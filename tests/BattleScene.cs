@@ -64,11 +64,9 @@ public static class BattleScene
         EngineHost.RunFrame();
     }
 
-    public static string Shown(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
-
     /// <summary>The six shown letters as keys.</summary>
     public static KeyCode[] Letters() =>
-        Enumerable.Range(1, 6).Select(i => System.Enum.Parse<KeyCode>(Shown($"keyboard{i}Text"))).ToArray();
+        Enumerable.Range(1, 6).Select(i => System.Enum.Parse<KeyCode>(GameTest.Shown($"keyboard{i}Text"))).ToArray();
 
     private static void Battle()
     {

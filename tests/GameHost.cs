@@ -43,7 +43,7 @@ public abstract class GameTest : IDisposable
     public void Dispose() => Directory.Delete(DataPath, true);
 
     /// <summary>A new active object with the given components, as a scene file lists them.</summary>
-    protected static GameObject Make(string name, Transform parent = null, params Type[] components)
+    public static GameObject Make(string name, Transform parent = null, params Type[] components)
     {
         var obj = new GameObject(name);
         if (parent != null) obj.transform.SetParent(parent, false);
@@ -51,5 +51,6 @@ public abstract class GameTest : IDisposable
         return obj;
     }
 
-    protected static T Text<T>(GameObject obj) where T : Component => obj.GetComponent<T>();
+    /// <summary>The text shown by the active object of that name.</summary>
+    public static string Shown(string name) => GameObject.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
 }

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -64,17 +63,10 @@ public class MenuTests : GameTest
         Assert.Equal(0.15f, GameObject.Find("Music").GetComponent<AudioSource>().volume);
     }
 
-    private static GameObject Button(string name, Transform parent, UnityAction onClick)
-    {
-        var obj = Make(name, parent, typeof(Button));
-        obj.GetComponent<Button>().onClick.AddPersistentListener(onClick);
-        return obj;
-    }
-
     [Fact]
     public void M1_PlayRestoresTimeAndLoadsTheGameScene()
     {
-        EngineHost.RegisterScene(() => Button("Play", null, Make("Menu", null, typeof(ClickPlay)).GetComponent<ClickPlay>().Click));
+        EngineHost.RegisterScene(() => WorldHero.Button("Play", null, Make("Menu", null, typeof(ClickPlay)).GetComponent<ClickPlay>().Click));
         EngineHost.RegisterScene(() => Make("World"));
         EngineHost.LoadScene(0);
         Time.timeScale = 0;
@@ -94,7 +86,7 @@ public class MenuTests : GameTest
             loading.sceneID = 2;
             loading.loadingtImg = Make("Fill", null, typeof(Image)).GetComponent<Image>();
             loading.progressText = Make("Percent", null, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-            Button("Load", null, loading.StartLoad);
+            WorldHero.Button("Load", null, loading.StartLoad);
         });
         EngineHost.RegisterScene(() => Make("World"));
         EngineHost.RegisterScene(() => Make("Battle"));
@@ -116,7 +108,7 @@ public class MenuTests : GameTest
     [Fact]
     public void M3_QuitClosesTheApplication()
     {
-        EngineHost.RegisterScene(() => Button("Quit", null, Make("Menu", null, typeof(ClickExit)).GetComponent<ClickExit>().Click));
+        EngineHost.RegisterScene(() => WorldHero.Button("Quit", null, Make("Menu", null, typeof(ClickExit)).GetComponent<ClickExit>().Click));
         EngineHost.LoadScene(0);
         EngineHost.Click(GameObject.Find("Quit"));
         Assert.True(Application.isQuit);
@@ -133,8 +125,8 @@ public class MenuTests : GameTest
             var click = Make("Menu", null, typeof(ClickSetting)).GetComponent<ClickSetting>();
             EngineHost.SetField(click, "gridMenu", grid);
             EngineHost.SetField(click, "settings", settings);
-            Button("Options", grid.transform, click.OpenSettings);
-            Button("Back", settings.transform, click.CloseSettings);
+            WorldHero.Button("Options", grid.transform, click.OpenSettings);
+            WorldHero.Button("Back", settings.transform, click.CloseSettings);
             var group = Make("Tabs", settings.transform, typeof(TabGroup)).GetComponent<TabGroup>();
             EngineHost.SetField(group, "tabIdle", idle);
             EngineHost.SetField(group, "tabHover", hover);

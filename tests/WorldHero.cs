@@ -11,13 +11,8 @@ using UnityEngine.UI;
 public static class WorldHero
 {
     /// <summary>A new active object with the given components.</summary>
-    public static GameObject Obj(string name, Transform parent, params Type[] components)
-    {
-        var obj = new GameObject(name);
-        if (parent != null) obj.transform.SetParent(parent, false);
-        foreach (var type in components) obj.AddComponent(type);
-        return obj;
-    }
+    public static GameObject Obj(string name, Transform parent, params Type[] components) =>
+        GameTest.Make(name, parent, components);
 
     public static TextMeshProUGUI Text(string name, Transform parent) =>
         Obj(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();

@@ -24,8 +24,6 @@ public class WorldTests : GameTest
         EngineHost.SetAxis("Vertical", 0);
     }
 
-    private static string Shown(string name) => GameObject.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
-
     private static void PauseAndClick(string button)
     {
         EngineHost.PressKey(KeyCode.Escape);
