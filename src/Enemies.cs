@@ -255,6 +255,8 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.
 
     public void RemoveObject()
     {
+        Resources.Load<EnemyInfo>("Enemies/Enemies_all").Enemies.Remove(gameObject);
+        PlayerCharacter.EnemyDefeated.Add(PrefabName);
         Dead();
     }
 }

@@ -101,6 +101,13 @@ public class WorldTests : GameTest
         EngineHost.RunFrames(2);
         Assert.Null(GameObject.Find("Slime2"));
         Assert.Equal(57, slime.Health);
+
+        PauseAndClick("Save");
+        EngineHost.Click(GameObject.Find("Play"));
+        EngineHost.RunFrame();
+        Assert.Null(GameObject.Find("Slime2"));
+        Assert.DoesNotContain(Resources.Load<EnemyInfo>("Enemies/Enemies_all").Enemies, e => e.name == "Slime2");
+        Assert.Equal(new[] { "Slime" }, BinarySerializer.DeserializeEnemy().EnemiesAll.ConvertAll(e => e.PrefabName));
     }
 
     [Fact]
