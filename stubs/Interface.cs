@@ -32,6 +32,22 @@ namespace UnityEngine.Events
             return copy;
         }
     }
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        [NonSerialized] private List<UnityAction<T0>> persistent = new List<UnityAction<T0>>();
+
+        /// <summary>A listener as a scene file holds it.</summary>
+        public void AddPersistentListener(UnityAction<T0> call) => persistent.Add(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in persistent.ToArray()) call(arg0);
+        }
+    }
 }
 
 namespace UnityEngine.UI
@@ -57,7 +73,20 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
+        private float current;
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+
+        /// <summary>A move to a different number raises onValueChanged with it, as a drag does.</summary>
+        public float value
+        {
+            get => current;
+            set
+            {
+                if (current == value) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class Scrollbar : Behaviour

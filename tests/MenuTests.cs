@@ -8,9 +8,13 @@ public class MenuTests : GameTest
     private static VolumeValue MusicSettings(AudioSource source)
     {
         var volume = source.gameObject.AddComponent<VolumeValue>();
-        foreach (var name in new[] { "Volume", "Pitch", "Stereo", "Blend" })
+        var setters = new (string, UnityEngine.Events.UnityAction<float>)[]
+            { ("Volume", volume.SetVolume), ("Pitch", volume.SetPitch), ("Stereo", volume.SetStereo), ("Blend", volume.SetBlend) };
+        foreach (var (name, setter) in setters)
         {
-            EngineHost.SetField(volume, "slider" + name, Make("Slider" + name, null, typeof(Slider)).GetComponent<Slider>());
+            var slider = Make("Slider" + name, null, typeof(Slider)).GetComponent<Slider>();
+            slider.onValueChanged.AddPersistentListener(setter);
+            EngineHost.SetField(volume, "slider" + name, slider);
             EngineHost.SetField(volume, "textMusic" + name, Make("Text" + name, null, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
         }
         return volume;
@@ -30,7 +34,7 @@ public class MenuTests : GameTest
         var volume = Object.FindObjectsOfType(typeof(VolumeValue))[0] as VolumeValue;
         Assert.Equal("30%", Label(volume, "Volume"));
 
-        volume.SetVolume(0.4f);
+        volume.sliderVolume.value = 0.4f;
         volume.SetStereo(-0.5f);
         volume.SetBlend(0.5f);
         Assert.Equal("80%", Label(volume, "Volume"));
@@ -59,6 +63,10 @@ public class MenuTests : GameTest
         volume = Object.FindObjectsOfType(typeof(VolumeValue))[0] as VolumeValue;
         Assert.Equal(0.15f, volume.sliderVolume.value);
         Assert.Equal(0f, volume.sliderStereo.value);
+        Assert.Equal(("30%", "L/R", "2D"), (Label(volume, "Volume"), Label(volume, "Stereo"), Label(volume, "Blend")));
+        var source = volume.GetComponent<AudioSource>();
+        Assert.Equal((0.15f, 0f, 0f), (source.volume, source.panStereo, source.spatialBlend));
+        volume.SaveVolume();
         SceneManagerLoad(1);
         Assert.Equal(0.15f, GameObject.Find("Music").GetComponent<AudioSource>().volume);
     }
