@@ -53,7 +53,7 @@ public class ChangeTraderDeal : MonoBehaviour
     [SerializeField] private TextMeshProUGUI buttonResultText;
     /// <summary>
     /// These are static, so every instance shares one selection: the amount of the primary item to
-    /// take and the sprite name of the result. An empty amount means nothing is selected.
+    /// take and the sprite name of the result. An empty or unset amount means nothing is selected.
     /// </summary>
     private static string textSelectedStatic;
     private static string imageSelectedStatic;
@@ -443,11 +443,12 @@ public class ChangeTraderDeal : MonoBehaviour
     /// Carries out the stored deal by subtracting its amount from the primary cell. If the cell is
     /// emptied, a money deal adds the shown total to PlayerCharacter.Money, and the result sprite
     /// name goes to trigger 0 with slot 0 and amount 1. Otherwise the item result goes to the
-    /// trigger's Off, and the rows are re-checked for the smaller amount.
+    /// trigger's Off, and the rows are re-checked for the smaller amount. A deal that empties the
+    /// cell clears the selection, so a further click does nothing.
     /// </summary>
     public void TraderChangePointClick()
     {
-        if(textSelectedStatic == string.Empty) { return; }
+        if(string.IsNullOrEmpty(textSelectedStatic)) { return; }
 
 
         // For example, 10 in the cell with 3 selected leaves 7. A count of 3 with 3 selected
@@ -477,6 +478,7 @@ public class ChangeTraderDeal : MonoBehaviour
             }
             
             triggerDropTrader[0].InventoryEnchangeOff(0, 1, imageSelectedStatic);
+            textSelectedStatic = string.Empty;
             return;
         }
         

@@ -207,6 +207,25 @@ public class TraderTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
+    /// <summary>15 herbs buy three potions at 5 each (bag cells 0, 5 and 6); a click after the deal
+    /// that emptied the cell, like one before any offer, gives nothing.</summary>
+    [Fact]
+    public void W12_ExchangeDoesNothingBeforeAnOfferOrAfterTheDealEmptiedTheCell()
+    {
+        OpenTrader();
+        EngineHost.Click(exchange.gameObject);
+        Drop(0, 0);
+        ClickRow(1);
+        for (int i = 0; i < 4; i++)
+        {
+            EngineHost.Click(exchange.gameObject);
+            EngineHost.RunFrame();
+        }
+        Shows(6, 4, "");
+        Shows(7, 0, "");
+        Assert.Equal(0, PlayerCharacter.Money);
+    }
+
     /// <summary>Swords fill the bag's free slots, the potion of the deal takes the herbs' slot, so
     /// G finds no room for the herbs left in the cell until the bag is sorted.</summary>
     [Fact]
