@@ -192,7 +192,8 @@ public class InventoryPlayer : MonoBehaviour
     void OnTriggerExit2D(Collider2D col)
     {
         // On leaving, list IDLIST is written back into inventory[0] and then trimmed back to the
-        // player's cell count. This relies on IDLIST still holding the value set on entry.
+        // player's cell count. This relies on IDLIST still holding the value set on entry; then
+        // the bag goes back to the player's own list 0.
         if (col.tag == "Chest")
         {
             //блокировка фона
@@ -201,6 +202,7 @@ public class InventoryPlayer : MonoBehaviour
             inventory[0].FillingInventory(allItemInventoryList[IDLIST].ItemInventoryLists);
             //обновить инвентарь
             allItemInventoryList[IDLIST].Remove(maxCountPlayer);
+            IDLIST = 0;
             IntIconE(false);
         }
     }

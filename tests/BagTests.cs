@@ -226,5 +226,12 @@ public class BagTests : GameTest
         var chestCells = Resources.LoadAll<ItemInventoryList>("Item/ItemInventory")[1].ItemInventoryLists;
         Assert.Equal(8, chestCells.Count);
         Assert.Equal(0, chestCells[2].IdInventory);
+
+        var left = chestCells.Select(c => (c.IdInventory, c.Count)).ToList();
+        ItemWorld.SpawnItemWorld(hero.transform.position, Item(5), 2);
+        EngineHost.RunFrame();
+        Press(KeyCode.F);
+        Assert.Contains(Resources.Load<Inventory>("Inventory").InventoryList, c => (c.IdInventory, c.Count) == (5, 2));
+        Assert.Equal(left, chestCells.Select(c => (c.IdInventory, c.Count)));
     }
 }
