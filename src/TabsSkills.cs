@@ -27,6 +27,13 @@ public class TabsSkills : MonoBehaviour
     [SerializeField]
     private GameObject toolTipPanelSkills;
 
+    public void CanvasArmamentActivate()
+    {
+        // Sets the shared tab index to 2 for the armament tab, or to -1 if that canvas is already
+        // active, so the same button toggles it off.
+        isActivateCanvas = canvasArmament.gameObject.activeSelf ? -1 : 2;
+    }
+
     // Update is called once per frame
     void Update()
     {

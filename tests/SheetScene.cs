@@ -126,10 +126,11 @@ public abstract class SheetScene : GameTest
             Button("ButtonMagic", canvas, skills.TreeMagic);
             foreach (var tree in new Component[] { common, monster, magic }) tree.gameObject.SetActive(false);
 
-            Script<TabsSkills>("Tabs", null, ("canvasSpecific", specific.GetComponent<Canvas>()), ("canvasSkills", canvas.GetComponent<Canvas>()),
+            var tabs = Script<TabsSkills>("Tabs", null, ("canvasSpecific", specific.GetComponent<Canvas>()), ("canvasSkills", canvas.GetComponent<Canvas>()),
                 ("canvasCommonSkills", common.GetComponent<Canvas>()), ("toolTipPanelSkills", tip.gameObject),
                 ("canvasSpecificImage", Button("ButtonSpecific", null, stats.CanvasActivate).GetComponent<Image>()),
                 ("canvasSkillsImage", Button("ButtonSkills", null, skills.CanvasActivate).GetComponent<Image>()));
+            EngineHost.SetField(tabs, "canvasArmamentImage", Button("ButtonArmament", null, tabs.CanvasArmamentActivate).GetComponent<Image>());
         });
         EngineHost.LoadScene(1);
         EngineHost.RunFrame();

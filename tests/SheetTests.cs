@@ -7,7 +7,7 @@ using Xunit;
 public class SheetTests : SheetScene
 {
     [Fact]
-    public void C1_TabsShowTheStatsOrSkillsCanvasAndCloseAll()
+    public void C1_TabsShowTheStatsSkillsOrArmamentCanvasAndCloseAll()
     {
         LoadSheet();
         Tap("ButtonSpecific");
@@ -26,6 +26,14 @@ public class SheetTests : SheetScene
         Assert.False(Obj("CanvasSkills").activeSelf);
         Assert.False(Obj("ToolTip").activeSelf);
         Assert.False(Obj("CommonTree").activeSelf);
+
+        Tap("ButtonSpecific ButtonArmament");
+        Assert.True(Obj("canvasArmament").activeSelf);
+        Assert.Equal(Color.green, Tint(Obj("ButtonArmament")));
+        Assert.False(Obj("CanvasSpecific").activeSelf || Obj("CanvasSkills").activeSelf);
+        Tap("ButtonArmament");
+        Assert.False(Obj("canvasArmament").activeSelf);
+        Assert.Equal(Color.white, Tint(Obj("ButtonArmament")));
     }
 
     private static SpecificationsInterface Stats => One<SpecificationsInterface>();
