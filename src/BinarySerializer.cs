@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Assets.Characters.Player;
@@ -24,7 +28,7 @@ public static class BinarySerializer
         {
             using (var stream = new FileStream(filePath, FileMode.Open))
             {
-                var formatter = new BinaryFormatter();
+                var formatter = new BinaryFormatter { Binder = new SaveTypesBinder() };
                 var gameData = (GameData)formatter.Deserialize(stream);
                 return gameData;
             }
@@ -69,7 +73,7 @@ public static class BinarySerializer
         {
             using (var stream = new FileStream(filePath, FileMode.Open))
             {
-                var formatter = new BinaryFormatter();
+                var formatter = new BinaryFormatter { Binder = new SaveTypesBinder() };
                 var gameData = (DataPlayerSerializer)formatter.Deserialize(stream);
                 return gameData;
             }
@@ -99,7 +103,7 @@ public static class BinarySerializer
         {
             using (var stream = new FileStream(filePath, FileMode.Open))
             {
-                var formatter = new BinaryFormatter();
+                var formatter = new BinaryFormatter { Binder = new SaveTypesBinder() };
                 var gameData = (DataEnemySerializer)formatter.Deserialize(stream);
                 return gameData;
             }
@@ -109,6 +113,35 @@ public static class BinarySerializer
             DataEnemySerializer data = new DataEnemySerializer();
             Debug.Log("Нет файла DeserializeEnemy");
             return data;
+        }
+    }
+
+    /// <summary>
+    /// Lets a save file name only the game's own types, primitives, strings and the lists,
+    /// dictionaries and tuples of them; any other type in the file stops the read.
+    /// </summary>
+    private sealed class SaveTypesBinder : SerializationBinder
+    {
+        private static readonly Type[] generics =
+        {
+            typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>), typeof(ValueTuple<,,>),
+            // The comparer that a dictionary with enum keys saves with it.
+            EqualityComparer<DayOfWeek>.Default.GetType().GetGenericTypeDefinition()
+        };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName, true);
+            if (!IsSaveType(type)) throw new SerializationException("Недопустимый тип в сохранении: " + typeName);
+            return type;
+        }
+
+        private static bool IsSaveType(Type type)
+        {
+            if (type.IsArray) return IsSaveType(type.GetElementType());
+            if (type.IsGenericType)
+                return generics.Contains(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsSaveType);
+            return type.Assembly == typeof(GameData).Assembly || type.IsPrimitive || type == typeof(string);
         }
     }
 }
