@@ -64,6 +64,12 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.
     /// </summary>
     private List<(ItemInfo, int)> itemCount = new List<(ItemInfo, int)>();
 
+    /// <summary>
+    /// One generator for every monster: monsters woken in the same clock tick would otherwise
+    /// share a seed and get the same name and stats.
+    /// </summary>
+    private static readonly Random random = new Random();
+
     void Awake()
     {
         // Drop items are looked up by index into this array, so the order of Resources/Item
@@ -190,7 +196,6 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.
 
     public void SetSlimeCharacter()
     {
-        Random random = new Random();
         Name = nameList[random.Next(0, nameList.Count)] + "(Слизь)";
         // Attack is in [0.2, 0.8) and defense in [0.01, 0.05), both rounded to two decimals.
         Attack = (float)Math.Round(random.NextDouble() * 0.6 + 0.2, 2);
@@ -206,7 +211,6 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.
 
     public void SetGhostCharacter()
     {
-        Random random = new Random();
         // Writes the fields directly, so Ratio is not rounded here; any value already in Ratio or
         // Rollback stays.
         name = nameList[random.Next(0, nameList.Count)] + "(Призрак)";

@@ -7,9 +7,11 @@ namespace Assets.RandomHelp
 {
   public static class Randoms
   {
+    // One generator for every roll: generators made in the same clock tick would share a seed.
+    private static readonly Random r = new Random();
+
     public static bool Probability(float chance)
     {
-      Random r = new Random();
       var probability = r.NextDouble() * 100;
       return probability <= chance;
     }
