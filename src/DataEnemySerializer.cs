@@ -14,24 +14,24 @@ public class DataEnemySerializer
         {
             foreach (GameObject item in enemies.Enemies)
             {
-                EnemiesAll = enemies.Enemies.Select(x => new DataEnemy
+                EnemiesAll.Add(new DataEnemy
                 {
-                    PrefabName = x.GetComponent<Enemies>().PrefabName,
-                    Name = x.GetComponent<Enemies>().Name,
-                    Attack = x.GetComponent<Enemies>().Attack,
-                    Defense = x.GetComponent<Enemies>().Defense,
-                    Health = x.GetComponent<Enemies>().Health,
-                    HealthMax = x.GetComponent<Enemies>().HealthMax, 
-                    Speed = x.GetComponent<Enemies>().Speed,
-                    Intellect = x.GetComponent<Enemies>().Intellect,
-                    Lucky = x.GetComponent<Enemies>().Lucky,
-                    Ratio = x.GetComponent<Enemies>().Ratio,
-                    Exp = x.GetComponent<Enemies>().Exp,
-                    Rollback = x.GetComponent<Enemies>().Rollback,
-                    X = x.GetComponent<Enemies>().Position.x,
-                    Y = x.GetComponent<Enemies>().Position.y,
-                    Z = x.GetComponent<Enemies>().Position.z
-                }).ToList();
+                    PrefabName = item.GetComponent<Enemies>().PrefabName,
+                    Name = item.GetComponent<Enemies>().Name,
+                    Attack = item.GetComponent<Enemies>().Attack,
+                    Defense = item.GetComponent<Enemies>().Defense,
+                    Health = item.GetComponent<Enemies>().Health,
+                    HealthMax = item.GetComponent<Enemies>().HealthMax, 
+                    Speed = item.GetComponent<Enemies>().Speed,
+                    Intellect = item.GetComponent<Enemies>().Intellect,
+                    Lucky = item.GetComponent<Enemies>().Lucky,
+                    Ratio = item.GetComponent<Enemies>().Ratio,
+                    Exp = item.GetComponent<Enemies>().Exp,
+                    Rollback = item.GetComponent<Enemies>().Rollback,
+                    X = item.GetComponent<Enemies>().Position.x,
+                    Y = item.GetComponent<Enemies>().Position.y,
+                    Z = item.GetComponent<Enemies>().Position.z
+                });
             }
         }
     }
