@@ -100,6 +100,7 @@ public class LoadingSceneGame : MonoBehaviour
                         {
                             Object.Destroy(enemiesAll[0].Enemies[i].gameObject);
                             enemiesAll[0].Enemies.RemoveAt(i);
+                            i--;
                         }
                         else
                         {
@@ -120,6 +121,7 @@ public class LoadingSceneGame : MonoBehaviour
                             // Removes the corpse from the enemy list while leaving its GameObject
                             // in the scene.
                             enemiesAll[0].Enemies.RemoveAt(i);
+                            i--;
                         }
                     }
                 }
@@ -139,6 +141,7 @@ public class LoadingSceneGame : MonoBehaviour
                         {
                             Object.Destroy(enemiesAll[0].Enemies[i].gameObject);
                             enemiesAll[0].Enemies.RemoveAt(i);
+                            i--;
                         }
                     }
                 }

@@ -119,6 +119,7 @@ public class WorldTests : GameTest
         var slime = Find("Slime");
         PauseAndClick("Save");
         Assert.Null(GameObject.Find("Player"));
+        Assert.Equal(1, Time.timeScale);
 
         EngineHost.Click(GameObject.Find("Play"));
         EngineHost.RunFrame();
@@ -144,6 +145,9 @@ public class WorldTests : GameTest
         });
         EngineHost.LoadScene(1);
         Find("Ghost").SetGhostCharacter();
+        WorldHero.Enemy("Stray", new Vector3(0, 0.25f, 0));
+        EngineHost.RunFrame();
+        Assert.Equal(1, Time.timeScale);
         Walk(1, 10);
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(Find("Slime").Name, Shown("Name"));
@@ -213,6 +217,7 @@ public class WorldTests : GameTest
         {
             WorldHero.EncounterCard(hero);
             WorldHero.Enemy("Bat", new Vector3(3, 3, 0));
+            WorldHero.Enemy("Bat", new Vector3(3, 4, 0));
             WorldHero.Enemy("Ghost", new Vector3(1.4f, 2, 0));
         });
         EngineHost.LoadScene(1);
