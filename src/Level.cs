@@ -26,7 +26,7 @@ public class Level
             // This loop can pass several levels in one gain. Example: level 0 with 40 exp gains
             // 90, giving 130. Subtracting 50 gives level 1 with 80, which is below the 120 needed,
             // so it stops there.
-            while (!isMaxLevel && PlayerCharacter.Exp >= GetExpToNextLevel(PlayerCharacter.Level))
+            while (!IsMaxLevel() && PlayerCharacter.Exp >= GetExpToNextLevel(PlayerCharacter.Level))
             {
                 //вычет опыта для правильного подсчета
                 PlayerCharacter.Exp -= GetExpToNextLevel(PlayerCharacter.Level);

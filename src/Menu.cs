@@ -69,7 +69,7 @@ public class Menu : MonoBehaviour
         dataEnemySerializer.SaveChanges(obsEnemy);
 
         BinarySerializer.SerializeEnemy(dataEnemySerializer);
-        GameIsPaused = false;
+        Resume();
         SceneManager.LoadScene(0);
     }
 }

@@ -52,14 +52,15 @@ public class TriggerEnemy : MonoBehaviour
         enemiesAll = Resources.LoadAll<EnemyInfo>("Enemies/Enemies_all");
         enemyButtles = Resources.LoadAll<EnemyButtle>("Enemies/Buttle/EnemyButtle");
 
-        // Stops game time for the battle; RunPlayer or DataHolder.AttackMonster restore it.
-        Time.timeScale = 0;
         foreach (var e in enemiesAll)
         foreach (var gameObjectEnemy in e.Enemies)
         {
             // Only colliders whose name matches a prefab listed in Resources EnemyInfo open a
             // battle; the first match wins.
             if (gameObjectEnemy.name != col.name) continue;
+
+            // Stops game time for the battle; RunPlayer or DataHolder.AttackMonster restore it.
+            Time.timeScale = 0;
 
             enemy = col.GetComponent<Enemies>();
             var spriteImage = col.GetComponent<SpriteRenderer>().sprite;
