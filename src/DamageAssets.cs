@@ -12,7 +12,7 @@ public class DamageAssets : MonoBehaviour
 
     public static DamageAssets Instance { get; private set; }
 
-    public DamageAssets()
+    private void Awake()
     {
         Instance = this;
     }

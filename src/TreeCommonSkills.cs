@@ -19,8 +19,9 @@ public class TreeCommonSkills : MonoBehaviour
         this.skills = skills;
         skillsPoint.text = Assets.Characters.Player.PlayerSkills.SkillsCount.ToString();
         skillTypes = commonSkillTypes;
-        // The handler is added on every call with no matching removal, so opening the tree again
-        // adds another handler and redraws the tree more than once per unlock.
+        // The handler is removed before it is added, so opening the tree again keeps one handler
+        // and the tree is redrawn once per unlock.
+        skills.OnSkillUnlocked -= Skills_OnSkillUnlocked;
         skills.OnSkillUnlocked += Skills_OnSkillUnlocked;
         UpdateVisuals();
     }

@@ -23,6 +23,7 @@ public class TreeMonsterSkills : MonoBehaviour
         this.skills = skills;
         skillsPoint.text = PlayerSkills.SkillsCount.ToString();
         skillTypes = monsterSkillTypes;
+        skills.OnSkillUnlocked -= Skills_OnSkillUnlocked;
         skills.OnSkillUnlocked += Skills_OnSkillUnlocked;
         UpdateVisuals();
     }

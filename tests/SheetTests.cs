@@ -150,6 +150,8 @@ public class SheetTests : SheetScene
         Tap("SelfHealing DoubleAttack Defense");
         Assert.Equal((Color.white, Grey, Color.red), (Tint(line), Tint(Obj("TripleAttack")), Tint(Obj("UltiMaximum"))));
         Assert.Equal((180f, "85"), (PlayerCharacter.HealthMax, Text(One<TreeCommonSkills>(), "skillsPoint")));
+        Assert.False(new PlayerSkills().TryUnlockSkill(PlayerSkills.SkillType.Defense, 5));
+        Assert.Equal(85, PlayerSkills.SkillsCount);
     }
 
     private static TreeMagicSkills Magic => One<TreeMagicSkills>();

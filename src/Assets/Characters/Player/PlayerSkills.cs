@@ -216,7 +216,7 @@ namespace Assets.Characters.Player
         // Разблокировать способность
         public bool TryUnlockSkill(SkillType skillType, int priceSkills)
         {
-            if (CanUnlock(skillType))
+            if (CanUnlock(skillType) && !IsSkillUnlocked(skillType))
             {
                 if(SkillsCount < priceSkills)
                 {
