@@ -42,6 +42,8 @@ public class IntChest : MonoBehaviour
         {
             animator.SetInteger("Chest", 3);
         }
+        // With the E icon hidden nothing opens, so time is left running.
+        else return;
 
         // Time is stopped here, so the Animator has to run on unscaled time or the chest would
         // never open.

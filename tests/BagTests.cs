@@ -193,6 +193,23 @@ public class BagTests : GameTest
         Assert.True(Application.isQuit);
     }
 
+    /// <summary>Walking back from the farther of two chests hides the E icon while the hero still
+    /// stands at the nearer, whose E then opens nothing and leaves time running.</summary>
+    [Fact]
+    public void W11_EWithTheIconHiddenLeavesTimeRunning()
+    {
+        Start(() =>
+        {
+            WorldBag.Chest("Chest1", new Vector3(1.5f, 0), inv);
+            WorldBag.Chest("Chest1", new Vector3(3.05f, 0), inv).GetComponent<CircleCollider2D>().radius = 1;
+        });
+        Walk(1, 20);
+        Walk(-1, 5);
+        Assert.False(inv.InterfaceIconE.activeSelf);
+        Press(KeyCode.E);
+        Assert.Equal(1, Time.timeScale);
+    }
+
     [Fact]
     public void W11_TheChestOpensWithEClosesAndLeavingWritesTheBagBack()
     {
