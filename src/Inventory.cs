@@ -14,9 +14,10 @@ public class Inventory : ScriptableObject
     public void FillingInventory(List<ItemInventoryInfo> itemInventoryList)
     {
         Debug.Log(itemInventoryList.Count);
-        // Copies exactly the first 20 entries by index, so both lists need at least 20 elements;
-        // the source Count is only logged.
-        for (int i = 0; i < 20; i++)
+        // Copies the first 20 entries by index, as far as both lists reach: the bag's entries at
+        // the front of a longer bag-and-chest list, or all of a shorter one; the source Count is
+        // only logged.
+        for (int i = 0; i < 20 && i < inventoryList.Count && i < itemInventoryList.Count; i++)
         {
             inventoryList[i] = itemInventoryList[i];
         }

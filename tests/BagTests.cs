@@ -210,6 +210,19 @@ public class BagTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
+    /// <summary>Leaving writes the bag back from the chest's list; a list shorter than the bag
+    /// fills the entries it has and leaves the rest.</summary>
+    [Fact]
+    public void W11_TheBagFillsFromAShorterListAsFarAsItGoes()
+    {
+        var bag = Resources.Load<Inventory>("Inventory");
+        var chest = Resources.LoadAll<ItemInventoryList>("Item/ItemInventory")[1].ItemInventoryLists;
+        var ninth = bag.InventoryList[8];
+        bag.FillingInventory(chest);
+        Assert.Equal(chest, bag.InventoryList.Take(8));
+        Assert.Same(ninth, bag.InventoryList[8]);
+    }
+
     [Fact]
     public void W11_TheChestOpensWithEClosesAndLeavingWritesTheBagBack()
     {
