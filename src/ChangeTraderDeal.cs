@@ -342,7 +342,8 @@ public class ChangeTraderDeal : MonoBehaviour
     /// <summary>
     /// Receives the clicked row's result sprite and amount text, then re-checks every row. count1
     /// is the row's required amount and count2 its result amount, with blank read as 1. If the
-    /// result is at least the cost, the row is rescaled to trade the whole primary amount.
+    /// result is at least the cost, the row is rescaled to trade the whole primary amount; the
+    /// result cell then shows the selected row's amount as rescaled.
     /// </summary>
     public void ClickListGetChange(Sprite image, string textResultEnchange)
     {
@@ -404,6 +405,8 @@ public class ChangeTraderDeal : MonoBehaviour
                 item0.GetComponent<Image>().color = Color_UI.ColorChangeTraderImageActiveOn;
                 imageSelectedStatic = image.name;
                 textSelectedStatic = count1.ToString();
+                // The deal gives the row's result amount as rescaled above.
+                textResultEnchange = choiceOne2Text.text;
                 flag = true;
             }
             
@@ -442,9 +445,10 @@ public class ChangeTraderDeal : MonoBehaviour
     /// <summary>
     /// Carries out the stored deal by subtracting its amount from the primary cell. If the cell is
     /// emptied, a money deal adds the shown total to PlayerCharacter.Money, and the result sprite
-    /// name goes to trigger 0 with slot 0 and amount 1. Otherwise the item result goes to the
-    /// trigger's Off, and the rows are re-checked for the smaller amount. A deal that empties the
-    /// cell clears the selection, so a further click does nothing.
+    /// name goes to trigger 0 with slot 0 and the shown result amount (blank read as 1), so a
+    /// one-for-one row that took the whole stack gives as many. Otherwise the item result goes to
+    /// the trigger's Off, and the rows are re-checked for the smaller amount. A deal that empties
+    /// the cell clears the selection, so a further click does nothing.
     /// </summary>
     public void TraderChangePointClick()
     {
@@ -477,7 +481,7 @@ public class ChangeTraderDeal : MonoBehaviour
                 
             }
             
-            triggerDropTrader[0].InventoryEnchangeOff(0, 1, imageSelectedStatic);
+            triggerDropTrader[0].InventoryEnchangeOff(0, cellResultTextExchange.text == string.Empty ? 1 : int.Parse(cellResultTextExchange.text), imageSelectedStatic);
             textSelectedStatic = string.Empty;
             return;
         }

@@ -207,6 +207,22 @@ public class TraderTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
+    /// <summary>A one-for-one recipe, once picked, shows and trades the whole stack: 3 herbs for
+    /// 3 potions.</summary>
+    [Fact]
+    public void W12_AOneForOneRecipeGivesAResultForEachItemTaken()
+    {
+        Resources.Load<Inventory>("Inventory").InventoryList[0].Count = 3;
+        EngineHost.SetField(Resources.LoadAll<ListOneItemsInfo>("Item/ListItemExchange/One")[0], "count", 1);
+        OpenTrader();
+        Drop(0, 0);
+        ClickRow(1);
+        Assert.Equal("Herb 3 HealthPotion 3 Выбрано", Rows()[1]);
+        EngineHost.Click(exchange.gameObject);
+        EngineHost.RunFrame();
+        Shows(0, 4, "3");
+    }
+
     /// <summary>15 herbs buy three potions at 5 each (bag cells 0, 5 and 6); a click after the deal
     /// that emptied the cell, like one before any offer, gives nothing.</summary>
     [Fact]
