@@ -396,6 +396,8 @@ public class InventoryPlayer : MonoBehaviour
                 if(itemInventory[i].idInventory == 0)
                 {
                     AddItem(i, item, count);
+                    // The backing list IDLIST takes the remainder too, like the stacks above.
+                    allItemInventoryList[IDLIST].UpdateValues(i, itemInventory[i], allItemInfo);
                     // Only the first empty cell gets the remainder. If there is none, the
                     // remainder is not placed anywhere.
                     i = maxCount;

@@ -88,6 +88,20 @@ public class BagTests : GameTest
         Assert.Null(GameObject.Find("ItemInfo"));
     }
 
+    /// <summary>20 herbs on top of 15 and 8: the 3 that the stacks cannot take go to the first
+    /// empty cell, shown and saved.</summary>
+    [Fact]
+    public void W10_StackingSavesTheRemainderInTheFirstEmptyCell()
+    {
+        Start();
+        Press(KeyCode.I);
+        inv.SearchForSameItem(Item(1), 20);
+        EngineHost.RunFrame();
+        Shows(4, 1, "20");
+        Shows(5, 1, "3");
+        Assert.Equal((1, 3), (Saved(5).IdInventory, Saved(5).Count));
+    }
+
     [Fact]
     public void W7_AnItemOnTheGroundShowsItsSpriteCountAndName()
     {
