@@ -234,9 +234,10 @@ public class ChangeTraderDeal : MonoBehaviour
 
     /// <summary>
     /// Builds the money row, whose total is PriceKulta times the primary amount; for example, price
-    /// 5 and amount 3 gives 15. A total of 1 or less is shown blank. The template row's cells are
-    /// written first because Instantiate copies the template's current state. This row is marked
-    /// selected by default, with its amount and the kulta sprite name stored as the selection.
+    /// 5 and amount 3 gives 15. A total below 1 is shown blank, so a total of 1 reads as a number
+    /// and is paid out. The template row's cells are written first because Instantiate copies the
+    /// template's current state. This row is marked selected by default, with its amount and the
+    /// kulta sprite name stored as the selection.
     /// </summary>
     private void InitListCreate(ItemInfo item)
     {
@@ -244,7 +245,7 @@ public class ChangeTraderDeal : MonoBehaviour
         cellResultExchange.sprite = kulta;
         int priceTextCell0 = int.Parse(cellSecondarysText[0].text);
         cellResultTextExchange.text = (item.PriceKulta * priceTextCell0).ToString();
-        if (int.Parse(cellResultTextExchange.text) <= 1)
+        if (int.Parse(cellResultTextExchange.text) < 1)
         {
             cellResultTextExchange.text = (string.Empty);
         }

@@ -223,6 +223,17 @@ public class TraderTests : GameTest
         Shows(0, 4, "3");
     }
 
+    /// <summary>Selling one sword priced 1 pays 1.</summary>
+    [Fact]
+    public void W12_ASaleWorthOnePaysIt()
+    {
+        EngineHost.SetField(Resources.LoadAll<ItemInfo>("Item")[6], "priceKulta", 1);
+        OpenTrader();
+        Drop(2, 0);
+        EngineHost.Click(exchange.gameObject);
+        Assert.Equal(1, PlayerCharacter.Money);
+    }
+
     /// <summary>15 herbs buy three potions at 5 each (bag cells 0, 5 and 6); a click after the deal
     /// that emptied the cell, like one before any offer, gives nothing.</summary>
     [Fact]
