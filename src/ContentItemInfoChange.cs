@@ -47,7 +47,9 @@ public class ContentItemInfoChange : MonoBehaviour, IScrollHandler
                 //перезапись изображения - делает не активным ->
                 itemEnter[i].transform.Find("ImageBack").GetComponent<Image>().color = Color_UI.ColorItemInfoNotActive;
                 //перезапись изображения - делает активным
-                itemEnter[valueItemEnter].transform.Find("ImageBack").GetComponent<Image>().color = Color_UI.ColorItemInfoActive;
+                // The rows come in no set order, so the row to highlight is the one labelled with
+                // the new index, the same index that picks the item below.
+                System.Array.Find(itemEnter, row => row.transform.Find("N").GetComponent<TextMeshProUGUI>().text == valueItemEnter.ToString()).transform.Find("ImageBack").GetComponent<Image>().color = Color_UI.ColorItemInfoActive;
                 //перезапись значения отображения
                 ItemWorld itemWorld = zoneItemPlayer.GetItemObjectList()[valueItemEnter].GetComponent<ItemWorld>();
                 //передача данных в объект
