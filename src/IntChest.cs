@@ -19,17 +19,17 @@ public class IntChest : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D col)
     {
-        tag = col.tag;
+        if (col.tag == "Player") tag = col.tag;
     }
 
     private void OnTriggerExit2D(Collider2D col)
     {
-        tag = null;
+        if (col.tag == "Player") tag = null;
     }
 
     void Update()
     {
-        // The last collider to enter sets tag, and any exit clears it.
+        // Only the player's collider sets tag on entering and clears it on leaving.
         if (tag != "Player" || !Input.GetKeyDown(KeyCode.E)) return;
 
         TabsSkills.isActivateCanvas = -1;
