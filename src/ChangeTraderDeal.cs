@@ -234,9 +234,10 @@ public class ChangeTraderDeal : MonoBehaviour
 
     /// <summary>
     /// Builds the money row, whose total is PriceKulta times the primary amount; for example, price
-    /// 5 and amount 3 gives 15. A total of 1 or less is shown blank. The template row's cells are
-    /// written first because Instantiate copies the template's current state. This row is marked
-    /// selected by default, with its amount and the kulta sprite name stored as the selection.
+    /// 5 and amount 3 gives 15. A total below 1 is shown blank, so a total of 1 reads as a number
+    /// and is paid out. The template row's cells are written first because Instantiate copies the
+    /// template's current state. This row is marked selected by default, with its amount and the
+    /// kulta sprite name stored as the selection.
     /// </summary>
     private void InitListCreate(ItemInfo item)
     {
@@ -244,7 +245,7 @@ public class ChangeTraderDeal : MonoBehaviour
         cellResultExchange.sprite = kulta;
         int priceTextCell0 = int.Parse(cellSecondarysText[0].text);
         cellResultTextExchange.text = (item.PriceKulta * priceTextCell0).ToString();
-        if (int.Parse(cellResultTextExchange.text) <= 1)
+        if (int.Parse(cellResultTextExchange.text) < 1)
         {
             cellResultTextExchange.text = (string.Empty);
         }
@@ -342,7 +343,8 @@ public class ChangeTraderDeal : MonoBehaviour
     /// <summary>
     /// Receives the clicked row's result sprite and amount text, then re-checks every row. count1
     /// is the row's required amount and count2 its result amount, with blank read as 1. If the
-    /// result is at least the cost, the row is rescaled to trade the whole primary amount.
+    /// result is at least the cost, the row is rescaled to trade the whole primary amount; the
+    /// result cell then shows the selected row's amount as rescaled.
     /// </summary>
     public void ClickListGetChange(Sprite image, string textResultEnchange)
     {
@@ -404,6 +406,8 @@ public class ChangeTraderDeal : MonoBehaviour
                 item0.GetComponent<Image>().color = Color_UI.ColorChangeTraderImageActiveOn;
                 imageSelectedStatic = image.name;
                 textSelectedStatic = count1.ToString();
+                // The deal gives the row's result amount as rescaled above.
+                textResultEnchange = choiceOne2Text.text;
                 flag = true;
             }
             
@@ -442,9 +446,10 @@ public class ChangeTraderDeal : MonoBehaviour
     /// <summary>
     /// Carries out the stored deal by subtracting its amount from the primary cell. If the cell is
     /// emptied, a money deal adds the shown total to PlayerCharacter.Money, and the result sprite
-    /// name goes to trigger 0 with slot 0 and amount 1. Otherwise the item result goes to the
-    /// trigger's Off, and the rows are re-checked for the smaller amount. A deal that empties the
-    /// cell clears the selection, so a further click does nothing.
+    /// name goes to trigger 0 with slot 0 and the shown result amount (blank read as 1), so a
+    /// one-for-one row that took the whole stack gives as many. Otherwise the item result goes to
+    /// the trigger's Off, and the rows are re-checked for the smaller amount. A deal that empties
+    /// the cell clears the selection, so a further click does nothing.
     /// </summary>
     public void TraderChangePointClick()
     {
@@ -477,7 +482,7 @@ public class ChangeTraderDeal : MonoBehaviour
                 
             }
             
-            triggerDropTrader[0].InventoryEnchangeOff(0, 1, imageSelectedStatic);
+            triggerDropTrader[0].InventoryEnchangeOff(0, cellResultTextExchange.text == string.Empty ? 1 : int.Parse(cellResultTextExchange.text), imageSelectedStatic);
             textSelectedStatic = string.Empty;
             return;
         }

@@ -88,6 +88,20 @@ public class BagTests : GameTest
         Assert.Null(GameObject.Find("ItemInfo"));
     }
 
+    /// <summary>20 herbs on top of 15 and 8: the 3 that the stacks cannot take go to the first
+    /// empty cell, shown and saved.</summary>
+    [Fact]
+    public void W10_StackingSavesTheRemainderInTheFirstEmptyCell()
+    {
+        Start();
+        Press(KeyCode.I);
+        inv.SearchForSameItem(Item(1), 20);
+        EngineHost.RunFrame();
+        Shows(4, 1, "20");
+        Shows(5, 1, "3");
+        Assert.Equal((1, 3), (Saved(5).IdInventory, Saved(5).Count));
+    }
+
     [Fact]
     public void W7_AnItemOnTheGroundShowsItsSpriteCountAndName()
     {
@@ -191,6 +205,36 @@ public class BagTests : GameTest
         Assert.True(map.activeSelf);
         Press(KeyCode.End);
         Assert.True(Application.isQuit);
+    }
+
+    /// <summary>Walking back from the farther of two chests hides the E icon while the hero still
+    /// stands at the nearer, whose E then opens nothing and leaves time running.</summary>
+    [Fact]
+    public void W11_EWithTheIconHiddenLeavesTimeRunning()
+    {
+        Start(() =>
+        {
+            WorldBag.Chest("Chest1", new Vector3(1.5f, 0), inv);
+            WorldBag.Chest("Chest1", new Vector3(3.05f, 0), inv).GetComponent<CircleCollider2D>().radius = 1;
+        });
+        Walk(1, 20);
+        Walk(-1, 5);
+        Assert.False(inv.InterfaceIconE.activeSelf);
+        Press(KeyCode.E);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    /// <summary>Leaving writes the bag back from the chest's list; a list shorter than the bag
+    /// fills the entries it has and leaves the rest.</summary>
+    [Fact]
+    public void W11_TheBagFillsFromAShorterListAsFarAsItGoes()
+    {
+        var bag = Resources.Load<Inventory>("Inventory");
+        var chest = Resources.LoadAll<ItemInventoryList>("Item/ItemInventory")[1].ItemInventoryLists;
+        var ninth = bag.InventoryList[8];
+        bag.FillingInventory(chest);
+        Assert.Equal(chest, bag.InventoryList.Take(8));
+        Assert.Same(ninth, bag.InventoryList[8]);
     }
 
     [Fact]
