@@ -367,7 +367,7 @@ public class GameKeyboards : MonoBehaviour
             // koefAttempt starts at -1, so the first completed round uses index 0. It is capped
             // both by the table length (10) and by player.Intellect; with Intellect 3 the player
             // gets rounds for indices 0..3, four bonus steps, before input stops.
-            if (koefAttempt < koefListAttack.Count)
+            if (koefAttempt < koefListAttack.Count - 1)
             {
                 if (koefAttempt < player.Intellect)
                 {

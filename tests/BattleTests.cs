@@ -54,6 +54,21 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void B1_TheBonusRoundsStopAtTheTablesTenthEntry()
+    {
+        Register();
+        SaveSlime(60, 2, 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Intellect = 10; });
+        Enter();
+        Click("ButtonAttack");
+        for (int i = 0; i < 11; i++) Press(Letters());
+        Assert.Equal("10", Shown("txtKoefCount"));
+        Assert.Equal("625%", Shown("txtRatio"));
+        EngineHost.RunFrames(700);
+        Assert.Equal("- 21.75 xp", Seen[0]);
+    }
+
+    [Fact]
     public void B1_LettersGiveABonusRoundAWrongKeyPausesAndTheTimeOutPlaysBothTurns()
     {
         Register();
