@@ -299,10 +299,10 @@ public class GameKeyboards : MonoBehaviour
                     isPause = false;
                     timeElapsed = 0;
                 }
-                // TimeUpdate is a plain method returning a string, so StartCoroutine(string) looks
-                // up a method by that name on this component; the countdown therefore advances
+                // TimeUpdate is a plain method returning a string, so it is called directly and not
+                // started by name as a coroutine; the countdown therefore advances once
                 // every frame, paused or not.
-                StartCoroutine(TimeUpdate());
+                TimeUpdate();
                 return;
             }
 
@@ -387,7 +387,7 @@ public class GameKeyboards : MonoBehaviour
             }
         }
 
-        StartCoroutine(TimeUpdate());
+        TimeUpdate();
     }
 
     private string TimeUpdate()
