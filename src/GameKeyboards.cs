@@ -107,6 +107,7 @@ public class GameKeyboards : MonoBehaviour
     private Player player;
 
     private float ratioTime;
+    private float attackRatio;
 
     private void Awake()
     {
@@ -406,8 +407,10 @@ public class GameKeyboards : MonoBehaviour
             {
                 case 1:
                     // Attack is raised by the collected Ratio before the attack animation, which
-                    // later deals player.Attack as damage.
-                    player.Attack += player.Attack * player.Ratio;
+                    // later deals player.Attack as damage; IsAttackPlayerAnimationEnd takes the
+                    // raise back, so it lasts this attack only.
+                    attackRatio = player.Attack * player.Ratio;
+                    player.Attack += attackRatio;
                     AnimationPlayer();
                     break;
                 case 2:
@@ -780,6 +783,7 @@ public class GameKeyboards : MonoBehaviour
     public  void IsAttackPlayerAnimationEnd()
     {
         playerPos.position = posStart;
+        player.Attack -= attackRatio;
         // The frozen tint is kept while the enemy still has turns to skip.
         renderEnemy.color = (enemy.Rollback > 0) ? Color_UI.ColorGameFreezing : Color_UI.ColorGameOriginPerson;
         Destroy(textDamage);

@@ -44,6 +44,7 @@ public class BattleTests : GameTest
         EngineHost.RunFrames(750);
         Assert.Equal("- 3.15 xp", Seen[0]);
         Assert.Equal("0%", Shown("txtRatio"));
+        Assert.Equal("3", Shown("txtAttack"));
 
         Click("ButtonDefense+");
         Press(Letters());
