@@ -713,6 +713,7 @@ public class GameKeyboards : MonoBehaviour
                     break;
                 // Заморозка
                 case MagicInfoType.Freezing:
+                    if (!isActivate) break;
                     renderEnemy.color = Color_UI.ColorGameFreezing;
                     // Rollback counts skipped enemy turns; one is subtracted because the current
                     // enemy turn already counts as the first.

@@ -192,7 +192,7 @@ public class BattleTests : GameTest
     {
         Register();
         SaveSlime(60, 2, 0);
-        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.AbsoluteZero; });
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.AbsoluteZero; p.Slot2 = MagicType.IceDeath; });
         Enter();
         Click("Slot1");
         Assert.Equal(Color_UI.ColorGameFreezing, GameObject.Find("SpriteEnemy").GetComponent<SpriteRenderer>().color);
@@ -204,6 +204,15 @@ public class BattleTests : GameTest
         Assert.Equal(4, Seen.Count);
         Assert.Equal("28", Shown("txtHP"));
         Assert.Equal(Color_UI.ColorGameOriginPerson, GameObject.Find("SpriteEnemy").GetComponent<SpriteRenderer>().color);
+
+        Click("Slot2");
+        for (int turn = 1; turn <= 6; turn++)
+        {
+            Click("ButtonAttack");
+            EngineHost.RunFrames(751);
+        }
+        Assert.Equal(12, Seen.Count);
+        Assert.Equal("24", Shown("txtHP"));
     }
 
     [Fact]
