@@ -670,9 +670,9 @@ public class GameKeyboards : MonoBehaviour
             {
                 // Урон
                 case MagicInfoType.AttackProc:
-                    // Direct damage and healing happen only on cast; on expiry the method returns
-                    // early and nothing is undone.
-                    if (!isActivate) return false;
+                    // Direct damage and healing happen only on cast; on expiry they are skipped
+                    // and the loop goes on to undo the spell's other effects.
+                    if (!isActivate) break;
                     DamageEnemy(player.Attack * (magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key] / 100.0f));
                     StartCoroutine(TextUpAnimation());
                     break;
@@ -701,7 +701,7 @@ public class GameKeyboards : MonoBehaviour
                     break;
                 // Здоровье
                 case MagicInfoType.Health:
-                    if (!isActivate) return false;
+                    if (!isActivate) break;
                     PlayerCharacter.Health += magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key];
                     if (PlayerCharacter.Health >= PlayerCharacter.HealthMax) PlayerCharacter.Health = PlayerCharacter.HealthMax;
                     break;
