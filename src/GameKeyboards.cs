@@ -429,7 +429,7 @@ public class GameKeyboards : MonoBehaviour
                 case -1:
                     // A failed flee costs a tenth of the gap between the enemy's and the player's
                     // max health, then the enemy moves.
-                    PlayerCharacter.Health -= (enemy.HealthMax - PlayerCharacter.HealthMax) / 10;
+                    PlayerCharacter.Health -= Math.Abs(enemy.HealthMax - PlayerCharacter.HealthMax) / 10;
                     if(OnMotionCompleted != null) OnMotionCompleted(this,EventArgs.Empty);
                     break;
             }

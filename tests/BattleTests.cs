@@ -105,17 +105,17 @@ public class BattleTests : GameTest
     {
         Register();
         SaveSlime(60, 2, 0);
-        WorldHero.SavePlayer(p => p.Defense = 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.HealthMax = 100; });
         Enter();
         Click("ButtonRun");
         EngineHost.RunFrames(510);
-        Assert.Equal("25", Shown("txtHP"));
+        Assert.Equal("24", Shown("txtHP"));
         Assert.Equal("10", Shown("txtMana"));
 
         Click("ButtonRun");
         Press(Letters());
         ToWorld();
-        Assert.Equal(20, PlayerCharacter.Health, 0);
+        Assert.Equal(7, PlayerCharacter.Health, 0);
         Assert.Equal(0.25f, GameObject.FindGameObjectWithTag("Player").transform.position.x);
     }
 
