@@ -235,6 +235,12 @@ public class BattleTests : GameTest
         Assert.Equal("1", Icon("KoefUp"));
         Click("ButtonDefense+");
         EngineHost.RunFrames(751);
+        Assert.Equal("3", Icon("AttackUpdate"));
+        for (int turn = 1; turn <= 3; turn++)
+        {
+            Click("ButtonDefense+");
+            EngineHost.RunFrames(751);
+        }
         Assert.Null(Icon("AttackUpdate"));
         Assert.Equal("3", Shown("txtAttack"));
         Assert.Equal("25%", Shown("txtDefense"));

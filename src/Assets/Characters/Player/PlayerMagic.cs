@@ -215,7 +215,7 @@ namespace Assets.Characters.Player
                 case MagicType.SwordAsura:
                     magicInfo.Name = "Удар асуры";
                     magicInfo.Description = "Повышает вашу атаку на 300% и защиту на 30% в течение 5 ходов ";
-                    magicInfo.Step = 2;
+                    magicInfo.Step = 5;
                     magicInfo.RequirementMana = 35; 
                     magicInfo.СonditionLevel = 15; 
                     magicInfo.Price = 195; 
