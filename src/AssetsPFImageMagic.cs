@@ -12,9 +12,10 @@ public class AssetsPFImageMagic : MonoBehaviour
     public static AssetsPFImageMagic Instance { get; private set; }
 
     /// <summary>
-    /// Instance is set in the constructor, so the most recently constructed component wins.
+    /// Instance is set in Awake, so it is the live scene component, not a prefab asset or a copy
+    /// the engine constructs while loading.
     /// </summary>
-    public AssetsPFImageMagic()
+    private void Awake()
     {
         Instance = this;
     }
