@@ -489,11 +489,11 @@ public class GameKeyboards : MonoBehaviour
     [Header("MagicSlot: слоты для магии")]
     [SerializeField] private MagicSlot magicSlot;
     /// <summary>
-    /// Static, so active spells and their undo amounts survive scene reloads and are shared by all
-    /// instances.
+    /// Kept per battle, like the player copy the spells change, so a spell still active when a
+    /// fight ends is not undone on the next fight's stats.
     /// </summary>
-    private static List<MagicInfo> stepSlot = new List<MagicInfo>() { null, null, null };
-    private static Dictionary<int, float> stepReturns = new Dictionary<int, float>();
+    private List<MagicInfo> stepSlot = new List<MagicInfo>() { null, null, null };
+    private Dictionary<int, float> stepReturns = new Dictionary<int, float>();
 
     #region Button
     /// <summary>

@@ -250,6 +250,28 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void B4_ASpellStillOnWhenAFightIsWonEndsWithThatFight()
+    {
+        Register();
+        SaveSlime(2, 1, 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.DefenceIron; });
+        Enter();
+        Click("Slot1");
+        Click("ButtonAttack");
+        ToWorld();
+        EngineHost.SetAxis("Horizontal", 1);
+        EngineHost.RunFrames(10);
+        Click("Fight");
+        EngineHost.RunFrame();
+        for (int turn = 1; turn <= 3; turn++)
+        {
+            Click("ButtonDefense+");
+            EngineHost.RunFrames(751);
+        }
+        Assert.Equal("0%", Shown("txtDefense"));
+    }
+
+    [Fact]
     public void B1_DefenceBlocksBothWaysAndADefenceRoundCapsItAt70Percent()
     {
         Register();
