@@ -107,6 +107,7 @@ public class GameKeyboards : MonoBehaviour
     private Player player;
 
     private float ratioTime;
+    private float attackRatio;
 
     private void Awake()
     {
@@ -299,10 +300,10 @@ public class GameKeyboards : MonoBehaviour
                     isPause = false;
                     timeElapsed = 0;
                 }
-                // TimeUpdate is a plain method returning a string, so StartCoroutine(string) looks
-                // up a method by that name on this component; the countdown therefore advances
+                // TimeUpdate is a plain method returning a string, so it is called directly and not
+                // started by name as a coroutine; the countdown therefore advances once
                 // every frame, paused or not.
-                StartCoroutine(TimeUpdate());
+                TimeUpdate();
                 return;
             }
 
@@ -367,7 +368,7 @@ public class GameKeyboards : MonoBehaviour
             // koefAttempt starts at -1, so the first completed round uses index 0. It is capped
             // both by the table length (10) and by player.Intellect; with Intellect 3 the player
             // gets rounds for indices 0..3, four bonus steps, before input stops.
-            if (koefAttempt < koefListAttack.Count)
+            if (koefAttempt < koefListAttack.Count - 1)
             {
                 if (koefAttempt < player.Intellect)
                 {
@@ -387,7 +388,7 @@ public class GameKeyboards : MonoBehaviour
             }
         }
 
-        StartCoroutine(TimeUpdate());
+        TimeUpdate();
     }
 
     private string TimeUpdate()
@@ -406,8 +407,10 @@ public class GameKeyboards : MonoBehaviour
             {
                 case 1:
                     // Attack is raised by the collected Ratio before the attack animation, which
-                    // later deals player.Attack as damage.
-                    player.Attack += player.Attack * player.Ratio;
+                    // later deals player.Attack as damage; IsAttackPlayerAnimationEnd takes the
+                    // raise back, so it lasts this attack only.
+                    attackRatio = player.Attack * player.Ratio;
+                    player.Attack += attackRatio;
                     AnimationPlayer();
                     break;
                 case 2:
@@ -426,7 +429,7 @@ public class GameKeyboards : MonoBehaviour
                 case -1:
                     // A failed flee costs a tenth of the gap between the enemy's and the player's
                     // max health, then the enemy moves.
-                    PlayerCharacter.Health -= (enemy.HealthMax - PlayerCharacter.HealthMax) / 10;
+                    PlayerCharacter.Health -= Math.Abs(enemy.HealthMax - PlayerCharacter.HealthMax) / 10;
                     if(OnMotionCompleted != null) OnMotionCompleted(this,EventArgs.Empty);
                     break;
             }
@@ -486,11 +489,11 @@ public class GameKeyboards : MonoBehaviour
     [Header("MagicSlot: слоты для магии")]
     [SerializeField] private MagicSlot magicSlot;
     /// <summary>
-    /// Static, so active spells and their undo amounts survive scene reloads and are shared by all
-    /// instances.
+    /// Kept per battle, like the player copy the spells change, so a spell still active when a
+    /// fight ends is not undone on the next fight's stats.
     /// </summary>
-    private static List<MagicInfo> stepSlot = new List<MagicInfo>() { null, null, null };
-    private static Dictionary<int, float> stepReturns = new Dictionary<int, float>();
+    private List<MagicInfo> stepSlot = new List<MagicInfo>() { null, null, null };
+    private Dictionary<int, float> stepReturns = new Dictionary<int, float>();
 
     #region Button
     /// <summary>
@@ -667,9 +670,9 @@ public class GameKeyboards : MonoBehaviour
             {
                 // Урон
                 case MagicInfoType.AttackProc:
-                    // Direct damage and healing happen only on cast; on expiry the method returns
-                    // early and nothing is undone.
-                    if (!isActivate) return false;
+                    // Direct damage and healing happen only on cast; on expiry they are skipped
+                    // and the loop goes on to undo the spell's other effects.
+                    if (!isActivate) break;
                     DamageEnemy(player.Attack * (magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key] / 100.0f));
                     StartCoroutine(TextUpAnimation());
                     break;
@@ -698,7 +701,7 @@ public class GameKeyboards : MonoBehaviour
                     break;
                 // Здоровье
                 case MagicInfoType.Health:
-                    if (!isActivate) return false;
+                    if (!isActivate) break;
                     PlayerCharacter.Health += magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key];
                     if (PlayerCharacter.Health >= PlayerCharacter.HealthMax) PlayerCharacter.Health = PlayerCharacter.HealthMax;
                     break;
@@ -710,6 +713,7 @@ public class GameKeyboards : MonoBehaviour
                     break;
                 // Заморозка
                 case MagicInfoType.Freezing:
+                    if (!isActivate) break;
                     renderEnemy.color = Color_UI.ColorGameFreezing;
                     // Rollback counts skipped enemy turns; one is subtracted because the current
                     // enemy turn already counts as the first.
@@ -780,6 +784,7 @@ public class GameKeyboards : MonoBehaviour
     public  void IsAttackPlayerAnimationEnd()
     {
         playerPos.position = posStart;
+        player.Attack -= attackRatio;
         // The frozen tint is kept while the enemy still has turns to skip.
         renderEnemy.color = (enemy.Rollback > 0) ? Color_UI.ColorGameFreezing : Color_UI.ColorGameOriginPerson;
         Destroy(textDamage);

@@ -44,6 +44,7 @@ public class BattleTests : GameTest
         EngineHost.RunFrames(750);
         Assert.Equal("- 3.15 xp", Seen[0]);
         Assert.Equal("0%", Shown("txtRatio"));
+        Assert.Equal("3", Shown("txtAttack"));
 
         Click("ButtonDefense+");
         Press(Letters());
@@ -51,6 +52,21 @@ public class BattleTests : GameTest
         Assert.Equal("0.3%", Shown("txtRatio"));
         EngineHost.RunFrames(760);
         Assert.Equal("0.3%", Shown("txtDefense"));
+    }
+
+    [Fact]
+    public void B1_TheBonusRoundsStopAtTheTablesTenthEntry()
+    {
+        Register();
+        SaveSlime(60, 2, 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Intellect = 10; });
+        Enter();
+        Click("ButtonAttack");
+        for (int i = 0; i < 11; i++) Press(Letters());
+        Assert.Equal("10", Shown("txtKoefCount"));
+        Assert.Equal("625%", Shown("txtRatio"));
+        EngineHost.RunFrames(700);
+        Assert.Equal("- 21.75 xp", Seen[0]);
     }
 
     [Fact]
@@ -89,17 +105,17 @@ public class BattleTests : GameTest
     {
         Register();
         SaveSlime(60, 2, 0);
-        WorldHero.SavePlayer(p => p.Defense = 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.HealthMax = 100; });
         Enter();
         Click("ButtonRun");
         EngineHost.RunFrames(510);
-        Assert.Equal("25", Shown("txtHP"));
+        Assert.Equal("24", Shown("txtHP"));
         Assert.Equal("10", Shown("txtMana"));
 
         Click("ButtonRun");
         Press(Letters());
         ToWorld();
-        Assert.Equal(20, PlayerCharacter.Health, 0);
+        Assert.Equal(7, PlayerCharacter.Health, 0);
         Assert.Equal(0.25f, GameObject.FindGameObjectWithTag("Player").transform.position.x);
     }
 
@@ -176,7 +192,7 @@ public class BattleTests : GameTest
     {
         Register();
         SaveSlime(60, 2, 0);
-        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.AbsoluteZero; });
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.AbsoluteZero; p.Slot2 = MagicType.IceDeath; });
         Enter();
         Click("Slot1");
         Assert.Equal(Color_UI.ColorGameFreezing, GameObject.Find("SpriteEnemy").GetComponent<SpriteRenderer>().color);
@@ -188,6 +204,15 @@ public class BattleTests : GameTest
         Assert.Equal(4, Seen.Count);
         Assert.Equal("28", Shown("txtHP"));
         Assert.Equal(Color_UI.ColorGameOriginPerson, GameObject.Find("SpriteEnemy").GetComponent<SpriteRenderer>().color);
+
+        Click("Slot2");
+        for (int turn = 1; turn <= 6; turn++)
+        {
+            Click("ButtonAttack");
+            EngineHost.RunFrames(751);
+        }
+        Assert.Equal(12, Seen.Count);
+        Assert.Equal("24", Shown("txtHP"));
     }
 
     [Fact]
@@ -210,12 +235,40 @@ public class BattleTests : GameTest
         Assert.Equal("1", Icon("KoefUp"));
         Click("ButtonDefense+");
         EngineHost.RunFrames(751);
+        Assert.Equal("3", Icon("AttackUpdate"));
+        for (int turn = 1; turn <= 3; turn++)
+        {
+            Click("ButtonDefense+");
+            EngineHost.RunFrames(751);
+        }
         Assert.Null(Icon("AttackUpdate"));
         Assert.Equal("3", Shown("txtAttack"));
         Assert.Equal("25%", Shown("txtDefense"));
         Assert.Equal("0%", Shown("txtRatio"));
         Assert.False(GameObject.Find("Slot1").transform.Find("Collback").gameObject.activeSelf);
         Assert.True(GameObject.Find("Slot1").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void B4_ASpellStillOnWhenAFightIsWonEndsWithThatFight()
+    {
+        Register();
+        SaveSlime(2, 1, 0);
+        WorldHero.SavePlayer(p => { p.Defense = 0; p.Slot1 = MagicType.DefenceIron; });
+        Enter();
+        Click("Slot1");
+        Click("ButtonAttack");
+        ToWorld();
+        EngineHost.SetAxis("Horizontal", 1);
+        EngineHost.RunFrames(10);
+        Click("Fight");
+        EngineHost.RunFrame();
+        for (int turn = 1; turn <= 3; turn++)
+        {
+            Click("ButtonDefense+");
+            EngineHost.RunFrames(751);
+        }
+        Assert.Equal("0%", Shown("txtDefense"));
     }
 
     [Fact]
