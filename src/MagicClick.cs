@@ -22,7 +22,7 @@ public class MagicClick : MonoBehaviour, IPointerClickHandler, IPointerEnterHand
         // The current colour is saved on enter so exit can restore it, whatever state the node was
         // in.
         colorStart = GetComponent<Image>().color;
-        GetComponent<Image>().color = Color_UI.ColorMagiсBase;
+        GetComponent<Image>().color = Color_UI.ColorMagicBase;
     }
 
     public void OnPointerExit(PointerEventData eventData)

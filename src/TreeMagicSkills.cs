@@ -116,7 +116,7 @@ public class TreeMagicSkills : MonoBehaviour
     private void InitCanvasMagicInfo(MagicInfo magicInfo)
     {
         magicName.text = magicInfo.Name;
-        magicLevel.text = magicInfo.СonditionLevel.ToString();
+        magicLevel.text = magicInfo.ConditionLevel.ToString();
         magicDescription.text = magicInfo.Description;
         magicReqirement.text = magicInfo.RequirementMana.ToString();
         magicRollback.text = magicInfo.Rollback.ToString();
@@ -221,7 +221,7 @@ public class TreeMagicSkills : MonoBehaviour
 
             // A badge is drawn only when the node's colour equals the base magic colour; slot
             // numbers outside 1 to 3 get no badge.
-            if (image.color == Color_UI.ColorMagiсBase)
+            if (image.color == Color_UI.ColorMagicBase)
             {
                 switch (result.number)
                 {

@@ -81,9 +81,9 @@ namespace Assets.Characters.Player
             public string Description { get; internal set; }
             public  int RequirementMana { get; internal set; }
             /// <summary>
-            /// Purchase is allowed from level СonditionLevel - 1 upward; see magicByKeyUpdate.
+            /// Purchase is allowed from level ConditionLevel - 1 upward; see magicByKeyUpdate.
             /// </summary>
-            public  int СonditionLevel { get; internal set; } // В какой уровень он появится
+            public  int ConditionLevel { get; internal set; } // В какой уровень он появится
             public  int Price { get; internal set; } // Какая цена
             public  int Rollback { get; internal set; } // Кулдаун
             public  int Step { get; internal set; } // Действия 
@@ -109,7 +109,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Огненный шар";
                     magicInfo.Description = "Запускает огненный шар во врага и сносит ему урон в размере 500% вашего урона";
                     magicInfo.RequirementMana = 20;
-                    magicInfo.СonditionLevel = 3;
+                    magicInfo.ConditionLevel = 3;
                     magicInfo.Price = 10;
                     magicInfo.Rollback = 3;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.AttackProc] = 500;
@@ -119,7 +119,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Абсолютный ноль";
                     magicInfo.Description = "Замораживает монстра на 3 хода";
                     magicInfo.RequirementMana = 15; 
-                    magicInfo.СonditionLevel = 2; 
+                    magicInfo.ConditionLevel = 2; 
                     magicInfo.Price = 8; 
                     magicInfo.Rollback = 8;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.Freezing] = 3;
@@ -128,7 +128,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Жизненный путь";
                     magicInfo.Description = "Исцеляет здоровье на 10 пунктов";
                     magicInfo.RequirementMana = 15; 
-                    magicInfo.СonditionLevel = 3; 
+                    magicInfo.ConditionLevel = 3; 
                     magicInfo.Price = 15; 
                     magicInfo.Rollback = 8;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.Health] = 10;
@@ -141,7 +141,7 @@ namespace Assets.Characters.Player
                     // elsewhere it stays at the default of 1.
                     magicInfo.Step = 3;
                     magicInfo.RequirementMana = 12; 
-                    magicInfo.СonditionLevel = 3; 
+                    magicInfo.ConditionLevel = 3; 
                     magicInfo.Price = 13; 
                     magicInfo.Rollback = 10;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.DefenseUpdate] = 20;
@@ -152,7 +152,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Влюбляет в себя монстра, понижая его боевой потенциал. Увеличивается коеф. усиления на 5% на 2 хода";
                     magicInfo.Step = 2;
                     magicInfo.RequirementMana = 20; 
-                    magicInfo.СonditionLevel = 3; 
+                    magicInfo.ConditionLevel = 3; 
                     magicInfo.Price = 26; 
                     magicInfo.Rollback = 6;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.KoefUp] = 5;
@@ -162,7 +162,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description ="Наносит монстру урон в размере 20 пунктов здоровья, повреждая его защиту. Монстр становится менее защищенным на 10% на 2 ходов";
                     magicInfo.Step = 2;
                     magicInfo.RequirementMana = 25; 
-                    magicInfo.СonditionLevel = 7; 
+                    magicInfo.ConditionLevel = 7; 
                     magicInfo.Price = 56; 
                     magicInfo.Rollback = 6;
                     // Two effects go on one spell: 20 points of direct damage and DefenseUpdate 10
@@ -177,7 +177,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Падающие метеориты";
                     magicInfo.Description = "Падает метеор на врага, замораживая монстра на 5 ходов";
                     magicInfo.RequirementMana = 20; 
-                    magicInfo.СonditionLevel = 7; 
+                    magicInfo.ConditionLevel = 7; 
                     magicInfo.Price = 60;
                     magicInfo.Rollback = 8;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.Freezing] = 5;
@@ -186,7 +186,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Лечебный всплеск";
                     magicInfo.Description = "Исцеляет здоровье на 30 пунктов";
                     magicInfo.RequirementMana = 30; 
-                    magicInfo.СonditionLevel = 7; 
+                    magicInfo.ConditionLevel = 7; 
                     magicInfo.Price = 80; 
                     magicInfo.Rollback = 2;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.Health] = 30;
@@ -196,7 +196,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Увеличивается коеф. усиления защиты на 10% на 3 хода";
                     magicInfo.Step = 3;
                     magicInfo.RequirementMana = 25; 
-                    magicInfo.СonditionLevel = 8; 
+                    magicInfo.ConditionLevel = 8; 
                     magicInfo.Price = 43; 
                     magicInfo.Rollback = 3;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int> { { DamageMagic.MagicInfoType.KoefUpDefence, 10}});
@@ -206,7 +206,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Увеличивается коеф. усиления на 7% на 5 хода";
                     magicInfo.Step = 5;
                     magicInfo.RequirementMana = 15; 
-                    magicInfo.СonditionLevel = 7; 
+                    magicInfo.ConditionLevel = 7; 
                     magicInfo.Price = 45; 
                     magicInfo.Rollback = 5;
                     // The stored KoefUp value is 5, although the description text says 7%.
@@ -217,7 +217,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Повышает вашу атаку на 300% и защиту на 30% в течение 5 ходов ";
                     magicInfo.Step = 5;
                     magicInfo.RequirementMana = 35; 
-                    magicInfo.СonditionLevel = 15; 
+                    magicInfo.ConditionLevel = 15; 
                     magicInfo.Price = 195; 
                     magicInfo.Rollback = 20;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int>
@@ -231,7 +231,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Запустив стрелу смерти, враг замерзает на 5 ходов и полностью теряет свою защиту";
                     magicInfo.Step = 5;
                     magicInfo.RequirementMana = 20; 
-                    magicInfo.СonditionLevel = 15; 
+                    magicInfo.ConditionLevel = 15; 
                     magicInfo.Price = 130; 
                     magicInfo.Rollback = 9;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int>
@@ -244,7 +244,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Коктейль счастья";
                     magicInfo.Description = "Исцеляет здоровье на 100%";
                     magicInfo.RequirementMana = 30; 
-                    magicInfo.СonditionLevel = 17; 
+                    magicInfo.ConditionLevel = 17; 
                     magicInfo.Price = 194; 
                     magicInfo.Rollback = 12;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.HealthProc] = 100;
@@ -254,7 +254,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Повышает шанс уклонится на 30% на 6 хода";
                     magicInfo.Step = 6;
                     magicInfo.RequirementMana = 35; 
-                    magicInfo.СonditionLevel = 18; 
+                    magicInfo.ConditionLevel = 18; 
                     magicInfo.Price = 260; 
                     magicInfo.Rollback = 16;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int> { { DamageMagic.MagicInfoType.DefenseUpdate, 30} });
@@ -265,7 +265,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Каждый ход наносит урон по монстру в размере 150 % от урона героя в течение 10 ходов";
                     magicInfo.Step = 10; 
                     magicInfo.RequirementMana = 25; 
-                    magicInfo.СonditionLevel = 20; 
+                    magicInfo.ConditionLevel = 20; 
                     magicInfo.Price = 340; 
                     magicInfo.Rollback = 15;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.AttackProc] = 150;
@@ -275,7 +275,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Божественный свет";
                     magicInfo.Description = "Увеличивает максимальное здоровье на 30% и полностью восстанавливает здоровье";
                     magicInfo.RequirementMana = 30; 
-                    magicInfo.СonditionLevel = 25; 
+                    magicInfo.ConditionLevel = 25; 
                     magicInfo.Price = 400; 
                     magicInfo.Rollback = 6;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int> { { DamageMagic.MagicInfoType.HealthMaxProc, 30} });
@@ -285,7 +285,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Повышает максимальный шанс уклонения на 30% на 10 ходов";
                     magicInfo.Step = 10; 
                     magicInfo.RequirementMana = 18; 
-                    magicInfo.СonditionLevel = 24; 
+                    magicInfo.ConditionLevel = 24; 
                     magicInfo.Price = 430; 
                     magicInfo.Rollback = 20;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int> { { DamageMagic.MagicInfoType.DefenseMaxUpdate, 30 } });
@@ -301,7 +301,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Ледяная стрела приблизившись к теплому монстру создает сильнейший ураган, который сносит своего соперника за 100 метров."+
                         "Применив это заклинания вы сразу выйдете из боя, а монстр окажется очень далеко от вас. Не применяется на босов.";
                     magicInfo.RequirementMana = 50; 
-                    magicInfo.СonditionLevel = 25; 
+                    magicInfo.ConditionLevel = 25; 
                     magicInfo.Price = 300; 
                     // Rollback 0 means no cooldown is set for this spell.
                     magicInfo.Rollback = 0;
@@ -313,7 +313,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Критичесуий выстрел";
                     magicInfo.Description = "Каждый выстрел наносит монстру критический урон в голову, равный 1000% от атаки ";
                     magicInfo.RequirementMana = 50; 
-                    magicInfo.СonditionLevel = 30; 
+                    magicInfo.ConditionLevel = 30; 
                     magicInfo.Price = 500; 
                     magicInfo.Rollback = 1;
                     magicInfo.DamageMagic.magicInfoTypeAndDamageProc[DamageMagic.MagicInfoType.AttackProc] = 1000;
@@ -324,7 +324,7 @@ namespace Assets.Characters.Player
                         " а также при каждой атаке, убирает навсегда 1% защиты монстра в течение 10 ходов.";
                     magicInfo.Step = 10; 
                     magicInfo.RequirementMana = 50; 
-                    magicInfo.СonditionLevel = 25; 
+                    magicInfo.ConditionLevel = 25; 
                     magicInfo.Price = 450; 
                     magicInfo.Rollback = 0;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int> { { DamageMagic.MagicInfoType.AttackUpdate, 50},
@@ -334,7 +334,7 @@ namespace Assets.Characters.Player
                     magicInfo.Name = "Бессмертные похороны";
                     magicInfo.Description = "Увеличивает максимальное здоровье на 100% и полностью восстанавливает здоровье. Также понижает здоровье монстра на 20%.";
                     magicInfo.RequirementMana = 30; 
-                    magicInfo.СonditionLevel = 27; 
+                    magicInfo.ConditionLevel = 27; 
                     magicInfo.Price = 600; 
                     magicInfo.Rollback = 12;
                     magicInfo.DamageMagic.InitMagicInfoType(new Dictionary<DamageMagic.MagicInfoType, int> { 
@@ -347,7 +347,7 @@ namespace Assets.Characters.Player
                     magicInfo.Description = "Вы перестали чувствовать боль. Полностью блокируется урон в течение 10 ходов";
                     magicInfo.Step = 10;
                     magicInfo.RequirementMana = 40; 
-                    magicInfo.СonditionLevel = 27; 
+                    magicInfo.ConditionLevel = 27; 
                     magicInfo.Price = 536; 
                     magicInfo.Rollback = 25;
                     // The value 0 is a presence marker for a full damage block lasting Step (10)
@@ -495,9 +495,9 @@ namespace Assets.Characters.Player
                      return (false, "Разблокируйте, предыдущую магию!");
                 }
             }
-            // Allows buying one level early. Fireball (СonditionLevel 3) can be bought at level 2
+            // Allows buying one level early. Fireball (ConditionLevel 3) can be bought at level 2
             // but not at level 1.
-            if(PlayerCharacter.Level < logic.СonditionLevel - 1)
+            if(PlayerCharacter.Level < logic.ConditionLevel - 1)
             {
                 return (false, "Недостаточный уровень!");
             }
