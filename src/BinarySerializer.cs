@@ -29,8 +29,7 @@ public static class BinarySerializer
             using (var stream = new FileStream(filePath, FileMode.Open))
             {
                 var formatter = new BinaryFormatter { Binder = new SaveTypesBinder() };
-                var gameData = (GameData)formatter.Deserialize(stream);
-                return gameData;
+                return (GameData)formatter.Deserialize(stream);
             }
         }
         else
@@ -74,8 +73,7 @@ public static class BinarySerializer
             using (var stream = new FileStream(filePath, FileMode.Open))
             {
                 var formatter = new BinaryFormatter { Binder = new SaveTypesBinder() };
-                var gameData = (DataPlayerSerializer)formatter.Deserialize(stream);
-                return gameData;
+                return (DataPlayerSerializer)formatter.Deserialize(stream);
             }
         }
         else
@@ -104,8 +102,7 @@ public static class BinarySerializer
             using (var stream = new FileStream(filePath, FileMode.Open))
             {
                 var formatter = new BinaryFormatter { Binder = new SaveTypesBinder() };
-                var gameData = (DataEnemySerializer)formatter.Deserialize(stream);
-                return gameData;
+                return (DataEnemySerializer)formatter.Deserialize(stream);
             }
         }
         else

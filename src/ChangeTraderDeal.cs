@@ -78,18 +78,18 @@ public class ChangeTraderDeal : MonoBehaviour
         // does nothing.
         switch (triggerDropTrader[0].GetIsChangeTrader())
         {
-            case (1):
+            case 1:
                 {
                     PrioritetActive();
                     break;
                 }
-            case (0):
+            case 0:
                 {
                     DeleteList();
                     InitImageActive(0);
                     break;
                 }
-            case (-1):
+            case -1:
                 {
                     DeleteList();
                     PrioritetActive();
@@ -200,7 +200,7 @@ public class ChangeTraderDeal : MonoBehaviour
             case ItemInfo.Exchange.One:
                 {
                     CreateListOne(item);
-                    return (0);
+                    return 0;
                 }
             case ItemInfo.Exchange.Two:
                 {
@@ -218,18 +218,18 @@ public class ChangeTraderDeal : MonoBehaviour
         {
             if (prioritet[i].sprite == cellEmpty)
             {
-                return (j);
+                return j;
 
             }
             j++;
             if (j == priorite)
             {
-                return (priorite);
+                return priorite;
 
             }
         }
 
-        return (j);
+        return j;
     }
 
     /// <summary>
@@ -247,14 +247,13 @@ public class ChangeTraderDeal : MonoBehaviour
         cellResultTextExchange.text = (item.PriceKulta * priceTextCell0).ToString();
         if (int.Parse(cellResultTextExchange.text) < 1)
         {
-            cellResultTextExchange.text = (string.Empty);
+            cellResultTextExchange.text = string.Empty;
         }
        
 
         cell0.sprite = cellSecondarysImage[0].sprite;
         // An amount of 1 is shown blank in the row, and the row readers treat blank as 1.
-        var textCell0 = (int.Parse(cellSecondarysText[0].text) == 1) ? string.Empty : cellSecondarysText[0].text;
-        cell0Text.text = textCell0;
+        cell0Text.text = (int.Parse(cellSecondarysText[0].text) == 1) ? string.Empty : cellSecondarysText[0].text;
         textSelectedStatic = cellSecondarysText[0].text;
         //CellSecundaryInit:
         imageOne2.color = Color_UI.ColorChangeTraderSelected;
@@ -309,9 +308,8 @@ public class ChangeTraderDeal : MonoBehaviour
 
                 imageOne.GetComponent<Image>().color = Color_UI.ColorChangeTraderSelected;
 
-                var textCell0 = (item2.Count == 1) ? string.Empty : item2.Count.ToString();
                 cell0.sprite = item2.ItemOne.Img;
-                cell0Text.text = textCell0;
+                cell0Text.text = (item2.Count == 1) ? string.Empty : item2.Count.ToString();
 
                 cellResult.sprite = item2.ItemResult.Img;
                 cellResultText.text = string.Empty;
@@ -501,8 +499,6 @@ public class ChangeTraderDeal : MonoBehaviour
                 return;
             }
         }
-
-        return;
     }
 
 }

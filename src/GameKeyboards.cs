@@ -66,7 +66,7 @@ public class GameKeyboards : MonoBehaviour
 
     private Transform playerPos;
     private SpriteRenderer renderPlayer;
-    private new Vector3 posStart = new Vector3(0, 0, 0);
+    private Vector3 posStart = new Vector3(0, 0, 0);
     private Animator playerAnimator;
 
     #endregion
@@ -138,16 +138,16 @@ public class GameKeyboards : MonoBehaviour
 
         // Спрайт врага
         spriteEnemy.GetComponent<SpriteRenderer>().sprite = enemyButtles[0].Obj.GetComponent<SpriteRenderer>().sprite;
-        spriteEnemy.GetComponent<Animator>().runtimeAnimatorController = enemyButtles[0].Obj.GetComponent<Animator       >().runtimeAnimatorController;
+        spriteEnemy.GetComponent<Animator>().runtimeAnimatorController = enemyButtles[0].Obj.GetComponent<Animator>().runtimeAnimatorController;
 
 
         renderPlayer = spritePlayer.GetComponent<SpriteRenderer>();
-        playerPos = spritePlayer.GetComponent<Transform>().transform;
+        playerPos = spritePlayer.transform;
         posStart = playerPos.position;
         playerAnimator = spritePlayer.GetComponent<Animator>();
 
         renderEnemy = spriteEnemy.GetComponent<SpriteRenderer>();
-        enemyPos = spriteEnemy.GetComponent<Transform>().transform;
+        enemyPos = spriteEnemy.transform;
         posMonsterStart = enemyPos.position;
         enemyAnimator = spriteEnemy.GetComponent<Animator>();
 
@@ -357,11 +357,10 @@ public class GameKeyboards : MonoBehaviour
             // Побег удачен, то откатываем на маркер от enemy
             if (statusFight == -1)
             {
-                Vector3 vector = enemy.Position;
                 // The escape costs 20% of current health when HealthMax is exactly 30, otherwise
                 // 70%, and the player is placed back at the enemy's stored position.
                 PlayerCharacter.Health -= (PlayerCharacter.HealthMax == 30) ? PlayerCharacter.Health * 0.2f : PlayerCharacter.Health * 0.7f;
-                GameOver(new Vector3(vector.x, vector.y, vector.z));
+                GameOver(enemy.Position);
                 return;
             }
 
@@ -537,7 +536,7 @@ public class GameKeyboards : MonoBehaviour
 
         AddKoefKeyboards(GetHeshSetKeyboards());
 
-        float.TryParse(txtTime.text.ToString(), out time);
+        float.TryParse(txtTime.text, out time);
         isKeyboards = true;
         statusFight = isAttackPlus ? 1 : 2;
     }
@@ -547,7 +546,7 @@ public class GameKeyboards : MonoBehaviour
         isEnabledButton(false);
         AddKoefKeyboards(GetHeshSetKeyboards());
         // A flee always gets a fixed 10 seconds regardless of Speed.
-        float.TryParse(10.ToString(), out time);
+        time = 10;
         isKeyboards = true;
         statusFight = -1;
 
@@ -619,11 +618,10 @@ public class GameKeyboards : MonoBehaviour
         DamageEnemy(player.Attack);
     }
 
-    public  void DamageEnemy(float dmg)
+    public  void DamageEnemy(float attack)
     {
         renderEnemy.color = Color_UI.ColorGameHIT;
         GameObject canvas = GameObject.Find("Interface_Enemy");
-        float attack = dmg;
         // enemy.Defense is a block probability from 0 to 1; a block deals no damage.
         if (new System.Random().NextDouble() <= enemy.Defense)
         {

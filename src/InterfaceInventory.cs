@@ -39,11 +39,11 @@ public class InterfaceInventory : MonoBehaviour
         txtHP.text = Math.Round(PlayerCharacter.Health).ToString();
         txtHPMax.text = PlayerCharacter.HealthMax.ToString();
         txtMana.text = PlayerCharacter.Mana.ToString();
-        txtAttack.text = (PlayerCharacter.Attack).ToString();
+        txtAttack.text = PlayerCharacter.Attack.ToString();
         txtDefense.text = $"{Math.Round(PlayerCharacter.Defense * 100)}%";
-        txtHealth.text = (PlayerCharacter.HealthMax).ToString();
-        txtSpeed.text = (PlayerCharacter.Speed).ToString();
-        txtIntellect.text = (PlayerCharacter.Intellect).ToString();
+        txtHealth.text = PlayerCharacter.HealthMax.ToString();
+        txtSpeed.text = PlayerCharacter.Speed.ToString();
+        txtIntellect.text = PlayerCharacter.Intellect.ToString();
         txtLucky.text = $"{PlayerCharacter.Lucky}%";
         txtMoney.text = PlayerCharacter.Money.ToString();
 

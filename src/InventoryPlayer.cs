@@ -258,27 +258,25 @@ public class InventoryPlayer : MonoBehaviour
     {
         //передача id предмета
         int idItem = itemInfo.Id;
-        //кол-во предметов в ячейке
-        int count1 = count;
         //сама картинка
         Sprite img = itemInfo.Img;
         //проверка: если кол-во при выводе 0, обнуляю картинку на пустой предмет
-        if (count1 <= 0)
+        if (count <= 0)
         {
             // A count of zero or less turns the cell into item 0 and shows item 0's sprite. Item 0
             // therefore has to be the first asset loaded from "Item".
             idItem = 0;
-            count1 = 0;
+            count = 0;
             img = allItemInfo[0].Img;
         }
         //передаю id предмета
         itemInventory[id].idInventory = idItem;
         //кол-во предметов
-        itemInventory[id].count = count1;
+        itemInventory[id].count = count;
         //картинка предмета
         itemInventory[id].itemGameObj.GetComponent<Image>().sprite = img;
         //проверка
-        if (count1 > 1 && idItem != 0){
+        if (count > 1 && idItem != 0){
             //передать кол-во предметов в случае, когда кол-во больше 1-цы
             itemInventory[id].itemGameObj.GetComponentInChildren<TextMeshProUGUI>().text = count.ToString();
             // A count label appears only for stacks larger than one that hold a real item.
@@ -515,29 +513,25 @@ public class InventoryPlayer : MonoBehaviour
     public ItemInventoryObject CopyInventoryItem(ItemInventoryObject old)
     {
         //создаем новый объект
-        ItemInventoryObject @new = new ItemInventoryObject
+        return new ItemInventoryObject
         {
             //передаем данные
             idInventory = old.idInventory,
             itemGameObj = old.itemGameObj,
             count = old.count
         };
-        //возвращение предмета
-        return @new;
     }
     //копирование данных
     public ItemInventoryObject CopyInventoryItemWithTrader(ItemInventoryInfo old)
     {
         //создаем новый объект
-        ItemInventoryObject @new = new ItemInventoryObject
+        return new ItemInventoryObject
         {
             //передаем данные
             idInventory = old.IdInventory,
             itemGameObj = old.ItemObject.GameObject(),
             count = old.Count
         };
-        //возвращение предмета
-        return @new;
     }
     //обновление инвентаря
     public void UpdateInventory()

@@ -17,9 +17,8 @@ public class Level
     public void AddExp()
     {
         //проверка: максимальный ли уровня?
-        bool isMaxLevel = IsMaxLevel();
         // At max level, experience is no longer added and no events fire.
-        if (!isMaxLevel)
+        if (!IsMaxLevel())
         {
             //передача опыта
             PlayerCharacter.Exp += PlayerCharacter.IsExpUpgrade;

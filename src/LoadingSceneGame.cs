@@ -70,8 +70,8 @@ public class LoadingSceneGame : MonoBehaviour
         InitLoadDataPlayer(dataPlayerSerializer);
 
         // Инициализация всех и монстров подходящих кругу
-        enemiesAll = (EnemyInfo[])Resources.LoadAll<EnemyInfo>("Enemies/Enemies_all");
-        enemiesButtle = (EnemyButtle[])Resources.LoadAll<EnemyButtle>("Enemies/Buttle/EnemyButtle");
+        enemiesAll = Resources.LoadAll<EnemyInfo>("Enemies/Enemies_all");
+        enemiesButtle = Resources.LoadAll<EnemyButtle>("Enemies/Buttle/EnemyButtle");
 
         // Only GameObjects active in the hierarchy are returned, so inactive enemies are never
         // collected or removed.
@@ -113,7 +113,7 @@ public class LoadingSceneGame : MonoBehaviour
                             // Each pair from GetItemCountWorldSpawn spawns one world item at the
                             // corpse's position.
                             var countItemWorldSpawn = enemiesButtle[0].Enemies.GetItemCountWorldSpawn();
-                            var position = go.GetComponent<Transform>().transform.position;
+                            var position = go.transform.position;
                             foreach (var countWorldSpawn in countItemWorldSpawn)
                             {
                                 ItemWorld.SpawnItemWorld(position, countWorldSpawn.Item1, countWorldSpawn.Item2);

@@ -37,7 +37,6 @@ public class MagicSlot : MonoBehaviour
     /// </summary>
     private void InitMagicSlot()
     {
-        var noneType = PlayerMagic.MagicType.None;
         // Both lists are only filled while empty, so calling this again does not append duplicate
         // slots.
         if (listSlotButton.Count == 0)
@@ -61,7 +60,7 @@ public class MagicSlot : MonoBehaviour
         {
             var type = listSlotType[index];
             // A slot holding MagicType.None is hidden, and its sprite is not loaded.
-            slot.SetActive(!Equals(type, noneType));
+            slot.SetActive(type != PlayerMagic.MagicType.None);
             if (slot.activeSelf)
                 slot.GetComponent<Image>().sprite =
                     Resources.Load<Sprite>(string.Format("MagicSprite/{0}", type));

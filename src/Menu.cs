@@ -63,7 +63,7 @@ public class Menu : MonoBehaviour
 
         // Uses the same resource path that LoadingSceneGame clears and refills on Awake, so the
         // saved data reflects that scene's enemy list.
-        EnemyInfo[] obsEnemy = (EnemyInfo[])Resources.LoadAll<EnemyInfo>("Enemies/Enemies_all");
+        EnemyInfo[] obsEnemy = Resources.LoadAll<EnemyInfo>("Enemies/Enemies_all");
         
         DataEnemySerializer dataEnemySerializer = new DataEnemySerializer();
         dataEnemySerializer.SaveChanges(obsEnemy);

@@ -65,9 +65,8 @@ public class MouseEnterAndExitItemInfo : MonoBehaviour, IPointerExitHandler,IPoi
         if (GetComponent<Image>().sprite != cellEmpty)
         {
             //добавление погрешности
-            Vector3 offset = vectorOffset;
             //передача координат: устанавливаем координаты объекта canvas, чтобы от получить координаты ячейки
-            canvasItemInfo.GetComponent<RectTransform>().position = eventData.pointerEnter.GetComponent<RectTransform>().position + offset;
+            canvasItemInfo.GetComponent<RectTransform>().position = eventData.pointerEnter.GetComponent<RectTransform>().position + vectorOffset;
             // The item is found by comparing sprites. Two items sharing one sprite would show the
             // details of the first one found.
             foreach (ItemInfo item in itemsInfo)

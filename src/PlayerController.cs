@@ -155,7 +155,7 @@ public class PlayerController : MonoBehaviour
         {
             PositionAnimation = 0;
 
-            spriteRenderer.flipX = direction.x == -1 ? true : false;
+            spriteRenderer.flipX = direction.x == -1;
 
             // Raw diagonal input has sqrMagnitude 2, so this gives Speed; a single axis gives the
             // same value below.

@@ -27,7 +27,7 @@ public class SceneLoading : MonoBehaviour
         {
             float progressValue = operation.progress / 0.9f;
             loadingtImg.fillAmount = progressValue;
-            progressText.text = string.Format(string.Format("{0:0}%", progressValue * 100), System.Array.Empty<object>());
+            progressText.text = string.Format("{0:0}%", progressValue * 100);
             yield return null;
         }
     }

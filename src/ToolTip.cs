@@ -46,11 +46,11 @@ public class ToolTip : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler
     private void TolTipInfoSkill(PointerEventData eventData)
     {
         //Назначаем опоры
-        toolTipManager.transform.GetComponent<RectTransform>().anchorMin = min;
-        toolTipManager.transform.GetComponent<RectTransform>().anchorMax = max;
+        toolTipManager.GetComponent<RectTransform>().anchorMin = min;
+        toolTipManager.GetComponent<RectTransform>().anchorMax = max;
         // The pivot is set to the same point as the lower anchor, so the panel extends away from
         // that corner; for example, min (0,0) makes it grow up and to the right.
-        toolTipManager.transform.GetComponent<RectTransform>().pivot = min;
+        toolTipManager.GetComponent<RectTransform>().pivot = min;
 
 
         //Добавление значений:
@@ -72,7 +72,7 @@ public class ToolTip : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler
         {
             off.x *= min.x == 0 ? -1 : 1;
         }
-        toolTipManager.transform.GetComponent<RectTransform>().transform.position = eventData.pointerEnter.GetComponent<RectTransform>().transform.position + off;
+        toolTipManager.GetComponent<RectTransform>().position = eventData.pointerEnter.GetComponent<RectTransform>().position + off;
 
         toolTipManager.SetAndShowToolTip(image, nameSkill, descriptionSkills, priceSkills);
     }

@@ -153,7 +153,7 @@ public class TreeMagicSkills : MonoBehaviour
         // result.by tells whether the spell is owned after the attempt; on failure, result.mesage
         // is shown.
         var result = magicByKeyUpdate(magicType);
-        if (result.by == false)
+        if (!result.by)
         {
             magicDebug.text = result.mesage;
         }
@@ -240,7 +240,7 @@ public class TreeMagicSkills : MonoBehaviour
                     // The badge sits 70 units right and 70 up from the node's centre in local
                     // space.
                     Vector3 d = new Vector3(70, 70, 0);
-                    Transform pfImageNumberSlot = Instantiate(pfNumberSlot, transform.transform.position, Quaternion.identity, image.transform);
+                    Transform pfImageNumberSlot = Instantiate(pfNumberSlot, transform.position, Quaternion.identity, image.transform);
                     pfImageNumberSlot.name = nameNumberSlot;
                     pfImageNumberSlot.transform.localPosition = d;
                     pfImageNumberSlot.GetComponent<Image>().sprite = sprite;

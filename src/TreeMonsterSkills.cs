@@ -48,7 +48,7 @@ public class TreeMonsterSkills : MonoBehaviour
         {
             // Expects a child named exactly as the enum value prints; skill type X resolves to
             // ImageTree/Skills/X, and a missing child leaves skillsCanvas null.
-            Transform skillsCanvas = transform.Find("ImageTree").Find("Skills").Find(string.Format("{0}", skillTypes[i]));
+            Transform skillsCanvas = transform.Find("ImageTree").Find("Skills").Find($"{skillTypes[i]}");
             Image imageSkill = skillsCanvas.GetComponent<Image>();
             if (skills.IsSkillUnlocked(skillTypes[i]))
             {
@@ -78,7 +78,7 @@ public class TreeMonsterSkills : MonoBehaviour
         // ImageLine0, ImageLine1 and ImageLine3 present, only the first two change.
         for (int j = 0; j < 10; j++)
         {
-            Transform imageLine = skillsCanvas.Find(string.Format($"ImageLine{j}"));
+            Transform imageLine = skillsCanvas.Find($"ImageLine{j}");
             if (imageLine == null)
             {
                 break;
@@ -104,7 +104,7 @@ public class TreeMonsterSkills : MonoBehaviour
                     {
                         break;
                     }
-                    Transform imageLine = canvasImage.Find(string.Format($"ImageLine{j}"));
+                    Transform imageLine = canvasImage.Find($"ImageLine{j}");
                     if (imageLine == null)
                     {
                         break;
@@ -114,4 +114,4 @@ public class TreeMonsterSkills : MonoBehaviour
             }
         }
     }
-};
+}

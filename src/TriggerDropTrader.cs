@@ -71,7 +71,7 @@ public class TriggerDropTrader : MonoBehaviour, IPointerClickHandler
     this.GetComponent<Image>().sprite = sprite;
     textCell.text = count.ToString();
     // The count label shows only for stacks above one, so counts of 0 and 1 show just the sprite.
-    textCell.gameObject.SetActive(count > 1 ? true : false);
+    textCell.gameObject.SetActive(count > 1);
   }
 
   void InventoryEnchangeOn(int id)

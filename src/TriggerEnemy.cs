@@ -121,7 +121,7 @@ public class TriggerEnemy : MonoBehaviour
                 break;
         }
 
-        player.GetComponent<Transform>().transform.position -= offsetVector;
+        player.transform.position -= offsetVector;
         // Fleeing costs 5% of max health, e.g. 5 HP out of 100.
         PlayerCharacter.Health -= (PlayerCharacter.HealthMax * 0.05f);
         enemyButtles[0].RemoveEnemies();

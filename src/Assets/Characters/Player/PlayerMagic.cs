@@ -472,7 +472,7 @@ namespace Assets.Characters.Player
         /// </summary>
         public static bool isMagicBy(MagicType magicType)
         {
-            if (byMagicType.ContainsKey(magicType) == false) return false;
+            if (!byMagicType.ContainsKey(magicType)) return false;
                 return byMagicType[magicType];//true - куплена
         }
         /// <summary>
@@ -481,7 +481,7 @@ namespace Assets.Characters.Player
         /// </summary>
         public static (bool by, string mesage) magicByKeyUpdate(MagicType magicType)
         {
-            if(isMagicBy(magicType) == true)
+            if(isMagicBy(magicType))
             {
                 return (true,"Магия уже куплена!");
             }
@@ -490,7 +490,7 @@ namespace Assets.Characters.Player
             // checks, so the player sees the prerequisite message first.
             foreach (MagicType type in GetMagicRequirement(magicType))
             {
-                if (isMagicBy(type) == false)
+                if (!isMagicBy(type))
                 {
                      return (false, "Разблокируйте, предыдущую магию!");
                 }

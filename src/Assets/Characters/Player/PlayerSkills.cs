@@ -95,7 +95,7 @@ namespace Assets.Characters.Player
             if (skillRequirementList == null) return true;
             if (skillRequirementList.Count == 1)
             {
-              return  IsSkillUnlocked(skillRequirementList.First()) ? true : false;
+              return IsSkillUnlocked(skillRequirementList.First());
             }
 
             for (int i = 0; i < skillRequirementList.Count; i++)
