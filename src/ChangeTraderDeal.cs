@@ -291,11 +291,11 @@ public class ChangeTraderDeal : MonoBehaviour
     private void CreateListOne(ItemInfo item)
     {
         
-        foreach (var item2 in listOneItemsInfos)
+        foreach (var recipe in listOneItemsInfos)
         {
-            if (item == item2.ItemOne)
+            if (item == recipe.ItemOne)
             {
-                if (int.Parse(cellSecondarysText[0].text) < item2.Count)
+                if (int.Parse(cellSecondarysText[0].text) < recipe.Count)
                 {
                     ButtonUpdateVisual("Недоступно", false);
                     imageOne2.color = Color_UI.ColorChangeTraderBlocked;
@@ -308,10 +308,10 @@ public class ChangeTraderDeal : MonoBehaviour
 
                 imageOne.GetComponent<Image>().color = Color_UI.ColorChangeTraderSelected;
 
-                cell0.sprite = item2.ItemOne.Img;
-                cell0Text.text = (item2.Count == 1) ? string.Empty : item2.Count.ToString();
+                cell0.sprite = recipe.ItemOne.Img;
+                cell0Text.text = (recipe.Count == 1) ? string.Empty : recipe.Count.ToString();
 
-                cellResult.sprite = item2.ItemResult.Img;
+                cellResult.sprite = recipe.ItemResult.Img;
                 cellResultText.text = string.Empty;
 
                 Instantiate(imageOne, Content.transform);
@@ -339,8 +339,8 @@ public class ChangeTraderDeal : MonoBehaviour
     }
     
     /// <summary>
-    /// Receives the clicked row's result sprite and amount text, then re-checks every row. count1
-    /// is the row's required amount and count2 its result amount, with blank read as 1. If the
+    /// Receives the clicked row's result sprite and amount text, then re-checks every row. countCost
+    /// is the row's required amount and countResult its result amount, with blank read as 1. If the
     /// result is at least the cost, the row is rescaled to trade the whole primary amount; the
     /// result cell then shows the selected row's amount as rescaled.
     /// </summary>
@@ -348,71 +348,69 @@ public class ChangeTraderDeal : MonoBehaviour
     {
         
         GameObject[] gameObjectList = GameObject.FindGameObjectsWithTag("itemsMainTrader");
-        bool flag = false;
-        foreach(var item0 in gameObjectList)
+        bool isSelected = false;
+        foreach(var row in gameObjectList)
         {
-            var choiceOne0 = item0.transform.Find("ImageOne2");
-            var choiceOne0Image = choiceOne0.GetComponent<Image>();
-            var choiceOneIn0 = choiceOne0.Find("CellSecondary0").Find("ImageCellSecondary0").Find("TextCellSecondary0");
-            var choiceOneIn0Text = choiceOneIn0.GetComponent<TextMeshProUGUI>();
-            var choiceOne1But = choiceOne0.Find("ButtonResult");
-            var buttonBut = choiceOne1But.GetComponent<Button>();
-            var buttonText = choiceOne1But.Find("buttonText").GetComponent<TextMeshProUGUI>();
-            var choiceOne2 = choiceOne0.Find("CellResult").Find("ImageCellResult");
+            var choice = row.transform.Find("ImageOne2");
+            var choiceImage = choice.GetComponent<Image>();
+            var costText = choice.Find("CellSecondary0").Find("ImageCellSecondary0").Find("TextCellSecondary0").GetComponent<TextMeshProUGUI>();
+            var buttonResultRow = choice.Find("ButtonResult");
+            var button = buttonResultRow.GetComponent<Button>();
+            var buttonText = buttonResultRow.Find("buttonText").GetComponent<TextMeshProUGUI>();
+            var resultCell = choice.Find("CellResult").Find("ImageCellResult");
             
-            var choiceOne2Image = choiceOne2.GetComponent<Image>();
-            var choiceOne12Text = choiceOne2.Find("TextCellResult");
-            var choiceOne2Text = choiceOne12Text.GetComponent<TextMeshProUGUI>();
+            var resultImage = resultCell.GetComponent<Image>();
+            var resultText = resultCell.Find("TextCellResult").GetComponent<TextMeshProUGUI>();
 
-            int count1 = choiceOneIn0Text.text == string.Empty ? 1 : int.Parse(choiceOneIn0Text.text);
-            int count2 = choiceOne2Text.text == string.Empty ? 1 : int.Parse(choiceOne2Text.text);
+            int countCost = costText.text == string.Empty ? 1 : int.Parse(costText.text);
+            int countResult = resultText.text == string.Empty ? 1 : int.Parse(resultText.text);
             int count = int.Parse(cellSecondarysText[0].text);
 
-            // This is integer division. With count1 1, count2 5 and a primary amount of 3, revers
-            // is 5 and the row becomes 3 for 15. A recipe needing 3 with a blank result gives 0,
-            // so its amounts stay unchanged.
-            int revers = count2 / count1;
+            // This is integer division. With countCost 1, countResult 5 and a primary amount of 3,
+            // rate is 5 and the row becomes 3 for 15. A recipe needing 3 with a blank result gives
+            // 0, so its amounts stay unchanged.
+            int rate = countResult / countCost;
 
-            if (revers >= 1)
+            if (rate >= 1)
             {
-                choiceOneIn0Text.text = cellSecondarysText[0].text;
-                choiceOne2Text.text = (revers * count).ToString();
+                costText.text = cellSecondarysText[0].text;
+                resultText.text = (rate * count).ToString();
 
-                count1 = int.Parse(choiceOneIn0Text.text);
+                countCost = int.Parse(costText.text);
             }
 
             // A row is enabled only when the primary cell holds at least the row's required
             // amount.
-            if(count < count1)
+            if(count < countCost)
             {
-                ButtonUpdateVisualPointClick(buttonBut, buttonText, "Недоступно", false);
-                choiceOne0Image.color = Color_UI.ColorChangeTraderBlocked;
+                ButtonUpdateVisualPointClick(button, buttonText, "Недоступно", false);
+                choiceImage.color = Color_UI.ColorChangeTraderBlocked;
             }
             else
             {
-                ButtonUpdateVisualPointClick(buttonBut, buttonText, "Выбрать", true);
-                choiceOne0Image.color = Color_UI.ColorChangeTraderUnblocked;
+                ButtonUpdateVisualPointClick(button, buttonText, "Выбрать", true);
+                choiceImage.color = Color_UI.ColorChangeTraderUnblocked;
             }
 
-            item0.GetComponent<Image>().color = Color_UI.ColorChangeTraderSelected;
+            row.GetComponent<Image>().color = Color_UI.ColorChangeTraderSelected;
             // An enabled row whose result sprite is the clicked one becomes the selection. If
             // several rows match, the last one checked sets the stored values.
-            if (image == choiceOne2Image.sprite && choiceOne0Image.color == Color_UI.ColorChangeTraderUnblocked)
+            if (image == resultImage.sprite && choiceImage.color == Color_UI.ColorChangeTraderUnblocked)
             {
-                ButtonUpdateVisualPointClick(buttonBut, buttonText, "Выбрано", true);
-                choiceOne0Image.color = Color_UI.ColorChangeTraderSelected;
-                item0.GetComponent<Image>().color = Color_UI.ColorChangeTraderImageActiveOn;
+                ButtonUpdateVisualPointClick(button, buttonText, "Выбрано", true);
+                choiceImage.color = Color_UI.ColorChangeTraderSelected;
+                row.GetComponent<Image>().color = Color_UI.ColorChangeTraderImageActiveOn;
                 imageSelectedStatic = image.name;
-                textSelectedStatic = count1.ToString();
+                textSelectedStatic = countCost.ToString();
                 // The deal gives the row's result amount as rescaled above.
-                textResultEnchange = choiceOne2Text.text;
-                flag = true;
+                textResultEnchange = resultText.text;
+                isSelected = true;
             }
             
         }
         // If no enabled row matches, the selection is cleared, and TraderChangePointClick then
         // returns at once.
-        if (!flag)
+        if (!isSelected)
         {
             cellResultExchange.sprite = cellEmpty;
             cellResultTextExchange.text = string.Empty;
@@ -487,14 +485,14 @@ public class ChangeTraderDeal : MonoBehaviour
         
         // The ItemInfo is found by sprite name so ClickListGetChange gets the sprite object. If
         // nothing matches, only the count change above remains.
-        foreach (var item0 in itemInfos)
+        foreach (var itemInfo in itemInfos)
         {
-            if (item0.Img.name == imageSelectedStatic)
+            if (itemInfo.Img.name == imageSelectedStatic)
             {
                 
                 triggerDropTrader[0].Off(0, 1, imageSelectedStatic);
                 
-                ClickListGetChange(item0.Img, string.Empty);
+                ClickListGetChange(itemInfo.Img, string.Empty);
 
                 return;
             }

@@ -10,27 +10,27 @@ public class DataEnemySerializer
 
     public void SaveChanges(EnemyInfo[] enemiesAll)
     {
-        foreach (EnemyInfo enemies in enemiesAll)
+        foreach (EnemyInfo enemyInfo in enemiesAll)
         {
-            foreach (GameObject item in enemies.Enemies)
+            foreach (GameObject enemy in enemyInfo.Enemies)
             {
                 EnemiesAll.Add(new DataEnemy
                 {
-                    PrefabName = item.GetComponent<Enemies>().PrefabName,
-                    Name = item.GetComponent<Enemies>().Name,
-                    Attack = item.GetComponent<Enemies>().Attack,
-                    Defense = item.GetComponent<Enemies>().Defense,
-                    Health = item.GetComponent<Enemies>().Health,
-                    HealthMax = item.GetComponent<Enemies>().HealthMax, 
-                    Speed = item.GetComponent<Enemies>().Speed,
-                    Intellect = item.GetComponent<Enemies>().Intellect,
-                    Lucky = item.GetComponent<Enemies>().Lucky,
-                    Ratio = item.GetComponent<Enemies>().Ratio,
-                    Exp = item.GetComponent<Enemies>().Exp,
-                    Rollback = item.GetComponent<Enemies>().Rollback,
-                    X = item.GetComponent<Enemies>().Position.x,
-                    Y = item.GetComponent<Enemies>().Position.y,
-                    Z = item.GetComponent<Enemies>().Position.z
+                    PrefabName = enemy.GetComponent<Enemies>().PrefabName,
+                    Name = enemy.GetComponent<Enemies>().Name,
+                    Attack = enemy.GetComponent<Enemies>().Attack,
+                    Defense = enemy.GetComponent<Enemies>().Defense,
+                    Health = enemy.GetComponent<Enemies>().Health,
+                    HealthMax = enemy.GetComponent<Enemies>().HealthMax, 
+                    Speed = enemy.GetComponent<Enemies>().Speed,
+                    Intellect = enemy.GetComponent<Enemies>().Intellect,
+                    Lucky = enemy.GetComponent<Enemies>().Lucky,
+                    Ratio = enemy.GetComponent<Enemies>().Ratio,
+                    Exp = enemy.GetComponent<Enemies>().Exp,
+                    Rollback = enemy.GetComponent<Enemies>().Rollback,
+                    X = enemy.GetComponent<Enemies>().Position.x,
+                    Y = enemy.GetComponent<Enemies>().Position.y,
+                    Z = enemy.GetComponent<Enemies>().Position.z
                 });
             }
         }

@@ -50,7 +50,7 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.
 
     [SerializeField] private int rollback;
 
-    private ItemInfo[] item;
+    private ItemInfo[] items;
     /// <summary>
     /// Random names for generated monsters; the monster kind is added as a suffix.
     /// </summary>
@@ -74,30 +74,30 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.
     {
         // Drop items are looked up by index into this array, so the order of Resources/Item
         // decides what each ghost drop is.
-        item = Resources.LoadAll<ItemInfo>("Item");
+        items = Resources.LoadAll<ItemInfo>("Item");
         Position = transform.position;
         // The GameObject name is the key that matches this monster to its saved record, so names
         // must be unique within a scene.
         PrefabName = gameObject.name;
-        var dataSerializ = BinarySerializer.DeserializeEnemy();
+        var dataSerializer = BinarySerializer.DeserializeEnemy();
         // An empty save means a new game, so every monster becomes a slime.
-        if (dataSerializ.EnemiesAll.Count == 0)
+        if (dataSerializer.EnemiesAll.Count == 0)
         {
             SetSlimeCharacter();
             return;
         }
 
-        var dataEnemySerializer =
-            dataSerializ.EnemiesAll.
+        var dataEnemy =
+            dataSerializer.EnemiesAll.
                 FirstOrDefault(x => x.PrefabName == gameObject.name);
         // A save that has no record for this prefab leaves the stats from the Inspector.
-        if (dataEnemySerializer == null)
+        if (dataEnemy == null)
         {
             Debug.LogWarning("Что-то пошло не так при сохранение данных о монстре! Enemies");
             return;
         }
 
-        SetCharacter(dataEnemySerializer);
+        SetCharacter(dataEnemy);
     }
 
 
@@ -225,15 +225,15 @@ public class Enemies : MonoBehaviour, IObjerctSpecifications, Assets.Characters.
 
         // Each drop is rolled on its own, so a ghost can drop several items or none.
         if (Randoms.Probability(100))
-            itemCount.Add((item[1], random.Next(5, 10)));
+            itemCount.Add((items[1], random.Next(5, 10)));
         if (Randoms.Probability(50))
-            itemCount.Add((item[2], random.Next(3, 5)));
+            itemCount.Add((items[2], random.Next(3, 5)));
         if (Randoms.Probability(30))
-            itemCount.Add((item[5], 1));
+            itemCount.Add((items[5], 1));
         if (Randoms.Probability(30))
-            itemCount.Add((item[4], 1));
+            itemCount.Add((items[4], 1));
         if (Randoms.Probability(1))
-            itemCount.Add((item[3], 1));
+            itemCount.Add((items[3], 1));
     }
 
 

@@ -209,22 +209,22 @@ public class GameKeyboards : MonoBehaviour
             txtTime.text = (10 * enemy.Speed).ToString();     
             // Random.Next(0,2) returns 0 or 1 only, so the enemy picks attack or defence with
             // equal odds.
-            int k = random.Next(0,2);
-            switch (k)
+            int choice = random.Next(0,2);
+            switch (choice)
             {
                 case 0:
                     // Enemy Intellect is floored and used as an index, so it must lie in 0..9 for
                     // these ten-entry tables.
-                    float s = koefListAttack[(int) Math.Floor(enemy.Intellect)];
-                    txtRatio.text = $"{s * 100}%";
+                    float koefAttack = koefListAttack[(int) Math.Floor(enemy.Intellect)];
+                    txtRatio.text = $"{koefAttack * 100}%";
                     // The enemy bonus is multiplicative and never reset here, so Attack keeps
                     // growing each turn it is chosen.
-                    enemy.Attack += enemy.Attack * s;
+                    enemy.Attack += enemy.Attack * koefAttack;
                     break;
                 case 1:
-                    float s1 = koefListDefence[(int)Math.Floor(enemy.Intellect)];
-                    txtRatio.text = $"{s1 * 100}%";
-                    enemy.Defense += enemy.Defense * s1;
+                    float koefDefence = koefListDefence[(int)Math.Floor(enemy.Intellect)];
+                    txtRatio.text = $"{koefDefence * 100}%";
+                    enemy.Defense += enemy.Defense * koefDefence;
                     break;
             }
             AnimationEnemy();
@@ -465,9 +465,9 @@ public class GameKeyboards : MonoBehaviour
             {
                 if (isTimeOut)
                 {
-                    foreach (MagicInfoType magicInfoTypeAnd_ in stepSlot[i].DamageMagic.magicInfoTypeAndDamageProc.Keys)
+                    foreach (MagicInfoType magicInfoType in stepSlot[i].DamageMagic.magicInfoTypeAndDamageProc.Keys)
                     {
-                        UpdateStatusDamageMagic(stepSlot[i].Step, magicInfoTypeAnd_);
+                        UpdateStatusDamageMagic(stepSlot[i].Step, magicInfoType);
                     }
 
                     if (stepSlot[i].Step == 0)
@@ -659,11 +659,11 @@ public class GameKeyboards : MonoBehaviour
         // back.
         int pl = isActivate ? 1 : -1;
         float step = 0;
-        var keyCount = magicInfo.DamageMagic.magicInfoTypeAndDamageProc.Keys;
+        var keys = magicInfo.DamageMagic.magicInfoTypeAndDamageProc.Keys;
         
-        foreach (MagicInfoType key in keyCount)
+        foreach (MagicInfoType key in keys)
         {
-            Debug.Log($"{key}  {keyCount.Count}: {magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key]}");
+            Debug.Log($"{key}  {keys.Count}: {magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key]}");
             switch (key)
             {
                 // Урон
@@ -689,13 +689,13 @@ public class GameKeyboards : MonoBehaviour
 
                     player.Attack += step * pl;
 
-                    StaticInitTextUpgrade(0, player.Attack.ToString());
+                    InitTextUpgrade(0, player.Attack.ToString());
                     break;
                 // Защита
                 case MagicInfoType.DefenseUpdate:
 
                     player.Defense += (magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key] / 100.0f) * pl;
-                    StaticInitTextUpgrade(1, $"{Math.Round(player.Defense * 100, 2)}%");
+                    InitTextUpgrade(1, $"{Math.Round(player.Defense * 100, 2)}%");
                     break;
                 // Здоровье
                 case MagicInfoType.Health:
@@ -707,7 +707,7 @@ public class GameKeyboards : MonoBehaviour
                 case MagicInfoType.KoefUp:
                     ratioTime += (magicInfo.DamageMagic.magicInfoTypeAndDamageProc[key] / 100.0f) * pl;
                     player.Ratio = ratioTime;
-                    StaticInitTextUpgrade(2, $"{Math.Round(player.Ratio * 100, 2)}%");
+                    InitTextUpgrade(2, $"{Math.Round(player.Ratio * 100, 2)}%");
                     break;
                 // Заморозка
                 case MagicInfoType.Freezing:
@@ -728,7 +728,7 @@ public class GameKeyboards : MonoBehaviour
         }
 
         // A spell with no effects reports failure.
-        if(keyCount.Count == 0) return false;
+        if(keys.Count == 0) return false;
         return true;
     }
 
@@ -761,7 +761,7 @@ public class GameKeyboards : MonoBehaviour
         }
     }
 
-    private void StaticInitTextUpgrade(int n, string value)
+    private void InitTextUpgrade(int n, string value)
     {
         Debug.Log($"{txtAttack.text} и {value}");
         switch (n)
@@ -840,10 +840,10 @@ public class GameKeyboards : MonoBehaviour
         renderPlayer.color = Color_UI.ColorGameHIT;
         GameObject canvas = GameObject.Find("Interface_Player");
         float attack = enemy.Attack;
-        double z = new System.Random().NextDouble();
+        double blockRoll = new System.Random().NextDouble();
         Debug.Log($"{player.Defense} = зашита игрока!");
         // player.Defense works as a block chance; a block still counts down spell durations.
-        if (z <= player.Defense)
+        if (blockRoll <= player.Defense)
         {           
             AddTextDamageBlock(canvas, posStart);
             MagicGuinUpdate(true);

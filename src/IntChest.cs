@@ -3,12 +3,12 @@ using UnityEngine;
 public class IntChest : MonoBehaviour
 {
     private Animator animator;
-    private string tag;
+    private string colliderTag;
     /// <summary>
     /// Lets the opening animation (state 1) play once; later presses use state 3 until
     /// CloseChestInventory resets it.
     /// </summary>
-    private bool one = true;
+    private bool isFirstOpen = true;
     [Header("Объект: Инвентарь ")] public GameObject Inventory;
     [Header("Скрипт: Инвентарь игрока")] public InventoryPlayer inv;
 
@@ -19,24 +19,24 @@ public class IntChest : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.tag == "Player") tag = col.tag;
+        if (col.tag == "Player") colliderTag = col.tag;
     }
 
     private void OnTriggerExit2D(Collider2D col)
     {
-        if (col.tag == "Player") tag = null;
+        if (col.tag == "Player") colliderTag = null;
     }
 
     void Update()
     {
-        // Only the player's collider sets tag on entering and clears it on leaving.
-        if (tag != "Player" || !Input.GetKeyDown(KeyCode.E)) return;
+        // Only the player's collider sets colliderTag on entering and clears it on leaving.
+        if (colliderTag != "Player" || !Input.GetKeyDown(KeyCode.E)) return;
 
         TabsSkills.isActivateCanvas = -1;
-        if (inv.InterfaceIconE.activeSelf && one)
+        if (inv.InterfaceIconE.activeSelf && isFirstOpen)
         {
             animator.SetInteger("Chest", 1);
-            one = false;
+            isFirstOpen = false;
         }
         else if (inv.InterfaceIconE.activeSelf)
         {
@@ -65,6 +65,6 @@ public class IntChest : MonoBehaviour
         animator.SetInteger("Chest", 0);
         Inventory.SetActive(false);
         Time.timeScale = 1;
-        one = true;
+        isFirstOpen = true;
     }
 }

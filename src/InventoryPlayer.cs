@@ -239,11 +239,11 @@ public class InventoryPlayer : MonoBehaviour
             //передать объект
             obj.itemGameObj = item;
             //вернуть трансформацию
-            RectTransform rb = item.GetComponent<RectTransform>();
+            RectTransform rectTransform = item.GetComponent<RectTransform>();
             //задать позиция ячейки
-            rb.localPosition = new Vector3(0f, 0f, 0f);
+            rectTransform.localPosition = new Vector3(0f, 0f, 0f);
             //задать масштаб ячейки
-            rb.localScale = new Vector3(1f, 1f, 1f);
+            rectTransform.localScale = new Vector3(1f, 1f, 1f);
             //задать масштаб картинки объекту
             item.GetComponentInChildren<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
             //задать Event Manager на нажатие ячейки объекта

@@ -9,7 +9,7 @@ public class ItemWorld : MonoBehaviour
     //объект предмета
     private ItemInfo itemInfo;
     //отображение кол-во внутри предмета
-    private TextMeshPro textMeshProUGUI;
+    private TextMeshPro textMeshPro;
     //отрисовка объекта
     private SpriteRenderer spriteRenderer;
 
@@ -52,16 +52,16 @@ public class ItemWorld : MonoBehaviour
     public void SetText(int count)
     {
         //поиск ячейки
-        textMeshProUGUI = transform.Find("Text").GetComponent<TextMeshPro>();
+        textMeshPro = transform.Find("Text").GetComponent<TextMeshPro>();
         //проверка: если значения больше 1-цы
         if (count > 1 && itemInfo.MaxCountObject > 1)
         {
-            textMeshProUGUI.text = count.ToString();
+            textMeshPro.text = count.ToString();
         }
         else
         {
             //передача пустоты, для не отображения
-            textMeshProUGUI.text = string.Empty;
+            textMeshPro.text = string.Empty;
         }
     }
     //вернуть объект предмета
@@ -74,7 +74,7 @@ public class ItemWorld : MonoBehaviour
     {
         // Returns the label text, which is empty for single items. It fails if SetText has not
         // run.
-        return textMeshProUGUI.text;
+        return textMeshPro.text;
     }
 
     //уничтожить ячейку объекта

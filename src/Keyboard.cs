@@ -54,13 +54,13 @@ public class Keyboard : MonoBehaviour
                         ItemInfo item = itemWorld.GetItem();
                         // The world item's text is read as a count: "3" adds three, while empty or
                         // non-numeric text adds one.
-                        if (!int.TryParse(itemWorld.GetText(), out int defExp))
+                        if (!int.TryParse(itemWorld.GetText(), out int count))
                         {
-                            defExp = 1;
+                            count = 1;
                         }
                         // When no free slot exists, the method returns, so the world item stays in
                         // place and the remaining key checks are skipped this frame.
-                        if (!inv.AddInventoryItemFreeSlot(item, defExp))
+                        if (!inv.AddInventoryItemFreeSlot(item, count))
                         {
                             Debug.Log("Не хватает места!!!");
                             return;

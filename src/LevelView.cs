@@ -94,9 +94,9 @@ public class LevelView : MonoBehaviour
 
         txtExpMax.text = levelSystem.GetExpToNextLevel(level).ToString();
     }
-    public void SetLevelSystem(Level levelAnimation)
+    public void SetLevelSystem(Level levelSystem)
     {
-        this.levelSystem = levelAnimation;
+        this.levelSystem = levelSystem;
     }
     /// <summary>
     /// Must run after SetLevelSystem, because SetLevel reads levelSystem to fill the max-exp text.

@@ -79,7 +79,7 @@ public class LoadingSceneGame : MonoBehaviour
         // The asset's list persists across scene loads, so it is cleared before refilling to drop
         // references from the previous scene.
         enemiesAll[0].Enemies.Clear();
-        FullEnemyAll(gameObjects);
+        FillEnemyAll(gameObjects);
 
         if(enemiesButtle[0].Enemies != null)
         {
@@ -88,15 +88,15 @@ public class LoadingSceneGame : MonoBehaviour
             
             // Scene objects are matched by GameObject name, so an entry "Wolf" removes every
             // listed object named Wolf.
-            foreach (string enem in PlayerCharacter.EnemyDefeated)
+            foreach (string enemyName in PlayerCharacter.EnemyDefeated)
             {
                 for (int i = 0; i < enemiesAll[0].Enemies.Count; i++)
                 {
-                    if (enemiesAll[0].Enemies[i].name == enem)
+                    if (enemiesAll[0].Enemies[i].name == enemyName)
                     {
                         // The fought enemy is destroyed like the others only when a position was
                         // saved; otherwise it stays in the scene as a corpse.
-                        if (enem != enemiesButtle[0].Enemies.PrefabName || isSaveDefeatedMonster)
+                        if (enemyName != enemiesButtle[0].Enemies.PrefabName || isSaveDefeatedMonster)
                         {
                             Object.Destroy(enemiesAll[0].Enemies[i].gameObject);
                             enemiesAll[0].Enemies.RemoveAt(i);
@@ -104,16 +104,16 @@ public class LoadingSceneGame : MonoBehaviour
                         }
                         else
                         {
-                            GameObject go = enemiesAll[0].Enemies[i].gameObject;
+                            GameObject corpse = enemiesAll[0].Enemies[i].gameObject;
                             // Disables the corpse's CircleCollider2D and sets isDead on its
                             // Animator, so the object stays visible in its dead state.
-                            go.GetComponent<CircleCollider2D>().enabled = false;
-                            animator = go.GetComponent<Animator>();
+                            corpse.GetComponent<CircleCollider2D>().enabled = false;
+                            animator = corpse.GetComponent<Animator>();
                             animator.SetBool("isDead", true);
                             // Each pair from GetItemCountWorldSpawn spawns one world item at the
                             // corpse's position.
                             var countItemWorldSpawn = enemiesButtle[0].Enemies.GetItemCountWorldSpawn();
-                            var position = go.transform.position;
+                            var position = corpse.transform.position;
                             foreach (var countWorldSpawn in countItemWorldSpawn)
                             {
                                 ItemWorld.SpawnItemWorld(position, countWorldSpawn.Item1, countWorldSpawn.Item2);
@@ -133,11 +133,11 @@ public class LoadingSceneGame : MonoBehaviour
             // from the list.
             if (PlayerCharacter.EnemyDefeated.Count > 0)
             {
-                foreach (string enem in PlayerCharacter.EnemyDefeated)
+                foreach (string enemyName in PlayerCharacter.EnemyDefeated)
                 {
                     for (int i = 0; i < enemiesAll[0].Enemies.Count; i++)
                     {
-                        if (enem == enemiesAll[0].Enemies[i].name)
+                        if (enemyName == enemiesAll[0].Enemies[i].name)
                         {
                             Object.Destroy(enemiesAll[0].Enemies[i].gameObject);
                             enemiesAll[0].Enemies.RemoveAt(i);
@@ -148,7 +148,7 @@ public class LoadingSceneGame : MonoBehaviour
             }
         }
         // Requires an object tagged Player in the scene.
-        var go0 = GameObject.FindGameObjectWithTag("Player");
+        var player = GameObject.FindGameObjectWithTag("Player");
         
         if (!isSaveDefeatedMonster)
         {
@@ -157,13 +157,13 @@ public class LoadingSceneGame : MonoBehaviour
                 // Without a saved position, the player appears at the position stored with the
                 // fought enemy.
                 var position = enemiesButtle[0].Enemies.Position;
-                go0.transform.localPosition = position;
-                go0.transform.position = position;
+                player.transform.localPosition = position;
+                player.transform.position = position;
             }
         }
         else
         {
-            go0.transform.position = PlayerCharacter.PositionPlayer;
+            player.transform.position = PlayerCharacter.PositionPlayer;
         }
         isSaveDefeatedMonster = false;
         
@@ -171,13 +171,13 @@ public class LoadingSceneGame : MonoBehaviour
     /// <summary>
     /// Appends every collected object on the enemy layer to the first EnemyInfo asset's list.
     /// </summary>
-    private void FullEnemyAll(GameObject[] obs)
+    private void FillEnemyAll(GameObject[] gameObjects)
     {
-        for (int i = 0; i < obs.Length; i++)
+        for (int i = 0; i < gameObjects.Length; i++)
         {
-            if (obs[i].layer == enemyLayer)
+            if (gameObjects[i].layer == enemyLayer)
             {
-                enemiesAll[0].Enemies.Add(obs[i].gameObject);
+                enemiesAll[0].Enemies.Add(gameObjects[i].gameObject);
             }
         }
     }

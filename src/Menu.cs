@@ -63,10 +63,10 @@ public class Menu : MonoBehaviour
 
         // Uses the same resource path that LoadingSceneGame clears and refills on Awake, so the
         // saved data reflects that scene's enemy list.
-        EnemyInfo[] obsEnemy = Resources.LoadAll<EnemyInfo>("Enemies/Enemies_all");
+        EnemyInfo[] enemiesAll = Resources.LoadAll<EnemyInfo>("Enemies/Enemies_all");
         
         DataEnemySerializer dataEnemySerializer = new DataEnemySerializer();
-        dataEnemySerializer.SaveChanges(obsEnemy);
+        dataEnemySerializer.SaveChanges(enemiesAll);
 
         BinarySerializer.SerializeEnemy(dataEnemySerializer);
         Resume();

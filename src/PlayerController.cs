@@ -213,9 +213,9 @@ public class PlayerController : MonoBehaviour
         isLevelUp = true;
     }
 
-    private void Flash(Material levelUp)
+    private void Flash(Material material)
     {
-        spriteRenderer.material = levelUp;
+        spriteRenderer.material = material;
     }
 
     public void SwordAttack()

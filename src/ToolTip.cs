@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 public class ToolTip : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler, IPointerExitHandler
 {
     
-    private const string tag = "SkillCommon";
+    private const string skillTag = "SkillCommon";
     [SerializeField] ToolTipManager toolTipManager;
     [Header("В центре:\nMin 0 0\nMax 1 1")]
     [Header("Нижний левый угол:\nMin 0 0\nMax 0 0")]
@@ -36,7 +36,7 @@ public class ToolTip : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler
     {
         // The tag is read from the object the pointer entered, not from this component's own
         // object.
-        if (eventData.pointerEnter.tag == tag)
+        if (eventData.pointerEnter.tag == skillTag)
         {
             TolTipInfoSkill(eventData);
         }
@@ -79,7 +79,7 @@ public class ToolTip : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        if(eventData.pointerEnter.tag == tag)
+        if(eventData.pointerEnter.tag == skillTag)
         {
             toolTipManager.HideToolTip();
         }
@@ -89,7 +89,7 @@ public class ToolTip : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (eventData.pointerEnter.tag == tag)
+        if (eventData.pointerEnter.tag == skillTag)
         {
             //отпраляем на проверку - есть ли нужно требование для разблокировки скилла.
             //и есть ли нужные навыки:

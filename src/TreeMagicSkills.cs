@@ -102,10 +102,10 @@ public class TreeMagicSkills : MonoBehaviour
             Transform pfDamageMagic = Instantiate(DamageAssets.Instance.pfDamageMagic, DamageAssets.Instance.damageMagicPosition.position, Quaternion.identity, DamageAssets.Instance.damageMagicPosition);
             pfDamageMagic.name = nameDamageMagia;
 
-            Sprite dd = DamageMagic.GetSprite(key);
-            pfDamageMagic.GetComponent<Image>().sprite = dd;
+            Sprite sprite = DamageMagic.GetSprite(key);
+            pfDamageMagic.GetComponent<Image>().sprite = sprite;
             // Damage types with no sprite still get an object, but its image is hidden.
-            if (dd == null)
+            if (sprite == null)
             {
                 pfDamageMagic.GetComponent<Image>().enabled = false;
             }
@@ -131,12 +131,12 @@ public class TreeMagicSkills : MonoBehaviour
     /// <summary>
     /// Once a spell is bought, the buy button is hidden and disabled and its label changes.
     /// </summary>
-    private void UpdateVisualButtonIsBy(bool trurh) 
+    private void UpdateVisualButtonIsBy(bool isBy) 
     {
-        buttonPrice.GetComponent<Image>().enabled = !trurh;
-        buttonPrice.GetComponent<Button>().enabled = !trurh;
-        buttonPrice.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = !trurh ? "Купить" : "Куплено";
-        if (trurh) 
+        buttonPrice.GetComponent<Image>().enabled = !isBy;
+        buttonPrice.GetComponent<Button>().enabled = !isBy;
+        buttonPrice.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = !isBy ? "Купить" : "Куплено";
+        if (isBy) 
         {
             //-----------------------Включаем SLOT с цифрой выбора 
             UpdateVisual();
@@ -239,10 +239,10 @@ public class TreeMagicSkills : MonoBehaviour
                 {
                     // The badge sits 70 units right and 70 up from the node's centre in local
                     // space.
-                    Vector3 d = new Vector3(70, 70, 0);
+                    Vector3 offset = new Vector3(70, 70, 0);
                     Transform pfImageNumberSlot = Instantiate(pfNumberSlot, transform.position, Quaternion.identity, image.transform);
                     pfImageNumberSlot.name = nameNumberSlot;
-                    pfImageNumberSlot.transform.localPosition = d;
+                    pfImageNumberSlot.transform.localPosition = offset;
                     pfImageNumberSlot.GetComponent<Image>().sprite = sprite;
                 }
             }

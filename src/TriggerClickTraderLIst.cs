@@ -18,9 +18,9 @@ public class TriggerClickTraderLIst : MonoBehaviour, IPointerClickHandler
 
   public void OnPointerClick(PointerEventData eventData)
   {
-    var _button = this.GetComponent<Button>();
+    var button = this.GetComponent<Button>();
     var text = this.transform.Find("buttonText").GetComponent<TextMeshProUGUI>();
-    if (_button.interactable && text.text == "Выбрать")
+    if (button.interactable && text.text == "Выбрать")
     {
       changeTraderDeal.ClickListGetChange(imageResult.sprite, textResultText.text);
     }

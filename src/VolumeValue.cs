@@ -125,27 +125,27 @@ public class VolumeValue : MonoBehaviour
     ///  Возвращаем прежние значения
     public void ResetVolume() { SetVolume(gameData.ResetMusicVolume()); }
 
-    public void SetPitch(float vol)
+    public void SetPitch(float value)
     {
-        musicPitch = vol;
+        musicPitch = value;
         audioSrc.pitch = musicPitch;
         InitTextMusicResult();
     }
 
     public void ResetPitch() { SetPitch(gameData.ResetMusicPitch()); }
 
-    public void SetStereo(float vol)
+    public void SetStereo(float value)
     {
-        musicStereo = vol;
+        musicStereo = value;
         audioSrc.panStereo = musicStereo;
         InitTextMusicResult();
     }
 
     public void ResetStereo() { SetStereo(gameData.ResetMusicStereo()); }
 
-    public void SetBlend(float vol)
+    public void SetBlend(float value)
     {
-        musicBlend = vol;
+        musicBlend = value;
         audioSrc.spatialBlend = musicBlend;
         InitTextMusicResult();
     }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class ZoneItem : MonoBehaviour
 {
     //тэг объекта
-    private string tag = "ItemsWorld";
+    private string itemTag = "ItemsWorld";
     //отображение
     //content окоо, где будет отображаться информация
     [Header("GameObject отображения объекта в зоне")]
@@ -27,7 +27,7 @@ public class ZoneItem : MonoBehaviour
     //проверка на триггер
     private bool isTrigger;
     //информация о предмете отображения
-    private ItemWorld isItemWorld;
+    private ItemWorld selectedItemWorld;
     //проверка на включенное состояние, предметов рядом
     public bool isItemWorldEnter()
     {
@@ -41,12 +41,12 @@ public class ZoneItem : MonoBehaviour
     //получить объект предмета информации
     public ItemWorld GetItemWorld()
     {
-        return isItemWorld;
+        return selectedItemWorld;
     }
     //установить информацию о объекте в окне
     public void SetItemWorld(ItemWorld itemWorld)
     {
-        isItemWorld = itemWorld;
+        selectedItemWorld = itemWorld;
     }
     //физика окружения
     private void Update()
@@ -99,7 +99,7 @@ public class ZoneItem : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collider)
     {
         //проверка на предмет тэга
-        if(collider.gameObject.tag == tag)
+        if(collider.gameObject.tag == itemTag)
         {
             //включить canvas
             itemWorldEnter.gameObject.SetActive(true);
@@ -113,7 +113,7 @@ public class ZoneItem : MonoBehaviour
     private void OnTriggerExit2D(Collider2D collider)
     {
         //проверка на предмет тэга
-        if (collider.gameObject.tag == tag)
+        if (collider.gameObject.tag == itemTag)
         {
             //удаление из списка входящий объект
             itemObject.Remove(collider);

@@ -8,11 +8,11 @@ namespace Assets.RandomHelp
   public static class Randoms
   {
     // One generator for every roll: generators made in the same clock tick would share a seed.
-    private static readonly Random r = new Random();
+    private static readonly Random random = new Random();
 
     public static bool Probability(float chance)
     {
-      var probability = r.NextDouble() * 100;
+      var probability = random.NextDouble() * 100;
       return probability <= chance;
     }
   }

@@ -485,7 +485,7 @@ namespace Assets.Characters.Player
             {
                 return (true,"Магия уже куплена!");
             }
-            MagicInfo logic = Info(magicType);
+            MagicInfo magicInfo = Info(magicType);
             // Every prerequisite must already be owned. The check runs before the level and money
             // checks, so the player sees the prerequisite message first.
             foreach (MagicType type in GetMagicRequirement(magicType))
@@ -497,16 +497,16 @@ namespace Assets.Characters.Player
             }
             // Allows buying one level early. Fireball (ConditionLevel 3) can be bought at level 2
             // but not at level 1.
-            if(PlayerCharacter.Level < logic.ConditionLevel - 1)
+            if(PlayerCharacter.Level < magicInfo.ConditionLevel - 1)
             {
                 return (false, "Недостаточный уровень!");
             }
 
-            bool magicIsBuy = PlayerCharacter.Money >= logic.Price;
+            bool magicIsBuy = PlayerCharacter.Money >= magicInfo.Price;
             string error = "Недостаточно средств";
             if (magicIsBuy)
             {
-                PlayerCharacter.Money -= logic.Price;
+                PlayerCharacter.Money -= magicInfo.Price;
                 error = "Покупка, произошла успешно";
             }
             // A failed payment still records false for this spell. That leaves the spell unowned

@@ -202,13 +202,13 @@ namespace Assets.Characters.Player
         // Цвет скилов
         public Color GetColorSkills(List<SkillType> skillTypes)
         {
-            foreach (SkillType skill_Type in skillTypes)
+            foreach (SkillType skillType in skillTypes)
             {
-                if (!CanUnlock(skill_Type)) return Color_UI.ColorSkillsCanLocked;
+                if (!CanUnlock(skillType)) return Color_UI.ColorSkillsCanLocked;
             }
-            foreach (SkillType skill_Type in skillTypes)
+            foreach (SkillType skillType in skillTypes)
             {
-                if (!IsSkillUnlocked(skill_Type)) return Color_UI.ColorSkillsCanUnlocked;
+                if (!IsSkillUnlocked(skillType)) return Color_UI.ColorSkillsCanUnlocked;
             }
             return Color_UI.ColorSkillsUnlocked;
         }

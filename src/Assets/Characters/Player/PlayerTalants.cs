@@ -22,22 +22,22 @@ namespace Assets.Characters.Player
         {
             get
             {
-                int tr = 0;
+                int bonus = 0;
                 int costTalant = (lvlAttack / 3) + 1;
                 switch (lvlAttack)
                 {
-                    case int n when (n <= 5 && n >=0) : tr = 1;
+                    case int n when (n <= 5 && n >=0) : bonus = 1;
                         break;
-                    case int n when (n <= 8 && n > 5) : tr = 2;
+                    case int n when (n <= 8 && n > 5) : bonus = 2;
                         break;
-                    case int n when (n <= 29 && n > 8) : tr = 3;
+                    case int n when (n <= 29 && n > 8) : bonus = 3;
                         break;
                     // A negative level matches no case, so the bonus stays 0.
-                    case int n when (n > 29): tr = 5;
+                    case int n when (n > 29): bonus = 5;
                         break;
                 }
                 if ((lvlAttack + 1) >= 40) return (lvlAttack, -1, -1);
-                else return (lvlAttack, tr, costTalant);
+                else return (lvlAttack, bonus, costTalant);
             }
 
             // Only the level is stored; the other tuple items are ignored.
@@ -52,21 +52,21 @@ namespace Assets.Characters.Player
         {
             get
             {
-                float tr = 0;
+                float bonus = 0;
                 int costTalant = (lvlDefence / 3) + 1;
                 switch (lvlDefence)
                 {
-                    case int n when (n <= 5 && n >= 0): tr = 0.01f;
+                    case int n when (n <= 5 && n >= 0): bonus = 0.01f;
                         break;
-                    case int n when (n <= 8 && n > 5): tr = 0.02f;
+                    case int n when (n <= 8 && n > 5): bonus = 0.02f;
                         break;
-                    case int n when (n <= 15 && n > 8): tr = 0.03f;
+                    case int n when (n <= 15 && n > 8): bonus = 0.03f;
                         break;
-                    case int n when (n > 15): tr = 0.04f;
+                    case int n when (n > 15): bonus = 0.04f;
                         break;
                 }
                 if ((lvlDefence + 1) >= 25) return (lvlDefence, -1f, -1);
-                else return (lvlDefence, tr, costTalant);
+                else return (lvlDefence, bonus, costTalant);
             }
             set { lvlDefence = value.Item1; }
         }
@@ -98,9 +98,9 @@ namespace Assets.Characters.Player
             {
                 // Cost grows by one per level, so level 3 costs 4, and the cap is reached once the
                 // cost would be 15 (level 14).
-                int tr = lvlLucky + 1;
-                if (tr >= 15) return (lvlLucky, -1, -1);
-                return (lvlLucky, 5, tr);
+                int cost = lvlLucky + 1;
+                if (cost >= 15) return (lvlLucky, -1, -1);
+                return (lvlLucky, 5, cost);
             }
             set { 
                 lvlLucky = value.Item1; 
