@@ -492,13 +492,6 @@ public class InventoryPlayer : MonoBehaviour
         //обновление значения
         allItemInventoryList[idList].UpdateValues(idListInventory, currentItems, allItemInfo);
     }
-    /// <summary>
-    /// Returns the same value as GetCurrentID.
-    /// </summary>
-    public int GetCurrentId()
-    {
-        return currentID;
-    }
     //движение объекта
     public void MoveObject()
     {

@@ -42,9 +42,9 @@ public class TriggerDropTrader : MonoBehaviour, IPointerClickHandler
 
   public void OnPointerClick(PointerEventData eventData)
   {
-    if (inventoryPlayer.GetCurrentId() != -1)
+    if (inventoryPlayer.GetCurrentID() != -1)
     {
-      itemInfoInventory = GetItemInventoryInfo(inventoryPlayer.GetCurrentId());
+      itemInfoInventory = GetItemInventoryInfo(inventoryPlayer.GetCurrentID());
       if (eventData.pointerClick.GetComponent<Image>().sprite != cellEmpty)
       {
         // The count and sprite name are read before InventoryEnchangeBetween overwrites this cell,
@@ -54,7 +54,7 @@ public class TriggerDropTrader : MonoBehaviour, IPointerClickHandler
       else
       {
         InitCellTrader(itemInfoInventory.ItemObject.Img, itemInfoInventory.Count);
-        InventoryEnchangeOn(inventoryPlayer.GetCurrentId());
+        InventoryEnchangeOn(inventoryPlayer.GetCurrentID());
       }
     }
     else
@@ -91,7 +91,7 @@ public class TriggerDropTrader : MonoBehaviour, IPointerClickHandler
       {
         inventory[0].InventoryList[id].ItemObject = item;
         movingObject.GetComponent<Image>().sprite = item.Img;
-        IDList = inventoryPlayer.GetCurrentId();
+        IDList = inventoryPlayer.GetCurrentID();
         inventoryPlayer.InitCurrentID(-1);
         break;
       }
