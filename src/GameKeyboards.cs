@@ -300,9 +300,7 @@ public class GameKeyboards : MonoBehaviour
                     isPause = false;
                     timeElapsed = 0;
                 }
-                // TimeUpdate is a plain method returning a string, so it is called directly and not
-                // started by name as a coroutine; the countdown therefore advances once
-                // every frame, paused or not.
+                // The countdown advances once every frame, paused or not.
                 TimeUpdate();
                 return;
             }
@@ -390,7 +388,7 @@ public class GameKeyboards : MonoBehaviour
         TimeUpdate();
     }
 
-    private string TimeUpdate()
+    private void TimeUpdate()
     {
         time -= Time.deltaTime;
         txtTime.text = Math.Round(time, 1).ToString();
@@ -450,7 +448,6 @@ public class GameKeyboards : MonoBehaviour
             player.Ratio = ratioTime;
             AnimationKeyboardClear();
         }
-        return "TimeUpdate";
     }
 
     // Обновление состояния по Slots
