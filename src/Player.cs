@@ -49,20 +49,9 @@ public class Player
     public float Intellect 
     { 
         get => inttelect;
-    }
-    /// <summary>
-    /// Intellect and Lucky are read-only; use these setter-style properties to write them.
-    /// </summary>
-    public float SetIntellect
-    { 
-        get => inttelect;
         set => inttelect = value;
     }
     public float Lucky
-    { 
-        get => lucky; 
-    }
-    public float SetLucky
     { 
         get => lucky; 
         set => lucky=value; 

@@ -245,8 +245,7 @@ public class SpecificationsInterface : MonoBehaviour
         if (intellectButton.GetComponent<Image>().color == Color_UI.ColorSpeceficBlock) return;
         talantTemp -= PlayerTalants.LvlIntellect.Item3;
         intellectButton.GetComponent<Image>().color = Color_UI.ColorSpeceficActive;
-        // Intellect is written through SetIntellect and read back through Intellect.
-        player.SetIntellect += PlayerTalants.LvlIntellect.Item2;
+        player.Intellect += PlayerTalants.LvlIntellect.Item2;
         PlayerTalants.LvlIntellect = (PlayerTalants.LvlIntellect.Item1 + 1, 0, 0);
         txtIntellectPrev.text = player.Intellect.ToString();
 
@@ -268,8 +267,7 @@ public class SpecificationsInterface : MonoBehaviour
         if (luckyButton.GetComponent<Image>().color == Color_UI.ColorSpeceficBlock) return;
         talantTemp -= PlayerTalants.LvlLucky.Item3;
         luckyButton.GetComponent<Image>().color = Color_UI.ColorSpeceficActive;
-        // Luck is written through SetLucky and read back through Lucky.
-        player.SetLucky += PlayerTalants.LvlLucky.Item2;
+        player.Lucky += PlayerTalants.LvlLucky.Item2;
         PlayerTalants.LvlLucky = (PlayerTalants.LvlLucky.Item1 + 1, 0, 0);
         txtLuckyPrev.text = $"{player.Lucky}%";
 
