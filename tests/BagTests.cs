@@ -49,7 +49,7 @@ public class BagTests : GameTest
 
 
     [Fact]
-    public void W10_TheBagShowsTheInventoryAssetIn28CellsAndMovesSwapsMergesAndDescribesItems()
+    public void TheBagShowsTheInventoryAssetIn28CellsAndMovesSwapsMergesAndDescribesItems()
     {
         Start();
         Press(KeyCode.I);
@@ -91,7 +91,7 @@ public class BagTests : GameTest
     /// <summary>20 herbs on top of 15 and 8: the 3 that the stacks cannot take go to the first
     /// empty cell, shown and saved.</summary>
     [Fact]
-    public void W10_StackingSavesTheRemainderInTheFirstEmptyCell()
+    public void StackingSavesTheRemainderInTheFirstEmptyCell()
     {
         Start();
         Press(KeyCode.I);
@@ -103,7 +103,7 @@ public class BagTests : GameTest
     }
 
     [Fact]
-    public void W7_AnItemOnTheGroundShowsItsSpriteCountAndName()
+    public void AnItemOnTheGroundShowsItsSpriteCountAndName()
     {
         Start();
         var herbs = ItemWorld.SpawnItemWorld(new Vector3(5, 1), Item(1), 3);
@@ -121,7 +121,7 @@ public class BagTests : GameTest
     }
 
     [Fact]
-    public void W8_NearbyItemsAreListedScrolledAndPickedUpWithF()
+    public void NearbyItemsAreListedScrolledAndPickedUpWithF()
     {
         Start();
         ItemWorld.SpawnItemWorld(new Vector3(3, 0), Item(2), 1);
@@ -158,7 +158,7 @@ public class BagTests : GameTest
     }
 
     [Fact]
-    public void W8_WithTheBagFullTheItemStaysAndTheLackOfRoomIsLogged()
+    public void WithTheBagFullTheItemStaysAndTheLackOfRoomIsLogged()
     {
         foreach (var cell in Resources.Load<Inventory>("Inventory").InventoryList)
         {
@@ -179,7 +179,7 @@ public class BagTests : GameTest
     }
 
     [Fact]
-    public void W9_KeysIMAndEndAct_NoneWhileTheHeroLevelsUp()
+    public void KeysIMAndEndAct_NoneWhileTheHeroLevelsUp()
     {
         LevelView view = null;
         Start(() => view = WorldHero.LevelView(hero));
@@ -210,7 +210,7 @@ public class BagTests : GameTest
     /// <summary>Walking back from the farther of two chests hides the E icon while the hero still
     /// stands at the nearer, whose E then opens nothing and leaves time running.</summary>
     [Fact]
-    public void W11_EWithTheIconHiddenLeavesTimeRunning()
+    public void EWithTheIconHiddenLeavesTimeRunning()
     {
         Start(() =>
         {
@@ -227,7 +227,7 @@ public class BagTests : GameTest
     /// <summary>Leaving writes the bag back from the chest's list; a list shorter than the bag
     /// fills the entries it has and leaves the rest.</summary>
     [Fact]
-    public void W11_TheBagFillsFromAShorterListAsFarAsItGoes()
+    public void TheBagFillsFromAShorterListAsFarAsItGoes()
     {
         var bag = Resources.Load<Inventory>("Inventory");
         var chest = Resources.LoadAll<ItemInventoryList>("Item/ItemInventory")[1].ItemInventoryLists;
@@ -238,7 +238,7 @@ public class BagTests : GameTest
     }
 
     [Fact]
-    public void W11_TheChestOpensWithEClosesAndLeavingWritesTheBagBack()
+    public void TheChestOpensWithEClosesAndLeavingWritesTheBagBack()
     {
         IntChest chest = null;
         Start(() => chest = WorldBag.Chest("Chest1", new Vector3(1.5f, 0), inv));

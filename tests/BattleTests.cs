@@ -29,7 +29,7 @@ public class BattleTests : GameTest
     private static void Click(string name) => EngineHost.Click(GameObject.Find(name));
 
     [Fact]
-    public void B1_BonusTables_AttackAndDefenceRoundsAddTheirTableUpToIntellectPlusOneRounds()
+    public void BonusTables_AttackAndDefenceRoundsAddTheirTableUpToIntellectPlusOneRounds()
     {
         Register();
         SaveSlime(60, 2, 0);
@@ -55,7 +55,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B1_TheBonusRoundsStopAtTheTablesTenthEntry()
+    public void TheBonusRoundsStopAtTheTablesTenthEntry()
     {
         Register();
         SaveSlime(60, 2, 0);
@@ -70,7 +70,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B1_LettersGiveABonusRoundAWrongKeyPausesAndTheTimeOutPlaysBothTurns()
+    public void LettersGiveABonusRoundAWrongKeyPausesAndTheTimeOutPlaysBothTurns()
     {
         Register();
         SaveSlime(60, 2, 0);
@@ -101,7 +101,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B2_TimedOutFleeCostsHealthAndGivesTheEnemyItsTurnAFinishedOneEscapes()
+    public void TimedOutFleeCostsHealthAndGivesTheEnemyItsTurnAFinishedOneEscapes()
     {
         Register();
         SaveSlime(60, 2, 0);
@@ -120,7 +120,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B3_LostBattleSavesZeroHealthAWonOneLeavesTheCorpseAndShowsTheExp()
+    public void LostBattleSavesZeroHealthAWonOneLeavesTheCorpseAndShowsTheExp()
     {
         Register();
         SaveSlime(60, 40, 0);
@@ -154,7 +154,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B4_SlotsCastSpellsWithStatusIconsAndCooldownsAndAnIconExplainsItsEffect()
+    public void SlotsCastSpellsWithStatusIconsAndCooldownsAndAnIconExplainsItsEffect()
     {
         Register();
         SaveSlime(60, 2, 0);
@@ -188,7 +188,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B4_FreezingSkipsTheEnemyTurnsThenTheEnemyActsAgain()
+    public void FreezingSkipsTheEnemyTurnsThenTheEnemyActsAgain()
     {
         Register();
         SaveSlime(60, 2, 0);
@@ -216,7 +216,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B4_HealingStopsAtTheMaximumTimedBonusesEndWithTheirStepsAndACooldownEnds()
+    public void HealingStopsAtTheMaximumTimedBonusesEndWithTheirStepsAndACooldownEnds()
     {
         Register();
         SaveSlime(60, 2, 0);
@@ -250,7 +250,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B4_ASpellStillOnWhenAFightIsWonEndsWithThatFight()
+    public void ASpellStillOnWhenAFightIsWonEndsWithThatFight()
     {
         Register();
         SaveSlime(2, 1, 0);
@@ -272,7 +272,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void B1_DefenceBlocksBothWaysAndADefenceRoundCapsItAt70Percent()
+    public void DefenceBlocksBothWaysAndADefenceRoundCapsItAt70Percent()
     {
         Register();
         SaveSlime(60, 2, 1);

@@ -24,7 +24,7 @@ public class MenuTests : GameTest
         ((TextMeshProUGUI)typeof(VolumeValue).GetField("textMusic" + name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(volume)).text;
 
     [Fact]
-    public void M5_SavedMusicSettingsAreShownAndAppliedByTheNextScene()
+    public void SavedMusicSettingsAreShownAndAppliedByTheNextScene()
     {
         EngineHost.RegisterScene(() => EngineHost.SetField(Make("Restore", null, typeof(ClickRestore)).GetComponent<ClickRestore>(), "volume",
             MusicSettings(Make("Music", null, typeof(AudioSource)).GetComponent<AudioSource>())));
@@ -72,7 +72,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M1_PlayRestoresTimeAndLoadsTheGameScene()
+    public void PlayRestoresTimeAndLoadsTheGameScene()
     {
         EngineHost.RegisterScene(() => WorldHero.Button("Play", null, Make("Menu", null, typeof(ClickPlay)).GetComponent<ClickPlay>().Click));
         EngineHost.RegisterScene(() => Make("World"));
@@ -86,7 +86,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M2_LoadingScreenShowsProgressEachFrameThenLoadsTheScene()
+    public void LoadingScreenShowsProgressEachFrameThenLoadsTheScene()
     {
         EngineHost.RegisterScene(() =>
         {
@@ -114,7 +114,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M3_QuitClosesTheApplication()
+    public void QuitClosesTheApplication()
     {
         EngineHost.RegisterScene(() => WorldHero.Button("Quit", null, Make("Menu", null, typeof(ClickExit)).GetComponent<ClickExit>().Click));
         EngineHost.LoadScene(0);
@@ -123,7 +123,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M4_SettingsPanelOpensOverTheMenuAndItsTabsShowTheirPages()
+    public void SettingsPanelOpensOverTheMenuAndItsTabsShowTheirPages()
     {
         var (idle, hover, active) = (new Sprite(), new Sprite(), new Sprite());
         EngineHost.RegisterScene(() =>

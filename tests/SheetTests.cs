@@ -7,7 +7,7 @@ using Xunit;
 public class SheetTests : SheetScene
 {
     [Fact]
-    public void C1_TabsShowTheStatsSkillsOrArmamentCanvasAndCloseAll()
+    public void TabsShowTheStatsSkillsOrArmamentCanvasAndCloseAll()
     {
         LoadSheet();
         Tap("ButtonSpecific");
@@ -39,7 +39,7 @@ public class SheetTests : SheetScene
     private static SpecificationsInterface Stats => One<SpecificationsInterface>();
 
     [Fact]
-    public void C2_StatsUpgradeAWorkingCopyThatResetDropsAndEnterCommits()
+    public void StatsUpgradeAWorkingCopyThatResetDropsAndEnterCommits()
     {
         (PlayerCharacter.Attack, PlayerCharacter.Defense, PlayerCharacter.Mana, PlayerCharacter.ManaMax) = (3, 0.15f, 10, 15);
         (PlayerCharacter.Intellect, PlayerCharacter.Lucky, PlayerTalants.CountTalant) = (5, 15, 4);
@@ -71,7 +71,7 @@ public class SheetTests : SheetScene
     }
 
     [Fact]
-    public void C2_TalentCostsRiseWithTheLevelUpToEachCap()
+    public void TalentCostsRiseWithTheLevelUpToEachCap()
     {
         (PlayerCharacter.Attack, PlayerCharacter.Defense, PlayerCharacter.Intellect, PlayerCharacter.Lucky) = (3, 0.15f, 5, 15);
         PlayerTalants.CountTalant = 1000;
@@ -92,7 +92,7 @@ public class SheetTests : SheetScene
     }
 
     [Fact]
-    public void C5_HoverShowsTheHelpCanvasAndTintsTheText()
+    public void HoverShowsTheHelpCanvasAndTintsTheText()
     {
         LoadSheet();
         Tap("ButtonSpecific");
@@ -112,7 +112,7 @@ public class SheetTests : SheetScene
     private static string Help => Text(One<ToolTipManager>(), "txtHelpSkills");
 
     [Fact]
-    public void C3_SkillTreesColourNodesAndUnlockWithEachRefusal()
+    public void SkillTreesColourNodesAndUnlockWithEachRefusal()
     {
         (PlayerCharacter.HealthMax, PlayerSkills.SkillsCount) = (30, 1);
         LoadSheet();
@@ -138,7 +138,7 @@ public class SheetTests : SheetScene
     }
 
     [Fact]
-    public void C3_SkillsOpenOnlyWhenEveryPrerequisiteIsUnlocked()
+    public void SkillsOpenOnlyWhenEveryPrerequisiteIsUnlocked()
     {
         (PlayerCharacter.HealthMax, PlayerSkills.SkillsCount) = (30, 100);
         LoadSheet();
@@ -160,7 +160,7 @@ public class SheetTests : SheetScene
     private static void Use(string spell) => Tap(spell + " buttonUse");
 
     [Fact]
-    public void C4_SpellCardBuyingAndEquippingWithANumberBadge()
+    public void SpellCardBuyingAndEquippingWithANumberBadge()
     {
         (PlayerCharacter.Level, PlayerCharacter.Money) = (2, 15);
         LoadSheet();
@@ -184,7 +184,7 @@ public class SheetTests : SheetScene
     }
 
     [Fact]
-    public void C4_SpellsAreBoughtByTheRulesAndFillThreeSlots()
+    public void SpellsAreBoughtByTheRulesAndFillThreeSlots()
     {
         (PlayerCharacter.Level, PlayerCharacter.Money) = (2, 46);
         LoadSheet();

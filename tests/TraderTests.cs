@@ -118,7 +118,7 @@ public class TraderTests : GameTest
             .Select(p => r.Find(p)).Select(t => t.GetComponent<Image>()?.sprite.name ?? t.GetComponent<TextMeshProUGUI>().text))).ToList();
 
     [Fact]
-    public void W12_HerbsTradedForAPotionThenSoldForMoney()
+    public void HerbsTradedForAPotionThenSoldForMoney()
     {
         OpenTrader();
         Assert.Equal(Color_UI.ColorChangeTraderNonInvisible, GameObject.Find("IconG").GetComponent<Image>().color);
@@ -156,7 +156,7 @@ public class TraderTests : GameTest
     }
 
     [Fact]
-    public void W12_RecipeBlockedWhileShort_DropOnAFullCellSwaps_ClickTakesBack()
+    public void RecipeBlockedWhileShort_DropOnAFullCellSwaps_ClickTakesBack()
     {
         OpenTrader();
         Drop(4, 0);
@@ -180,7 +180,7 @@ public class TraderTests : GameTest
     }
 
     [Fact]
-    public void W12_ExchangeTypeOpensExtraCells_ClosingGivesTheirItemsBack()
+    public void ExchangeTypeOpensExtraCells_ClosingGivesTheirItemsBack()
     {
         OpenTrader();
         Drop(2, 0);
@@ -210,7 +210,7 @@ public class TraderTests : GameTest
     /// <summary>A one-for-one recipe, once picked, shows and trades the whole stack: 3 herbs for
     /// 3 potions.</summary>
     [Fact]
-    public void W12_AOneForOneRecipeGivesAResultForEachItemTaken()
+    public void AOneForOneRecipeGivesAResultForEachItemTaken()
     {
         Resources.Load<Inventory>("Inventory").InventoryList[0].Count = 3;
         EngineHost.SetField(Resources.LoadAll<ListOneItemsInfo>("Item/ListItemExchange/One")[0], "count", 1);
@@ -225,7 +225,7 @@ public class TraderTests : GameTest
 
     /// <summary>Selling one sword priced 1 pays 1.</summary>
     [Fact]
-    public void W12_ASaleWorthOnePaysIt()
+    public void ASaleWorthOnePaysIt()
     {
         EngineHost.SetField(Resources.LoadAll<ItemInfo>("Item")[6], "priceKulta", 1);
         OpenTrader();
@@ -237,7 +237,7 @@ public class TraderTests : GameTest
     /// <summary>15 herbs buy three potions at 5 each (bag cells 0, 5 and 6); a click after the deal
     /// that emptied the cell, like one before any offer, gives nothing.</summary>
     [Fact]
-    public void W12_ExchangeDoesNothingBeforeAnOfferOrAfterTheDealEmptiedTheCell()
+    public void ExchangeDoesNothingBeforeAnOfferOrAfterTheDealEmptiedTheCell()
     {
         OpenTrader();
         EngineHost.Click(exchange.gameObject);
@@ -256,7 +256,7 @@ public class TraderTests : GameTest
     /// <summary>Swords fill the bag's free slots, the potion of the deal takes the herbs' slot, so
     /// G finds no room for the herbs left in the cell until the bag is sorted.</summary>
     [Fact]
-    public void W12_ClosingWithAFullBagSortsItForRoomAndRestoresTime()
+    public void ClosingWithAFullBagSortsItForRoomAndRestoresTime()
     {
         var bag = Resources.Load<Inventory>("Inventory").InventoryList;
         for (int n = 5; n < 20; n++) bag[n] = new ItemInventoryInfo { IdInventory = 6, Count = 1, ItemObject = Resources.LoadAll<ItemInfo>("Item")[6] };

@@ -35,7 +35,7 @@ public class WorldTests : GameTest
     private static Enemies Find(string name) => GameObject.Find(name).GetComponent<Enemies>();
 
     [Fact]
-    public void W2_HeroWalksByTheAxesAndSlidesAlongAWall()
+    public void HeroWalksByTheAxesAndSlidesAlongAWall()
     {
         WorldHero.SavePlayer(d => d.Speed = 1.5f);
         World(() =>
@@ -59,7 +59,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void W5_EscapePausesAndResumeButtonResumes()
+    public void EscapePausesAndResumeButtonResumes()
     {
         World();
         EngineHost.LoadScene(1);
@@ -77,7 +77,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void W4_SwordSwingHitsPushesAndFinallyRemovesTheSlime()
+    public void SwordSwingHitsPushesAndFinallyRemovesTheSlime()
     {
         World(() =>
         {
@@ -111,7 +111,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void W6_SaveAndQuitThenTheWorldRestoresHeroAndEnemies_LoadReloadsTheSave()
+    public void SaveAndQuitThenTheWorldRestoresHeroAndEnemies_LoadReloadsTheSave()
     {
         World(() => WorldHero.Enemy("Slime", new Vector3(2, 0, 0)));
         EngineHost.LoadScene(1);
@@ -135,7 +135,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void W14_TouchingAnEnemyShowsItsCard_FleeingOrFightingRestoresTime()
+    public void TouchingAnEnemyShowsItsCard_FleeingOrFightingRestoresTime()
     {
         World(() =>
         {
@@ -172,7 +172,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void W13_EnemiesTakeTheSlimePreset_GhostPresetAndDrops_DeadRemovesThem()
+    public void EnemiesTakeTheSlimePreset_GhostPresetAndDrops_DeadRemovesThem()
     {
         World(() =>
         {
@@ -203,7 +203,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void W1_LoadingRestoresTheSave_AfterAWonFightTheEnemyStaysAsACorpseWithDrops()
+    public void LoadingRestoresTheSave_AfterAWonFightTheEnemyStaysAsACorpseWithDrops()
     {
         WorldHero.SavePlayer(d =>
         {
@@ -250,7 +250,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void W3_ExpLabelRisesAndFades_ExpCountsUp_LevelUpFlashesAndGrantsPoints()
+    public void ExpLabelRisesAndFades_ExpCountsUp_LevelUpFlashesAndGrantsPoints()
     {
         WorldHero.SavePlayer(d => (d.Level, d.Exp, d.CountTalant, d.SkillsCount) = (0, 40, 0, 0));
         LevelView view = null;
