@@ -133,11 +133,11 @@ public class InventoryPlayer : MonoBehaviour
         UpdateInventory();
     }
     //включение иконки предико E
-    private void IntIconE(bool Truth)
+    private void IntIconE(bool isShown)
     {
         // The two icons are shown as exclusive opposites, so exactly one of them is ever active.
-        InterfaceIconE.SetActive(Truth);
-        InterfaceIconI.SetActive(!Truth);
+        InterfaceIconE.SetActive(isShown);
+        InterfaceIconI.SetActive(!isShown);
     }
     //игрок зашел в объект триггер
     void OnTriggerEnter2D(Collider2D col)
